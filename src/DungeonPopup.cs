@@ -1,0 +1,75 @@
+using UnityEngine;
+
+/// <summary>
+/// Confirming attempts to charge unlockPrice in buyUnit before the popup closes.
+/// </summary>
+public class DungeonPopup : BasicPopup
+{ 
+    [SerializeField] private TweenScale animationObject;
+    [SerializeField] private UISprite screenPlane;
+    [SerializeField] private UISprite dungeonIcon;
+    [SerializeField] private UISprite unitIcon;
+    [SerializeField] private UILabel nameLabel;
+    [SerializeField] private UILabel descriptionLabel;
+    [SerializeField] private UILabel priceLabel;
+    [SerializeField] private UILabel messageLabel;
+    [SerializeField] private UIEnhancedImageButton buyButton;
+    [SerializeField] private UILabel buyButtonLabel;
+    
+    private const string KEY_BUY_UNIT = "buyUnit";
+    private const string KEY_UPGRADE_PRICE = "unlockPrice";
+	Definition def;
+	           
+	Configuration config;
+
+	int dungeonID = 1;
+	
+    int unlockPrice;
+	
+	private BuyUnit buyUnit = BuyUnit.Gems;
+	
+	bool isLocked;
+	bool comingSoon;
+    
+	UserProfileManager userProfileMgr;
+
+    public override PopupType GetPopupType()
+	{
+		return PopupType.Dungeon;
+	}
+	
+    public override void OnClickConfirm(GameObject go)
+	{
+		if ( !confirmBtnGO.active || !confirmBtnGO.collider.enabled)
+			return;
+		if ( isReady && isShowing )
+		{
+			UnlockDungeon();
+			// The handler is called with Confirm whether or not the purchase succeeded.
+			if ( responseHandler != null ) 
+				responseHandler(PopupResponse.Confirm);
+
+			Manager.PopupManager.HidePopup(showTicket);
+		}
+	}
+	
+	
+    public void UnlockDungeon()
+	{
+		if ( isLocked )
+			return;
+		
+		// A negative result means the charge failed. The same amount is then passed again with its
+		// sign reversed.
+		int price = Manager.UpgradeManager.Purchase(buyUnit, unlockPrice);
+		if ( price < 0 )
+		{
+			// charge failed due to insufficient unit.
+			Manager.UpgradeManager.Purchase(buyUnit, -unlockPrice);
+		}
+		else
+		{
+			// wait for server to update the dungeon info.
+		}
+	}
+}

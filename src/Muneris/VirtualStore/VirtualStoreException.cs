@@ -1,0 +1,7 @@
+namespace Muneris.VirtualStore
+{
+    public class VirtualStoreException : MunerisException
+    {
+        public VirtualStoreException(string str) : base(str) { }
+    }
+}

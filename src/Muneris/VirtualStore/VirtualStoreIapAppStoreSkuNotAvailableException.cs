@@ -1,0 +1,9 @@
+using System;
+
+namespace Muneris.VirtualStore
+{
+    public class VirtualStoreIapAppStoreSkuNotAvailableException : VirtualStoreException
+    {
+        public VirtualStoreIapAppStoreSkuNotAvailableException(String msg) : base(msg) { }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Muneris.VirtualStore
+{
+    public class VirtualStoreIapBadReceiptException : VirtualStoreException
+    {
+        public VirtualStoreIapBadReceiptException(String msg) : base(msg) { }
+    }
+}

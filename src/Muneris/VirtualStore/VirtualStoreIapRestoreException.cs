@@ -1,0 +1,7 @@
+namespace Muneris.VirtualStore
+{
+    public class VirtualStoreIapRestoreException : VirtualStoreException
+    {
+        public VirtualStoreIapRestoreException(string msg) : base(msg) { }
+    }
+}

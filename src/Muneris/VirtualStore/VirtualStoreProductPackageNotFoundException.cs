@@ -1,0 +1,11 @@
+using System;
+
+namespace Muneris.VirtualStore
+{ 
+    public class VirtualStoreProductPackageNotFoundException : VirtualStoreException
+    {
+        public VirtualStoreProductPackageNotFoundException(String msg) : base(msg)
+        { 
+        }
+    }
+}
