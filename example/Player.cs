@@ -1,0 +1,81 @@
+// The start program's player: loads the first scene, runs frames and takes typed commands
+// (tap NAME, escape, wait SECONDS, show, quit).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public static class Player
+{
+	public static void Start()
+	{
+		Engine.Reset();
+		Scenes.Register();
+		Engine.Load(Scenes.First);
+		Engine.Run(0.1f);
+	}
+
+	/// <summary>Runs one command; false when it was quit.</summary>
+	public static bool Command(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string argument = words.Length > 1 ? words[1] : "";
+		switch (words[0])
+		{
+		case "tap":
+			if (!Tap(argument)) output.WriteLine("no active object " + argument);
+			break;
+		case "escape":
+			Engine.Press(KeyCode.Escape);
+			Engine.Run(0.1f);
+			break;
+		case "wait":
+			Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+			break;
+		case "show":
+			output.Write(Show());
+			break;
+		case "quit":
+			return false;
+		default:
+			output.WriteLine("commands: tap NAME, escape, wait SECONDS, show, quit");
+			break;
+		}
+		return true;
+	}
+
+	/// <summary>Taps an object by name or path, as NGUI does: OnPress(true), OnPress(false), then OnClick.</summary>
+	public static bool Tap(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null) return false;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		Engine.Run(0.1f);
+		return true;
+	}
+
+	/// <summary>The screen as text: the active objects, indented, with the text of their labels.</summary>
+	public static string Show()
+	{
+		StringBuilder text = new StringBuilder("== " + Application.loadedLevelName + " ==\n");
+		foreach (GameObject root in Engine.Roots())
+			Show(root.transform, 0, text);
+		return text.ToString();
+	}
+
+	private static void Show(Transform t, int depth, StringBuilder text)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		text.Append(new string(' ', depth * 2)).Append(t.gameObject.name);
+		foreach (UILabel label in t.GetComponents<UILabel>())
+			if (label.enabled) text.Append(" \"").Append(label.text).Append('"');
+		foreach (UISysFontLabel label in t.GetComponents<UISysFontLabel>())
+			if (label.enabled) text.Append(" \"").Append(label.Text).Append('"');
+		text.Append('\n');
+		for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, text);
+	}
+}

@@ -1,0 +1,93 @@
+using UnityEngine;
+
+/// <summary>
+/// Loads the scenes through the loading screen and keeps the back and continue flow between the menus.
+/// </summary>
+public class SceneManager : MonoBehaviour
+{
+	private Scene currentScene = Scene.Title;
+	private Scene lastScene = Scene.Title;
+	private Scene nextScene = Scene.Title;
+	private AsyncOperation loadOperation;
+
+	public Scene CurrentScene
+	{
+		get { return currentScene; }
+	}
+
+	/// <summary>
+	/// The scene the player came from; reloading the same scene keeps it.
+	/// </summary>
+	public Scene LastScene
+	{
+		get { return lastScene; }
+	}
+
+	public bool IsAsync
+	{
+		get { return loadOperation != null && !loadOperation.isDone; }
+	}
+
+	public float LoadProgress
+	{
+		get { return loadOperation != null ? loadOperation.progress : 0f; }
+	}
+
+	/// <summary>
+	/// Remembers the target and shows the loading screen, which calls LoadNextScene.
+	/// </summary>
+	public void LoadSceneWithLoadingScreen(Scene scene)
+	{
+		nextScene = scene;
+		Application.LoadLevel(Scene.Loading.ToString());
+	}
+
+	public void LoadNextScene()
+	{
+		if (nextScene != currentScene)
+		{
+			lastScene = currentScene;
+		}
+		currentScene = nextScene;
+		loadOperation = Application.LoadLevelAsync(nextScene.ToString());
+	}
+
+	public void OnClickContinue()
+	{
+		switch (currentScene)
+		{
+		case Scene.Title:
+		case Scene.Ending:
+			LoadSceneWithLoadingScreen(Scene.UpgradeMenu);
+			break;
+		case Scene.UpgradeMenu:
+			LoadSceneWithLoadingScreen(Scene.Map);
+			break;
+		case Scene.Map:
+			LoadSceneWithLoadingScreen(Scene.SelectionMenu);
+			break;
+		case Scene.SelectionMenu:
+			LoadSceneWithLoadingScreen(Scene.PlayGame);
+			break;
+		}
+	}
+
+	public void OnClickBack()
+	{
+		switch (currentScene)
+		{
+		case Scene.UpgradeMenu:
+			LoadSceneWithLoadingScreen(Scene.Title);
+			break;
+		case Scene.Map:
+			LoadSceneWithLoadingScreen(Scene.UpgradeMenu);
+			break;
+		case Scene.SelectionMenu:
+			LoadSceneWithLoadingScreen(Scene.Map);
+			break;
+		case Scene.Option:
+			LoadSceneWithLoadingScreen(lastScene);
+			break;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.RuntimePlatform.
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		Android = 11
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.Time: the clocks that the Engine frame loop advances.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float deltaTime { get; internal set; }
+		public static float time { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float timeScale { get; set; } = 1f;
+		public static int frameCount { get; internal set; }
+		public static float smoothDeltaTime { get { return deltaTime; } }
+	}
+}
