@@ -1,0 +1,22 @@
+// Stand-in for NGUI's UIEventListener: a component that turns the NGUI messages its object receives into delegates.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+
+	public VoidDelegate onClick;
+
+	void OnClick()
+	{
+		if (onClick != null) onClick(gameObject);
+	}
+
+	/// <summary>The object's listener, added when it has none.</summary>
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null) listener = go.AddComponent<UIEventListener>();
+		return listener;
+	}
+}
