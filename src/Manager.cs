@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameConfigure;
 
 /// <summary>
 /// The game's hub: one persistent object that carries the managers, made on first use.
@@ -6,6 +7,17 @@ using UnityEngine;
 public static class Manager
 {
 	private static GameObject managerObject;
+	private static ArmyUnitConfiguration armyUnitConfig;
+	private static SpecialAttackConfiguration spConfig;
+	private static ItemConfiguration itemConfig;
+	private static EnvUnitConfiguration envUnitConfig;
+	private static GameConfiguration gameConfig;
+	private static DungeonConfiguration dungeonConfig;
+	private static LevelConfiguration levelConfig;
+	private static PackageConfiguration packageConfig;
+	private static GiftConfiguration giftConfig;
+	private static StoryboardConfiguration storyboardConfig;
+	private static PopupConfiguration popupConfig;
 
 	private static GameObject ManagerObject
 	{
@@ -24,5 +36,104 @@ public static class Manager
 	public static SceneManager SceneManager
 	{
 		get { return ManagerObject.GetComponent<SceneManager>(); }
+	}
+
+	public static ArmyUnitConfiguration ArmyUnitConfig
+	{
+		get
+		{
+			if (armyUnitConfig == null) armyUnitConfig = new ArmyUnitConfiguration();
+			return armyUnitConfig;
+		}
+	}
+
+	public static SpecialAttackConfiguration SpConfig
+	{
+		get
+		{
+			if (spConfig == null) spConfig = new SpecialAttackConfiguration();
+			return spConfig;
+		}
+	}
+
+	public static ItemConfiguration ItemConfig
+	{
+		get
+		{
+			if (itemConfig == null) itemConfig = new ItemConfiguration();
+			return itemConfig;
+		}
+	}
+
+	public static EnvUnitConfiguration EnvUnitConfig
+	{
+		get
+		{
+			if (envUnitConfig == null) envUnitConfig = new EnvUnitConfiguration();
+			return envUnitConfig;
+		}
+	}
+
+	public static GameConfiguration GameConfig
+	{
+		get
+		{
+			if (gameConfig == null) gameConfig = new GameConfiguration();
+			return gameConfig;
+		}
+	}
+
+	public static DungeonConfiguration DungeonConfig
+	{
+		get
+		{
+			if (dungeonConfig == null) dungeonConfig = new DungeonConfiguration();
+			return dungeonConfig;
+		}
+	}
+
+	public static LevelConfiguration LevelConfig
+	{
+		get
+		{
+			if (levelConfig == null) levelConfig = new LevelConfiguration();
+			return levelConfig;
+		}
+	}
+
+	public static PackageConfiguration PackageConfig
+	{
+		get
+		{
+			if (packageConfig == null) packageConfig = new PackageConfiguration();
+			return packageConfig;
+		}
+	}
+
+	public static GiftConfiguration GiftConfig
+	{
+		get
+		{
+			if (giftConfig == null) giftConfig = new GiftConfiguration();
+			return giftConfig;
+		}
+	}
+
+	public static StoryboardConfiguration StoryboardConfig
+	{
+		get
+		{
+			if (storyboardConfig == null) storyboardConfig = new StoryboardConfiguration();
+			return storyboardConfig;
+		}
+	}
+
+	public static PopupConfiguration PopupConfig
+	{
+		get
+		{
+			if (popupConfig == null) popupConfig = new PopupConfiguration();
+			return popupConfig;
+		}
 	}
 }

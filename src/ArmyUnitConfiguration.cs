@@ -1,0 +1,60 @@
+using System.Collections;
+
+/// <summary>
+/// The army units of Resources/Config/ArmyUnit.xml: heroes, auto heroes, summonable units and enemies, told
+/// apart by their unitType attribute.
+/// </summary>
+public class ArmyUnitConfiguration : Configuration
+{
+	private const string KEY_UNIT_TYPE = "unitType";
+
+	public ArmyUnitConfiguration() : base(ConfigType.ArmyUnit)
+	{
+	}
+
+	public ArrayList GetAutoHeroList()
+	{
+		return GetUnitList("AutoHero");
+	}
+
+	public ArrayList GetSummonableUnitList()
+	{
+		return GetUnitList("SummonUnit");
+	}
+
+	/// <summary>
+	/// Every unit of the file, in file order.
+	/// </summary>
+	public ArrayList GetArmuUnitList()
+	{
+		return new ArrayList(definitions);
+	}
+
+	/// <summary>
+	/// The enemy side: EnemyUnit and Boss.
+	/// </summary>
+	public ArrayList GetEnemyUnitList()
+	{
+		ArrayList list = GetUnitList("EnemyUnit");
+		list.AddRange(GetUnitList("Boss"));
+		return list;
+	}
+
+	public bool IsUnitKey(string key)
+	{
+		return GetDefinitionByInternalKey(key) != null;
+	}
+
+	private ArrayList GetUnitList(string unitType)
+	{
+		ArrayList list = new ArrayList();
+		foreach (Definition def in definitions)
+		{
+			if (def.GetAttributeValue(KEY_UNIT_TYPE) == unitType)
+			{
+				list.Add(def);
+			}
+		}
+		return list;
+	}
+}
