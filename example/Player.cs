@@ -10,6 +10,7 @@ public static class Player
 {
 	public static void Start()
 	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
 		Scenes.Register();
 		Engine.Load(Scenes.First);
@@ -58,11 +59,11 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>The screen as text: the active objects, indented, with the text of their labels.</summary>
+	/// <summary>The screen as text: the scene's active objects, indented, with the text of their labels.</summary>
 	public static string Show()
 	{
 		StringBuilder text = new StringBuilder("== " + Application.loadedLevelName + " ==\n");
-		foreach (GameObject root in Engine.Roots())
+		foreach (GameObject root in Engine.SceneRoots())
 			Show(root.transform, 0, text);
 		return text.ToString();
 	}

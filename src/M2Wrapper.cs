@@ -112,7 +112,6 @@ public class M2Wrapper : MonoBehaviour {
         Localization lang = Localization.instance;
         Hashtable parameters = new Hashtable();
         parameters.Add("Title", lang.Get("txt_IAPSuccessTitle"));
-        Manager.UpgradeManager.Purchase(BuyUnit.Coins, -Manager.UserProfileManager.CachedCoins);
         parameters.Add("Message", Manager.UserProfileManager.CachedMsg);
         parameters.Add("ConfirmButtonLabel", " ");
         parameters.Add("ConfirmButtonPosition", "0,-220");

@@ -2,10 +2,24 @@ using UnityEngine;
 using GameConfigure;
 
 /// <summary>
-/// The game's hub: one persistent object that carries the managers, made on first use.
+/// The game's hub: one persistent object that carries the managers, made on first use, and the
+/// configurations, loaded on first use.
 /// </summary>
 public static class Manager
 {
+	public enum Store
+	{
+		Google,
+		Amazon
+	}
+
+	public const string Version = "1.0.0";
+
+	/// <summary>
+	/// The store the game was built for, by name.
+	/// </summary>
+	public static string CurrentStore = Store.Google.ToString();
+
 	private static GameObject managerObject;
 	private static ArmyUnitConfiguration armyUnitConfig;
 	private static SpecialAttackConfiguration spConfig;
@@ -19,6 +33,9 @@ public static class Manager
 	private static StoryboardConfiguration storyboardConfig;
 	private static PopupConfiguration popupConfig;
 
+	/// <summary>
+	/// The managers are added in the order their Awake needs them: the profile first.
+	/// </summary>
 	private static GameObject ManagerObject
 	{
 		get
@@ -27,15 +44,45 @@ public static class Manager
 			{
 				managerObject = new GameObject("Manager");
 				Object.DontDestroyOnLoad(managerObject);
+				managerObject.AddComponent<UserProfileManager>();
 				managerObject.AddComponent<SceneManager>();
+				managerObject.AddComponent<PopupManager>();
+				managerObject.AddComponent<AudioEngine>();
+				managerObject.AddComponent<UpgradeManager>();
+				managerObject.AddComponent<M2Wrapper>();
 			}
 			return managerObject;
 		}
 	}
 
+	public static UserProfileManager UserProfileManager
+	{
+		get { return ManagerObject.GetComponent<UserProfileManager>(); }
+	}
+
 	public static SceneManager SceneManager
 	{
 		get { return ManagerObject.GetComponent<SceneManager>(); }
+	}
+
+	public static PopupManager PopupManager
+	{
+		get { return ManagerObject.GetComponent<PopupManager>(); }
+	}
+
+	public static AudioEngine Audio
+	{
+		get { return ManagerObject.GetComponent<AudioEngine>(); }
+	}
+
+	public static UpgradeManager UpgradeManager
+	{
+		get { return ManagerObject.GetComponent<UpgradeManager>(); }
+	}
+
+	public static M2Wrapper M2Wrapper
+	{
+		get { return ManagerObject.GetComponent<M2Wrapper>(); }
 	}
 
 	public static ArmyUnitConfiguration ArmyUnitConfig

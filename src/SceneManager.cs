@@ -52,6 +52,17 @@ public class SceneManager : MonoBehaviour
 		loadOperation = Application.LoadLevelAsync(nextScene.ToString());
 	}
 
+	/// <summary>
+	/// Each screen asks for its banner once it is up.
+	/// </summary>
+	private void OnLevelWasLoaded(int level)
+	{
+		if (Application.loadedLevelName == currentScene.ToString())
+		{
+			Manager.M2Wrapper.LoadAdsWithScene(currentScene);
+		}
+	}
+
 	public void OnClickContinue()
 	{
 		switch (currentScene)

@@ -774,7 +774,7 @@ public class UserProfileManager : MonoBehaviour
 		
 		AddKeyPairConfig(heroKey + "_" + KEY_UNLOCK_NOTE_LEVEL, "0");
 		AddKeyPairConfig(heroKey + "_" + KEY_UNLOCK_NOTE_DUNGEON, "0");
-		AddKeyPairConfig(KEY_WATCHED_OPENING, "0");
+		EncryptedPlayerPrefs.SetInt(KEY_WATCHED_OPENING, 0);
 		AddKeyPairConfig(heroKey + "_" + KEY_WATCHED_OPENING, "0");
 		
 		SaveOptionSetting();

@@ -43,6 +43,13 @@ namespace UnityEngine
 				if (!go.destroyed && go.transform.parent == null) yield return go;
 		}
 
+		/// <summary>The root objects of the loaded scene, without those kept across loads.</summary>
+		public static IEnumerable<GameObject> SceneRoots()
+		{
+			foreach (GameObject go in Roots())
+				if (!go.keepOnLoad) yield return go;
+		}
+
 		public static IEnumerable<GameObject> ActiveObjects()
 		{
 			foreach (GameObject go in objects.ToArray())

@@ -9,6 +9,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		private static Dictionary<string, string> values;
+		private static string loadedFrom;
 		private static bool dirty;
 
 		public static string file
@@ -21,7 +22,10 @@ namespace UnityEngine
 			get
 			{
 				if (values == null)
+				{
+					loadedFrom = file;
 					values = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+				}
 				return values;
 			}
 		}
@@ -71,7 +75,7 @@ namespace UnityEngine
 		public static void Save()
 		{
 			if (!dirty) return;
-			File.WriteAllText(file, JsonSerializer.Serialize(Values));
+			File.WriteAllText(loadedFrom, JsonSerializer.Serialize(values));
 			dirty = false;
 		}
 

@@ -1,0 +1,14 @@
+// Stand-in for the EncryptedPlayerPrefs script: the same store as PlayerPrefs, kept plain.
+using UnityEngine;
+
+public static class EncryptedPlayerPrefs
+{
+	public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
+	public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
+	public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
+	public static int GetInt(string key, int defaultValue = 0) { return PlayerPrefs.GetInt(key, defaultValue); }
+	public static void SetFloat(string key, float value) { PlayerPrefs.SetFloat(key, value); }
+	public static float GetFloat(string key, float defaultValue = 0f) { return PlayerPrefs.GetFloat(key, defaultValue); }
+	public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
+	public static string GetString(string key, string defaultValue = "") { return PlayerPrefs.GetString(key, defaultValue); }
+}
