@@ -6,6 +6,17 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+				{
+					Rigidbody body = t.GetComponent<Rigidbody>();
+					if (body != null) return body;
+				}
+				return null;
+			}
+		}
 	}
 }

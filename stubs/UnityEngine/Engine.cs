@@ -323,6 +323,7 @@ namespace UnityEngine
 				fixedTime += Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				Each("FixedUpdate");
+				Physics.Step();
 			}
 			Time.deltaTime = delta;
 			foreach (MonoBehaviour b in behaviours.ToArray())
@@ -434,6 +435,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			pendingScene = null;
 			pendingLoad = null;
+			Physics.touching.Clear();
 			fixedTime = 0f;
 			Time.time = 0f;
 			Time.frameCount = 0;
