@@ -1,13 +1,28 @@
-// Part of the UnityEngine stand-in: the trigger messages of the physics engine. Each fixed step, enabled box
-// colliders on active objects are tested for overlap as axis-aligned boxes; a pair of which one is a trigger and one
-// has a Rigidbody gets OnTriggerEnter, OnTriggerStay and OnTriggerExit, as Unity sends them.
+// Stand-in for UnityEngine.Physics: the trigger messages of the physics engine. Each fixed step, enabled box colliders
+// on active objects are tested for overlap as axis-aligned boxes; a pair of which one is a trigger and one has a
+// Rigidbody, on layers that meet, gets OnTriggerEnter, OnTriggerStay and OnTriggerExit, as Unity sends them.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	internal static class Physics
+	public static class Physics
 	{
 		internal static readonly HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
+		/// <summary>The layer collision matrix: the pairs of layers that do not meet, the lower layer first.</summary>
+		private static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			(int, int) pair = (System.Math.Min(layer1, layer2), System.Math.Max(layer1, layer2));
+			if (ignore) ignored.Add(pair);
+			else ignored.Remove(pair);
+		}
+
+		private static bool Meet(BoxCollider a, BoxCollider b)
+		{
+			int la = a.gameObject.layer, lb = b.gameObject.layer;
+			return !ignored.Contains((System.Math.Min(la, lb), System.Math.Max(la, lb)));
+		}
 
 		private static bool Live(BoxCollider c)
 		{
@@ -45,7 +60,7 @@ namespace UnityEngine
 					BoxCollider a = colliders[i], b = colliders[j];
 					if (!(a.isTrigger || b.isTrigger) || (a.attachedRigidbody == null && b.attachedRigidbody == null)) continue;
 					if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-					if (Overlap(a, b)) now.Add((a, b));
+					if (Meet(a, b) && Overlap(a, b)) now.Add((a, b));
 				}
 			}
 			foreach ((BoxCollider a, BoxCollider b) in now)
