@@ -1,6 +1,7 @@
 using UnityEngine;
 using Holoville.HOTween;
 using System;
+using System.Collections;
 
 /// <summary>
 /// Drives one dungeon icon's look from whether it is coming soon, selected and unlocked in the
@@ -109,7 +110,9 @@ public class DungeonIcon : MonoBehaviour
 	public void OnClick()
 	{		
 		Definition def = Manager.DungeonConfig.getDungeonSetting(dungeonID);
-		Manager.PopupManager.ShowPopup(PopupType.Dungeon,ConfirmBuy,def.AttributeMap);
+		Hashtable table = new Hashtable(def.AttributeMap);
+		table[DungeonPopup.KEY_DUNGEON_ID] = dungeonID;
+		Manager.PopupManager.ShowPopup(PopupType.Dungeon,ConfirmBuy,table);
 	}
 	
 	public void ConfirmBuy(PopupResponse response)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Confirming attempts to charge unlockPrice in buyUnit before the popup closes.
@@ -18,6 +19,7 @@ public class DungeonPopup : BasicPopup
     
     private const string KEY_BUY_UNIT = "buyUnit";
     private const string KEY_UPGRADE_PRICE = "unlockPrice";
+    public const string KEY_DUNGEON_ID = "DungeonID";
 	Definition def;
 	           
 	Configuration config;
@@ -38,6 +40,15 @@ public class DungeonPopup : BasicPopup
 		return PopupType.Dungeon;
 	}
 	
+    public override void SetupUI(Hashtable pAttributeHash)
+	{
+		base.SetupUI(pAttributeHash);
+		buyUnit = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), (string)pAttributeHash[KEY_BUY_UNIT]);
+		unlockPrice = int.Parse((string)pAttributeHash[KEY_UPGRADE_PRICE]);
+		dungeonID = (int)pAttributeHash[KEY_DUNGEON_ID];
+		priceLabel.text = unlockPrice.ToString();
+	}
+
     public override void OnClickConfirm(GameObject go)
 	{
 		if ( !confirmBtnGO.active || !confirmBtnGO.collider.enabled)
@@ -69,7 +80,7 @@ public class DungeonPopup : BasicPopup
 		}
 		else
 		{
-			// wait for server to update the dungeon info.
+			Manager.UserProfileManager.AddListConfig(Manager.UserProfileManager.GetSelectedHero() + "_" + UserProfileManager.KEY_DUNGEON_UNLOCK, dungeonID.ToString());
 		}
 	}
 }

@@ -183,4 +183,15 @@ public static class Manager
 			return popupConfig;
 		}
 	}
+
+	private static DailyRewardManager dailyRewardManager;
+
+	public static DailyRewardManager DailyRewardManager
+	{
+		get
+		{
+			if (dailyRewardManager == null) dailyRewardManager = new DailyRewardManager();
+			return dailyRewardManager;
+		}
+	}
 }

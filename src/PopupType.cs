@@ -13,5 +13,6 @@ public enum PopupType
 	Result,
 	Dungeon,
 	Dialog,
-	Hints
+	Hints,
+	DailyReward
 }

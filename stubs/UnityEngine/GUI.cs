@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.GUI, the immediate-mode debug GUI: there is no screen to draw on, so nothing shows and no
+// button is ever pressed.
+namespace UnityEngine
+{
+	public static class GUI
+	{
+		public static bool Button(Rect position, string text)
+		{
+			return false;
+		}
+
+		public static void Label(Rect position, string text)
+		{
+		}
+	}
+}
