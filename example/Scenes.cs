@@ -12,27 +12,39 @@ public static class Scenes
 		Engine.scenes["Title"] = () => Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue");
 		Engine.scenes["Loading"] = () => new GameObject("Loading", typeof(Loading));
 		Engine.scenes["Map"] = () => { new GameObject("Map", typeof(MapPanel)); DungeonIcons(); };
-		Engine.data[typeof(MapPanel)] = c => { Prefab(((MapPanel)c).pointPrefabs, typeof(UISprite), typeof(UIEnhancedImageButton), typeof(BoxCollider)); Prefab(((MapPanel)c).linePrefabs, typeof(UISprite)); };
-		Engine.data[typeof(DailyRewardPopup)] = c => Cells(c, "dailyRewardContentList", DailyRewardManager.GIFT_DAYS);
-		Engine.scenes["SelectionMenu"] = () => { Button("Back", Manager.SceneManager.gameObject, "OnClickBack"); Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue"); };
+		Engine.data[typeof(MapPanel)] = c => MapPrefabs((MapPanel)c);
+		Engine.data[typeof(DailyRewardPopup)] = c => Set(c, "dailyRewardContentList", Cells(c, typeof(DailyRewardContent), DailyRewardManager.GIFT_DAYS));
+		Engine.scenes["SelectionMenu"] = () => { new GameObject("InfoPanel", typeof(InfoPanel)); Button("Back", Manager.SceneManager.gameObject, "OnClickBack"); Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue"); };
+		Engine.data[typeof(InfoPanel)] = c => InfoPanelData((InfoPanel)c);
+		Resources.prefabs["Prefabs/Creatures/Enemies/Units"] = key => Prefab(null, key, typeof(SkeletonAnimation), typeof(PlayMakerFSM), typeof(Character), "HUD");
 	}
 
-	/// <summary>A prefab the scene's data points to, with its components, kept out of the scene as an asset is: under an
-	/// inactive holder.</summary>
-	private static void Prefab(GameObject prefab, params System.Type[] components)
+	/// <summary>Sets a field of the scene's data, public or not.</summary>
+	private static void Set(Component owner, string field, object value)
+	{
+		owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(owner, value);
+	}
+
+	/// <summary>A prefab: an object with its components (and named children), kept out of the scene as an asset is,
+	/// under an inactive holder.</summary>
+	private static GameObject Prefab(Transform parent, string name, params object[] parts)
 	{
 		GameObject assets = new GameObject("Assets");
 		assets.SetActive(false);
-		assets.transform.parent = prefab.transform.parent;
+		assets.transform.parent = parent;
+		GameObject prefab = new GameObject(name);
 		prefab.transform.parent = assets.transform;
-		foreach (System.Type type in components) prefab.AddComponent(type);
+		foreach (object part in parts)
+		{
+			if (part is string child) new GameObject(child).transform.parent = prefab.transform;
+			else prefab.AddComponent((System.Type)part);
+		}
+		return prefab;
 	}
 
-	/// <summary>An array field of the scene's data filled with cells: children carrying the element's component.</summary>
-	private static void Cells(Component owner, string field, int count)
+	/// <summary>Children of the owner, each carrying the component, as the cells of a list.</summary>
+	private static System.Array Cells(Component owner, System.Type type, int count)
 	{
-		FieldInfo info = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		System.Type type = info.FieldType.GetElementType();
 		System.Array cells = System.Array.CreateInstance(type, count);
 		for (int i = 0; i < count; i++)
 		{
@@ -40,7 +52,13 @@ public static class Scenes
 			cell.transform.parent = owner.transform;
 			cells.SetValue(cell.AddComponent(type), i);
 		}
-		info.SetValue(owner, cells);
+		return cells;
+	}
+
+	private static void MapPrefabs(MapPanel map)
+	{
+		map.pointPrefabs = Prefab(map.transform, "pointPrefabs", typeof(UISprite), typeof(UIEnhancedImageButton), typeof(BoxCollider));
+		map.linePrefabs = Prefab(map.transform, "linePrefabs", typeof(UISprite));
 	}
 
 	/// <summary>The dungeon icons beside the map, set up as the dungeon choice would set them: each one selected, so a
@@ -53,6 +71,21 @@ public static class Scenes
 			icon.setupIcon(Manager.DungeonConfig.getDungeonSetting(id), id - 1);
 			icon.ChangeIcon(true, false);
 		}
+	}
+
+	/// <summary>The info panel starts hidden to the right and slides on its own object; its enemy slots are named as
+	/// the levels' DisplayEnemy entries.</summary>
+	private static void InfoPanelData(InfoPanel panel)
+	{
+		TweenPosition tween = panel.gameObject.AddComponent<TweenPosition>();
+		tween.enabled = false;
+		Set(panel, "panelTween", tween);
+		Set(panel, "hideInfoPos", panel.transform.localPosition = new Vector3(400f, 0f, 0f));
+		GameObject slots = new GameObject("enemyPosTrans");
+		slots.transform.parent = panel.transform;
+		Set(panel, "enemyPosTrans", slots.transform);
+		new GameObject("1").transform.parent = slots.transform;
+		new GameObject("2").transform.parent = slots.transform;
 	}
 
 	/// <summary>A button as NGUI's UIButtonMessage makes one: a tap sends the function to the target.</summary>

@@ -19,9 +19,9 @@ namespace UnityEngine
 
 		/// <summary>Each scene's root objects, built by the start program's line for that scene.</summary>
 		public static readonly Dictionary<string, System.Action> scenes = new Dictionary<string, System.Action>();
-		/// <summary>What a scene's or a prefab's data holds beyond the scene-data rule (the cells of a list, the parts
-		/// of a prefab), by component type: the start program registers it; it runs when such a component is added,
-		/// after its fields are filled and before its Awake.</summary>
+		/// <summary>What a scene's or a prefab's data holds beyond the scene-data rule (the cells of a list, a prefab,
+		/// a position), by component type: the start program registers it; it runs when such a component is added,
+		/// before the rule fills the fields it left null, and before Awake.</summary>
 		public static readonly Dictionary<Type, System.Action<Component>> data = new Dictionary<Type, System.Action<Component>>();
 		/// <summary>How many levels of null scene fields are filled with child objects.</summary>
 		public static int sceneDepth = 3;
@@ -70,14 +70,14 @@ namespace UnityEngine
 			c.go = go;
 			go.components.Add(c);
 			if (c is MonoBehaviour mb) behaviours.Add(mb);
+			System.Action<Component> fill;
+			if (data.TryGetValue(type, out fill)) fill(c);
 			if (fillDepth < sceneDepth)
 			{
 				fillDepth++;
 				try { FillSceneFields(c); }
 				finally { fillDepth--; }
 			}
-			System.Action<Component> fill;
-			if (data.TryGetValue(type, out fill)) fill(c);
 			if (c is Behaviour b) Refresh(b);
 			return c;
 		}

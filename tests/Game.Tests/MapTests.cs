@@ -165,4 +165,27 @@ public class MapTests
 		Assert.Equal(49, Profile.Gems);
 		Assert.False(Profile.IsDungeonUnlocked(2));
 	}
+
+	[Fact]
+	public void InfoPanelShowsTheStageEnemiesAndTheChosenSkillAndSlidesInAndOut()
+	{
+		Play.NewGame();
+		Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.SelectionMenu);
+		Play.Reach("SelectionMenu");
+		GameObject enemy = GameObject.Find("InfoPanel/enemyPosTrans/1/E01");
+		Assert.Null(enemy.transform.Find("HUD"));
+		Assert.False(enemy.GetComponent<PlayMakerFSM>().enabled);
+		Assert.Equal("Idle", enemy.GetComponent<Character>().CharAnimation.animationName);
+		Assert.NotNull(GameObject.Find("InfoPanel/enemyPosTrans/2/E02"));
+		InfoPanel panel = Play.Find<InfoPanel>("InfoPanel");
+		panel.setupInfo(SelectionTab.Skill, Manager.SpConfig.GetDefinitionByInternalKey("H1SP01"));
+		Assert.Equal("Tidal Slash", Play.Find<UILabel>("InfoPanel/objectName").text);
+		Assert.Equal(UpgradeManager.COLOR_SKILL_ICON, Play.Find<UISprite>("InfoPanel/imageBG").color);
+		Play.Tap("closeButtonDispatcher");
+		Play.Wait(1.2f);
+		Assert.Equal(Vector3.zero, panel.transform.localPosition);
+		Play.Tap("closeButtonDispatcher");
+		Play.Wait(1.2f);
+		Assert.Equal(new Vector3(400f, 0f, 0f), panel.transform.localPosition);
+	}
 }
