@@ -29,17 +29,22 @@ public static class Scenes
 	/// under an inactive holder.</summary>
 	private static GameObject Prefab(Transform parent, string name, params object[] parts)
 	{
-		GameObject assets = new GameObject("Assets");
+		GameObject assets = Child(parent, "Assets");
 		assets.SetActive(false);
-		assets.transform.parent = parent;
-		GameObject prefab = new GameObject(name);
-		prefab.transform.parent = assets.transform;
+		GameObject prefab = Child(assets.transform, name);
 		foreach (object part in parts)
 		{
-			if (part is string child) new GameObject(child).transform.parent = prefab.transform;
+			if (part is string child) Child(prefab.transform, child);
 			else prefab.AddComponent((System.Type)part);
 		}
 		return prefab;
+	}
+
+	private static GameObject Child(Transform parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent;
+		return child;
 	}
 
 	/// <summary>Children of the owner, each carrying the component, as the cells of a list.</summary>
@@ -48,9 +53,7 @@ public static class Scenes
 		System.Array cells = System.Array.CreateInstance(type, count);
 		for (int i = 0; i < count; i++)
 		{
-			GameObject cell = new GameObject(type.Name + (i + 1));
-			cell.transform.parent = owner.transform;
-			cells.SetValue(cell.AddComponent(type), i);
+			cells.SetValue(Child(owner.transform, type.Name + (i + 1)).AddComponent(type), i);
 		}
 		return cells;
 	}
@@ -80,12 +83,12 @@ public static class Scenes
 		TweenPosition tween = panel.gameObject.AddComponent<TweenPosition>();
 		tween.enabled = false;
 		Set(panel, "panelTween", tween);
-		Set(panel, "hideInfoPos", panel.transform.localPosition = new Vector3(400f, 0f, 0f));
-		GameObject slots = new GameObject("enemyPosTrans");
-		slots.transform.parent = panel.transform;
-		Set(panel, "enemyPosTrans", slots.transform);
-		new GameObject("1").transform.parent = slots.transform;
-		new GameObject("2").transform.parent = slots.transform;
+		panel.transform.localPosition = new Vector3(400f, 0f, 0f);
+		Set(panel, "hideInfoPos", panel.transform.localPosition);
+		Transform slots = Child(panel.transform, "enemyPosTrans").transform;
+		Set(panel, "enemyPosTrans", slots);
+		Child(slots, "1");
+		Child(slots, "2");
 	}
 
 	/// <summary>A button as NGUI's UIButtonMessage makes one: a tap sends the function to the target.</summary>
