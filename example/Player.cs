@@ -1,5 +1,5 @@
 // The start program's player: loads the first scene, runs frames and takes typed commands
-// (tap NAME, escape, wait SECONDS, show, quit).
+// (tap NAME, slide NAME VALUE, escape, wait SECONDS, show, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -28,6 +28,9 @@ public static class Player
 		case "tap":
 			if (!Tap(argument)) output.WriteLine("no active object " + argument);
 			break;
+		case "slide":
+			if (!Slide(argument)) output.WriteLine("no active slider " + argument);
+			break;
 		case "escape":
 			Engine.Press(KeyCode.Escape);
 			Engine.Run(0.1f);
@@ -41,7 +44,7 @@ public static class Player
 		case "quit":
 			return false;
 		default:
-			output.WriteLine("commands: tap NAME, escape, wait SECONDS, show, quit");
+			output.WriteLine("commands: tap NAME, slide NAME VALUE, escape, wait SECONDS, show, quit");
 			break;
 		}
 		return true;
@@ -55,6 +58,17 @@ public static class Player
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		Engine.Run(0.1f);
+		return true;
+	}
+
+	/// <summary>Drags a slider by name or path to a value from 0 to 1, as NGUI does from the touch.</summary>
+	public static bool Slide(string argument)
+	{
+		int space = argument.LastIndexOf(' ');
+		GameObject go = space > 0 ? GameObject.Find(argument.Substring(0, space)) : null;
+		if (go == null || go.GetComponent<UISlider>() == null) return false;
+		go.GetComponent<UISlider>().sliderValue = float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture);
 		Engine.Run(0.1f);
 		return true;
 	}

@@ -1,5 +1,6 @@
 // The engine's part of the scenes: one line a scene, saying which components its root objects carry. The fields
 // that the scene data would fill are filled by the engine stand-in with child objects named after them.
+using System.Reflection;
 using UnityEngine;
 
 public static class Scenes
@@ -8,8 +9,11 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Engine.scenes["Title"] = () => Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue");
+		Engine.scenes["Title"] = () => { Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue"); Button("Options", Manager.SceneManager.gameObject, "OnClickOption"); };
 		Engine.scenes["Loading"] = () => new GameObject("Loading", typeof(Loading));
+		Engine.scenes["OP_Hero1"] = Engine.scenes["OP_Hero2"] = Engine.scenes["OP_Hero3"] = Opening;
+		Engine.scenes["Option"] = Option;
+		Engine.scenes["Ending"] = Ending;
 	}
 
 	/// <summary>A button as NGUI's UIButtonMessage makes one: a tap sends the function to the target.</summary>
@@ -20,5 +24,113 @@ public static class Scenes
 		message.target = target;
 		message.functionName = function;
 		return go;
+	}
+
+	/// <summary>An opening: the caption timer calls NextScript, the skip button sends its taps, and the scene's animation
+	/// sends its events at the captions' times (7+5+9+10+11+6+9 s): skip allowed once the first caption has been up,
+	/// refused when the last one ends, and the end once the closing caption has faded through.</summary>
+	private static void Opening()
+	{
+		GameObject go = Asleep("Opening");
+		OpeningEventListener opening = go.AddComponent<OpeningEventListener>();
+		Part(go, "skipButton").AddComponent<UIButtonEventDispatcher>();
+		Part(go, "skipImage").GetComponent<UISprite>().enabled = false;
+		TweenRotation timer = Part(go, "tweenTime").GetComponent<TweenRotation>();
+		timer.eventReceiver = go;
+		timer.callWhenFinished = "NextScript";
+		go.SetActive(true);
+		opening.Invoke("AnimationStart", 0f);
+		opening.Invoke("EnableSkip", 7f);
+		opening.Invoke("DisableSkip", 57f);
+		opening.Invoke("AnimationEnd", 58f);
+	}
+
+	/// <summary>The options: captioned buttons and sliders, five level marks a slider, the step
+	/// buttons, and a button a GameLanguage for the code to label or hide.</summary>
+	private static void Option()
+	{
+		GameObject go = Asleep("Option");
+		OptionPanel panel = go.AddComponent<OptionPanel>();
+		LanguageButtonControl languages = go.AddComponent<LanguageButtonControl>();
+		Label(go, "title", "txt_Option");
+		Label(go, "backButton", "txt_Back").AddComponent<UIButtonEventDispatcher>();
+		Label(go, "tutorialButton", "txt_Tutorial").AddComponent<UIButtonEventDispatcher>();
+		Label(go, "csButton", "txt_CustomerSupport").AddComponent<UIButtonEventDispatcher>();
+		Label(go, "resetButton", "txt_ResetTitle").AddComponent<UIButtonEventDispatcher>();
+		Slider(go, "sfxSlider", "txt_Sound", "OnSFXSliderChange");
+		Slider(go, "bgmSlider", "txt_Music", "OnBGMSliderChange");
+		Set(panel, "sfxLevel", Marks(go, "sfxLevel"));
+		Set(panel, "bgmLevel", Marks(go, "bgmLevel"));
+		foreach (string step in new[] { "SFXdecrease", "SFXincrease", "BGMdecrease", "BGMincrease" })
+			Button(step, go, step).transform.parent = go.transform;
+		string[] names = System.Enum.GetNames(typeof(GameLanguage));
+		UIButtonEventDispatcher[] buttons = new UIButtonEventDispatcher[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			buttons[i] = Part(go, names[i]).AddComponent<UIButtonEventDispatcher>();
+			buttons[i].gameObject.AddComponent<UILabel>();
+			buttons[i].transform.localPosition = new Vector3(0f, -40f * i, 0f);
+		}
+		Set(languages, "langButtonDispatchers", buttons);
+		go.SetActive(true);
+	}
+
+	/// <summary>The ending: each hero's art, hidden until the FSM shows the chosen one, the message and Continue.</summary>
+	private static void Ending()
+	{
+		GameObject go = new GameObject("Ending");
+		foreach (string hero in new[] { "Hero1", "Hero2", "Hero3" })
+			Part(go, hero).AddComponent<Renderer>().enabled = false;
+		Part(go, "message").AddComponent<UILabel>();
+		Part(go, "continueButton").AddComponent<UIButtonEventDispatcher>();
+		go.AddComponent<PlayMakerFSM>().Load("Ending");
+	}
+
+	/// <summary>A root object that wakes only when activated, once its scene data is set, as a loaded scene's objects do.</summary>
+	private static GameObject Asleep(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	/// <summary>The child of that name: the one the scene data filled in, or a new one.</summary>
+	private static GameObject Part(GameObject parent, string name)
+	{
+		Transform t = parent.transform.Find(name);
+		if (t != null) return t.gameObject;
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>A label written in the current language, as NGUI's localize component writes it.</summary>
+	private static GameObject Label(GameObject parent, string name, string key)
+	{
+		GameObject go = Part(parent, name);
+		go.AddComponent<UILabel>().text = Localization.instance.Get(key);
+		return go;
+	}
+
+	/// <summary>A captioned slider that runs freely (one step); the step buttons move it by fifths.</summary>
+	private static void Slider(GameObject panel, string name, string key, string function)
+	{
+		UISlider slider = Label(panel, name, key).GetComponent<UISlider>();
+		slider.eventReceiver = panel;
+		slider.functionName = function;
+		slider.numberOfSteps = 1;
+	}
+
+	private static UISprite[] Marks(GameObject parent, string name)
+	{
+		UISprite[] marks = new UISprite[5];
+		for (int i = 0; i < marks.Length; i++) marks[i] = Part(parent, name + i).AddComponent<UISprite>();
+		return marks;
+	}
+
+	/// <summary>Sets a serialized field, as the scene data would.</summary>
+	private static void Set(Component component, string field, object value)
+	{
+		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
 	}
 }

@@ -8,6 +8,7 @@ public class SceneManager : MonoBehaviour
 	private Scene currentScene = Scene.Title;
 	private Scene lastScene = Scene.Title;
 	private Scene nextScene = Scene.Title;
+	private Scene optionOpener = Scene.Title;
 	private AsyncOperation loadOperation;
 
 	public Scene CurrentScene
@@ -68,6 +69,9 @@ public class SceneManager : MonoBehaviour
 		switch (currentScene)
 		{
 		case Scene.Title:
+			// The first run shows the selected hero's opening, which goes on to the tutorial.
+			LoadSceneWithLoadingScreen(Manager.UserProfileManager.isWatchedOpening ? Scene.UpgradeMenu : Opening);
+			break;
 		case Scene.Ending:
 			LoadSceneWithLoadingScreen(Scene.UpgradeMenu);
 			break;
@@ -97,8 +101,22 @@ public class SceneManager : MonoBehaviour
 			LoadSceneWithLoadingScreen(Scene.Map);
 			break;
 		case Scene.Option:
-			LoadSceneWithLoadingScreen(lastScene);
+			LoadSceneWithLoadingScreen(optionOpener);
 			break;
 		}
+	}
+
+	/// <summary>
+	/// Opens the options; their Back returns here, also after a tutorial replayed from them.
+	/// </summary>
+	public void OnClickOption()
+	{
+		optionOpener = currentScene;
+		LoadSceneWithLoadingScreen(Scene.Option);
+	}
+
+	private Scene Opening
+	{
+		get { return (Scene)System.Enum.Parse(typeof(Scene), "OP_" + Manager.UserProfileManager.GetSelectedHero()); }
 	}
 }

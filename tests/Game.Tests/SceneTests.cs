@@ -24,6 +24,7 @@ public class SceneTests
 	public void ContinueAndBackMoveBetweenTheMenus()
 	{
 		Play.NewGame();
+		Manager.UserProfileManager.isWatchedOpening = true;
 		Play.Tap("Continue");
 		Play.Reach("UpgradeMenu");
 		Manager.SceneManager.OnClickContinue();
