@@ -329,6 +329,7 @@ namespace UnityEngine
 				fixedTime += Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				Each("FixedUpdate");
+				Physics.Step();
 			}
 			Time.deltaTime = delta;
 			foreach (MonoBehaviour b in behaviours.ToArray())
@@ -440,6 +441,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			pendingScene = null;
 			pendingLoad = null;
+			Physics.touching.Clear();
 			fixedTime = 0f;
 			Time.time = 0f;
 			Time.frameCount = 0;
