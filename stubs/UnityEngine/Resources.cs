@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Resources: loads the files under Resources/ beside the program (src/Resources, copied to the build output),
-// and the prefabs there, which the start program builds as the project's assets.
+// Stand-in for UnityEngine.Resources: loads the files under Resources/ beside the program (src/Resources, copied to the build output).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,11 +8,10 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
-		/// <summary>The prefabs under Resources/ by path: the start program's builder fills each one's object. A prefab
-		/// is built on its first Load, out of the scenes under an inactive holder, and kept until the program starts anew.</summary>
-		public static readonly Dictionary<string, System.Action<GameObject>> prefabs = new Dictionary<string, System.Action<GameObject>>();
+		/// <summary>The prefabs under Resources, by folder: the start program registers how one is built from its name.</summary>
+		public static readonly Dictionary<string, Func<string, GameObject>> prefabs = new Dictionary<string, Func<string, GameObject>>();
+		/// <summary>The prefabs built so far, by path: a Load gives the same asset while it lasts (a scene's end takes it).</summary>
 		private static readonly Dictionary<string, GameObject> built = new Dictionary<string, GameObject>();
-		private static GameObject assets;
 
 		public static Object Load(string path)
 		{
@@ -22,32 +20,15 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			if (prefabs.ContainsKey(path)) return Prefab(path);
+			Func<string, GameObject> prefab;
+			GameObject asset;
+			if (built.TryGetValue(path, out asset) && asset != null) return asset;
+			if (prefabs.TryGetValue(Path.GetDirectoryName(path), out prefab)) return built[path] = prefab(Path.GetFileName(path));
 			string dir = Path.GetDirectoryName(Path.Combine(folder, path));
 			if (Directory.Exists(dir))
 				foreach (string file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
 					return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
 			return null;
-		}
-
-		private static GameObject Prefab(string path)
-		{
-			if (assets == null)
-			{
-				assets = new GameObject("Resources");
-				assets.SetActive(false);
-				Object.DontDestroyOnLoad(assets);
-				built.Clear();
-			}
-			GameObject prefab;
-			if (!built.TryGetValue(path, out prefab))
-			{
-				prefab = new GameObject(Path.GetFileName(path));
-				prefab.transform.parent = assets.transform;
-				prefabs[path](prefab);
-				built[path] = prefab;
-			}
-			return prefab;
 		}
 
 		public static T Load<T>(string path) where T : Object
