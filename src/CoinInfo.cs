@@ -25,6 +25,7 @@ public class CoinInfo : MonoBehaviour
 			if (startAnimation == false)
 			{
 				coinText.text = userProfile.Coins.ToString();
+				gemText.text = userProfile.Gems.ToString();
 			}
 		}
 	}

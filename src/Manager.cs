@@ -183,4 +183,15 @@ public static class Manager
 			return popupConfig;
 		}
 	}
+
+	private static PanelManager panelManager;
+
+	public static PanelManager PanelManager
+	{
+		get
+		{
+			if (panelManager == null) panelManager = new PanelManager();
+			return panelManager;
+		}
+	}
 }

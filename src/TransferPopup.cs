@@ -17,8 +17,8 @@ public class TransferPopup : BasicPopup
 		Vector3 initCoinPos, initGemPos;
 
 		
-		TweenPosition tweenTransferCoinPos, tweenTransferGemPos;
-		TweenColor tweenTransferCoinColor, tweenTransferGemColor;
+		[SerializeField]TweenPosition tweenTransferCoinPos, tweenTransferGemPos;
+		[SerializeField]TweenColor tweenTransferCoinColor, tweenTransferGemColor;
 		
 		private Definition def;
 		private Configuration config;
@@ -72,7 +72,7 @@ public class TransferPopup : BasicPopup
 			tweenTransferGemColor.enabled = true;
 		}
 		
-		private void TransferPressed(int gemNum, int coinNmu)
+		public void TransferPressed(int gemNum, int coinNmu)
 		{
 			transferCoinsNum = coinNmu;
 			transferGemNum = gemNum;
@@ -84,6 +84,7 @@ public class TransferPopup : BasicPopup
 				// Shows the balances from before the trade, so the counter animates from the old
 				// values.
 				coinInfo.SetupCoinAnimation(Manager.UserProfileManager.GetSelectedProfile().Gems, Manager.UserProfileManager.GetSelectedProfile().Coins);
+				Manager.M2Wrapper.TransferGemToCoin(this.transferGemNum, this.transferCoinsNum);
 				
 				transferGemEffect.text = "- " + this.transferGemNum.ToString();
 				transferCoinEffect.text = "+ " + this.transferCoinsNum.ToString();

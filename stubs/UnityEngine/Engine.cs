@@ -19,6 +19,10 @@ namespace UnityEngine
 
 		/// <summary>Each scene's root objects, built by the start program's line for that scene.</summary>
 		public static readonly Dictionary<string, System.Action> scenes = new Dictionary<string, System.Action>();
+		/// <summary>What a scene's or a prefab's data holds beyond the scene-data rule (the cells of a list, the parts
+		/// of a prefab), by component type: the start program registers it; it runs when such a component is added,
+		/// after its fields are filled and before its Awake.</summary>
+		public static readonly Dictionary<Type, System.Action<Component>> data = new Dictionary<Type, System.Action<Component>>();
 		/// <summary>How many levels of null scene fields are filled with child objects.</summary>
 		public static int sceneDepth = 3;
 		public static float frameTime = 1f / 30f;
@@ -72,6 +76,8 @@ namespace UnityEngine
 				try { FillSceneFields(c); }
 				finally { fillDepth--; }
 			}
+			System.Action<Component> fill;
+			if (data.TryGetValue(type, out fill)) fill(c);
 			if (c is Behaviour b) Refresh(b);
 			return c;
 		}
