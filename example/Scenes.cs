@@ -11,89 +11,23 @@ public static class Scenes
 	{
 		Engine.scenes["Title"] = () => { Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue"); Button("Options", Manager.SceneManager.gameObject, "OnClickOption"); };
 		Engine.scenes["Loading"] = () => new GameObject("Loading", typeof(Loading));
-		Engine.scenes["UpgradeMenu"] = () => { new GameObject("CoinInfo", typeof(CoinInfo)); Tabs(typeof(UpgradeHero), typeof(UpgradeCreature), typeof(UpgradeSupport), typeof(UpgradeItem)); };
-		Engine.data[typeof(UpgradeHero)] = c => { Row(((UpgradeHero)c).upgardeHeroItem, typeof(UpgradeHeroButton)); Row(((UpgradeHero)c).upgradeSPItem, typeof(UpgradeSPButton)); };
-		Engine.data[typeof(UpgradeCreature)] = c => Row(((UpgradeCreature)c).upgradeCreatureItem, typeof(UpgradeCreatureButton));
-		Engine.data[typeof(UpgradeSupport)] = c => { Row(((UpgradeSupport)c).upgradeCreatureItem, typeof(UpgradeCreatureButton)); Row(((UpgradeSupport)c).upgradeSupportItem, typeof(UpgradeSupportButton)); };
-		Engine.data[typeof(UpgradeItem)] = c => Row(((UpgradeItem)c).upgradeItem, typeof(UpgradeItemButton));
-		Engine.data[typeof(UpgradePopup)] = c => { Cells(c, "infoLabels", 10); Cells(c, "infoTransform", 4); };
-		Engine.data[typeof(ShopPopup)] = c => { Part(c.gameObject, "package").AddComponent<UITable>(); Part(c.gameObject, "freeCoinsBtnGO").AddComponent<BoxCollider>(); Prefab(Part(c.gameObject, "shopPackage")); };
-		Engine.data[typeof(TransferPopup)] = c => Transfers(c, 1, 100, 10, 1100, 50, 6000);
 		Engine.scenes["OP_Hero1"] = Engine.scenes["OP_Hero2"] = Engine.scenes["OP_Hero3"] = Opening;
 		Engine.scenes["Option"] = Option;
 		Engine.scenes["Ending"] = Ending;
-	}
-
-	/// <summary>A prefab the scene's data points to, with its components, kept out of the scene as an asset is: under an
-	/// inactive holder.</summary>
-	private static void Prefab(GameObject prefab, params System.Type[] components)
-	{
-		GameObject assets = new GameObject("Assets");
-		assets.SetActive(false);
-		assets.transform.parent = prefab.transform.parent;
-		prefab.transform.parent = assets.transform;
-		foreach (System.Type type in components) prefab.AddComponent(type);
-	}
-
-	/// <summary>An array field of the scene's data filled with cells: children carrying the element's component.</summary>
-	private static void Cells(Component owner, string field, int count)
-	{
-		FieldInfo info = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		System.Type type = info.FieldType.GetElementType();
-		System.Array cells = System.Array.CreateInstance(type, count);
-		for (int i = 0; i < count; i++)
-		{
-			GameObject cell = new GameObject(type.Name + (i + 1));
-			cell.transform.parent = owner.transform;
-			cells.SetValue(type == typeof(Transform) ? cell.transform : cell.AddComponent(type), i);
-		}
-		info.SetValue(owner, cells);
-	}
-
-	/// <summary>The upgrade menu's tabs: a host with a page on each tab button, each page pointing at the host.</summary>
-	private static void Tabs(params System.Type[] pages)
-	{
-		UITabHost host = new GameObject("Tabs").AddComponent<UITabHost>();
-		foreach (System.Type page in pages)
-		{
-			GameObject tab = new GameObject(page.Name);
-			tab.transform.parent = host.transform;
-			Component c = tab.AddComponent(page);
-			GameObject placeholder = Part(tab, "tabHost");
-			placeholder.SetActive(false);
-			Object.Destroy(placeholder);
-			Set(c, "tabHost", host);
-		}
-	}
-
-	/// <summary>A row prefab of an upgrade tab: its button on a child named "button", whose icon takes a tap for the
-	/// info popup.</summary>
-	private static void Row(GameObject prefab, System.Type button)
-	{
-		Prefab(prefab);
-		GameObject go = new GameObject("button");
-		go.transform.parent = prefab.transform;
-		go.AddComponent(button);
-		UIButtonMessage icon = Part(go, "upgradeIcon").AddComponent<UIButtonMessage>();
-		icon.target = go;
-		icon.functionName = "OnClickIcon";
-	}
-
-	/// <summary>The transfer popup's packages as its prefab lays them out under "package" (gems and coins of each), and
-	/// its coin tween telling the popup when the effect has moved, so the fade follows.</summary>
-	private static void Transfers(Component popup, params int[] gemsAndCoins)
-	{
-		Prefab(Part(popup.gameObject, "transferPackage"));
-		for (int i = 0; i < gemsAndCoins.Length; i += 2)
-		{
-			TransferPackage package = new GameObject("transfer" + gemsAndCoins[i]).AddComponent<TransferPackage>();
-			package.transform.parent = Part(popup.gameObject, "package").transform;
-			package.gemNum = gemsAndCoins[i];
-			package.coinNum = gemsAndCoins[i + 1];
-		}
-		TweenPosition tween = Part(popup.gameObject, "tweenTransferCoinPos").GetComponent<TweenPosition>();
-		tween.eventReceiver = popup.gameObject;
-		tween.callWhenFinished = "EndCoinPosTransfer";
+		Engine.scenes["Map"] = () => { new GameObject("Map", typeof(MapPanel)); DungeonIcons(); };
+		Engine.data[typeof(MapPanel)] = c => MapPrefabs((MapPanel)c);
+		Engine.data[typeof(DailyRewardPopup)] = c => Set(c, "dailyRewardContentList", Cells(c, typeof(DailyRewardContent), DailyRewardManager.GIFT_DAYS));
+		Engine.scenes["SelectionMenu"] = () => { new GameObject("InfoPanel", typeof(InfoPanel)); Button("Back", Manager.SceneManager.gameObject, "OnClickBack"); Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue"); };
+		Engine.data[typeof(InfoPanel)] = c => InfoPanelData((InfoPanel)c);
+		Engine.scenes["UpgradeMenu"] = () => { new GameObject("UpgradePanel", typeof(UpgradePanel)); new GameObject("CoinInfo", typeof(CoinInfo)); Tabs(typeof(UpgradeHero), typeof(UpgradeCreature), typeof(UpgradeSupport), typeof(UpgradeItem)); };
+		Engine.data[typeof(UpgradeHero)] = c => UpgradeTab(c, "upgardeHeroItem", typeof(UpgradeHeroButton), "upgradeSPItem", typeof(UpgradeSPButton));
+		Engine.data[typeof(UpgradeCreature)] = c => UpgradeTab(c, "upgradeCreatureItem", typeof(UpgradeCreatureButton));
+		Engine.data[typeof(UpgradeSupport)] = c => UpgradeTab(c, "upgradeCreatureItem", typeof(UpgradeCreatureButton), "upgradeSupportItem", typeof(UpgradeSupportButton));
+		Engine.data[typeof(UpgradeItem)] = c => UpgradeTab(c, "upgradeItem", typeof(UpgradeItemButton));
+		Engine.data[typeof(UpgradePopup)] = c => { Set(c, "infoLabels", Cells(c, typeof(UILabel), 10)); Set(c, "infoTransform", Cells(c, typeof(Transform), 4)); };
+		Engine.data[typeof(ShopPopup)] = c => ShopData((ShopPopup)c);
+		Engine.data[typeof(TransferPopup)] = c => TransferData((TransferPopup)c, 1, 100, 10, 1100, 50, 6000);
+		Resources.prefabs["Prefabs/Creatures/Enemies/Units"] = key => Prefab(new GameObject("Assets"), key, typeof(SkeletonAnimation), typeof(PlayMakerFSM), typeof(Character), "HUD");
 	}
 
 	/// <summary>A button as NGUI's UIButtonMessage makes one: a tap sends the function to the target.</summary>
@@ -211,6 +145,120 @@ public static class Scenes
 	/// <summary>Sets a serialized field, as the scene data would.</summary>
 	private static void Set(Component component, string field, object value)
 	{
-		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
+	}
+
+	/// <summary>A prefab: an object with its components (and named children) under a holder kept inactive, out of the
+	/// scene, as an asset is.</summary>
+	private static GameObject Prefab(GameObject holder, string name, params object[] parts)
+	{
+		holder.SetActive(false);
+		GameObject prefab = Part(holder, name);
+		foreach (object part in parts)
+		{
+			if (part is string child) Part(prefab, child);
+			else prefab.AddComponent((System.Type)part);
+		}
+		return prefab;
+	}
+
+	/// <summary>Children of the owner, each carrying the component, as the cells of a list.</summary>
+	private static System.Array Cells(Component owner, System.Type type, int count)
+	{
+		System.Array cells = System.Array.CreateInstance(type, count);
+		for (int i = 0; i < count; i++)
+		{
+			GameObject cell = Part(owner.gameObject, type.Name + (i + 1));
+			cells.SetValue(type == typeof(Transform) ? cell.transform : cell.AddComponent(type), i);
+		}
+		return cells;
+	}
+
+	private static void MapPrefabs(MapPanel map)
+	{
+		map.pointPrefabs = Prefab(Part(map.gameObject, "Assets"), "pointPrefabs", typeof(UISprite), typeof(UIEnhancedImageButton), typeof(BoxCollider));
+		map.linePrefabs = Prefab(Part(map.gameObject, "Assets"), "linePrefabs", typeof(UISprite));
+	}
+
+	/// <summary>The dungeon icons beside the map, set up as the dungeon choice would set them: each one selected, so a
+	/// locked one takes a tap.</summary>
+	private static void DungeonIcons()
+	{
+		for (int id = 1; id <= Manager.DungeonConfig.GetTotalDungeons(); id++)
+		{
+			DungeonIcon icon = new GameObject("Dungeon" + id, typeof(UIImageButton), typeof(BoxCollider)).AddComponent<DungeonIcon>();
+			icon.setupIcon(Manager.DungeonConfig.getDungeonSetting(id), id - 1);
+			icon.ChangeIcon(true, false);
+		}
+	}
+
+	/// <summary>The info panel starts hidden to the right and slides on its own object; its enemy slots are named as
+	/// the levels' DisplayEnemy entries.</summary>
+	private static void InfoPanelData(InfoPanel panel)
+	{
+		TweenPosition tween = panel.gameObject.AddComponent<TweenPosition>();
+		tween.enabled = false;
+		Set(panel, "panelTween", tween);
+		panel.transform.localPosition = new Vector3(400f, 0f, 0f);
+		Set(panel, "hideInfoPos", panel.transform.localPosition);
+		GameObject slots = Part(panel.gameObject, "enemyPosTrans");
+		Set(panel, "enemyPosTrans", slots.transform);
+		Part(slots, "1");
+		Part(slots, "2");
+	}
+
+	/// <summary>The upgrade menu's tabs: a host with the pages below it, each on its tab button.</summary>
+	private static void Tabs(params System.Type[] pages)
+	{
+		GameObject host = new GameObject("Tabs", typeof(UITabHost));
+		foreach (System.Type page in pages)
+		{
+			Part(host, page.Name).AddComponent(page);
+		}
+	}
+
+	/// <summary>An upgrade tab's data: its host, and its row prefabs by field, each with its button on a child "button"
+	/// whose icon takes a tap for the info popup.</summary>
+	private static void UpgradeTab(Component page, params object[] rows)
+	{
+		Set(page, "tabHost", NGUITools.FindInParents<UITabHost>(page.gameObject));
+		for (int i = 0; i < rows.Length; i += 2)
+		{
+			GameObject row = Prefab(Part(page.gameObject, "Assets"), (string)rows[i], "button");
+			GameObject button = Part(row, "button");
+			button.AddComponent((System.Type)rows[i + 1]);
+			UIButtonMessage icon = Part(button, "upgradeIcon").AddComponent<UIButtonMessage>();
+			icon.target = button;
+			icon.functionName = "OnClickIcon";
+			Set(page, (string)rows[i], row);
+		}
+	}
+
+	/// <summary>The shop's package holder, laid out as a table, its free-gems button and its package prefab.</summary>
+	private static void ShopData(ShopPopup shop)
+	{
+		Set(shop, "package", Part(shop.gameObject, "package").AddComponent<UITable>().transform);
+		Set(shop, "freeCoinsBtnGO", Part(shop.gameObject, "freeCoinsBtnGO"));
+		Part(shop.gameObject, "freeCoinsBtnGO").AddComponent<BoxCollider>();
+		Set(shop, "shopPackage", Prefab(Part(shop.gameObject, "Assets"), "shopPackage", typeof(ShopPackage)).GetComponent<ShopPackage>());
+	}
+
+	/// <summary>The transfer popup's packages as its prefab lays them out under "package" (gems and coins of each), and
+	/// its coin tween telling the popup when the effect has moved, so the fade follows.</summary>
+	private static void TransferData(TransferPopup popup, params int[] gemsAndCoins)
+	{
+		Set(popup, "transferPackage", Prefab(Part(popup.gameObject, "Assets"), "transferPackage", typeof(TransferPackage)).GetComponent<TransferPackage>());
+		GameObject package = Part(popup.gameObject, "package");
+		Set(popup, "package", package.transform);
+		for (int i = 0; i < gemsAndCoins.Length; i += 2)
+		{
+			TransferPackage transfer = Part(package, "transfer" + gemsAndCoins[i]).AddComponent<TransferPackage>();
+			transfer.gemNum = gemsAndCoins[i];
+			transfer.coinNum = gemsAndCoins[i + 1];
+		}
+		TweenPosition tween = Part(popup.gameObject, "tweenTransferCoinPos").AddComponent<TweenPosition>();
+		tween.eventReceiver = popup.gameObject;
+		tween.callWhenFinished = "EndCoinPosTransfer";
+		Set(popup, "tweenTransferCoinPos", tween);
 	}
 }

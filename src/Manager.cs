@@ -194,4 +194,15 @@ public static class Manager
 			return panelManager;
 		}
 	}
+
+	private static DailyRewardManager dailyRewardManager;
+
+	public static DailyRewardManager DailyRewardManager
+	{
+		get
+		{
+			if (dailyRewardManager == null) dailyRewardManager = new DailyRewardManager();
+			return dailyRewardManager;
+		}
+	}
 }

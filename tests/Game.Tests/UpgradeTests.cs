@@ -55,10 +55,35 @@ public class UpgradeTests
 	}
 
 	[Fact]
-	public void TheMenuShowsTheBalancesAndEachTabsRowsWithPriceLockLevelAndMax()
+	public void ContinueAndBackLeaveTheMenuAndEscapeClosesAPopupBeforeGoingBack()
+	{
+		Play.NewGame();
+		Manager.UserProfileManager.isWatchedOpening = true;
+		Play.Tap("Continue");
+		Play.Reach("UpgradeMenu");
+		Play.Tap("continueButton");
+		Play.Reach("Map");
+		Manager.SceneManager.OnClickBack();
+		Play.Reach("UpgradeMenu");
+		Play.Tap("backButton");
+		Play.Reach("Title");
+		Play.Tap("Continue");
+		Play.Reach("UpgradeMenu");
+		Play.Tap(Row("UpgradeHero", "Hero_Hero1") + "/upgradeIcon");
+		Player.Command("escape", null);
+		Play.Wait(0.5f);
+		Assert.False(Manager.PopupManager.IsShowing);
+		Assert.Equal("UpgradeMenu", Application.loadedLevelName);
+		Player.Command("escape", null);
+		Play.Reach("Title");
+	}
+
+	[Fact]
+	public void TheMenuShowsTheStageTheBalancesAndEachTabsRowsWithPriceLockLevelAndMax()
 	{
 		NewGame(120, 7).HeroLevel = 3;
 		Open();
+		Assert.Equal("Stage 1", Play.Find<UILabel>("UpgradePanel/stageLabel").text);
 		Assert.Equal("120", Play.Find<UILabel>("CoinInfo/coinText").text);
 		Assert.Equal("7", Play.Find<UILabel>("CoinInfo/gemText").text);
 		Assert.Equal("Max", Text("UpgradeHero", "Hero_Hero1", "buyAmountLabel"));
