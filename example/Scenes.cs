@@ -19,6 +19,14 @@ public static class Scenes
 		Engine.data[typeof(DailyRewardPopup)] = c => Set(c, "dailyRewardContentList", Cells(c, typeof(DailyRewardContent), DailyRewardManager.GIFT_DAYS));
 		Engine.scenes["SelectionMenu"] = () => { new GameObject("InfoPanel", typeof(InfoPanel)); Button("Back", Manager.SceneManager.gameObject, "OnClickBack"); Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue"); };
 		Engine.data[typeof(InfoPanel)] = c => InfoPanelData((InfoPanel)c);
+		Engine.scenes["UpgradeMenu"] = () => { new GameObject("UpgradePanel", typeof(UpgradePanel)); new GameObject("CoinInfo", typeof(CoinInfo)); Tabs(typeof(UpgradeHero), typeof(UpgradeCreature), typeof(UpgradeSupport), typeof(UpgradeItem)); };
+		Engine.data[typeof(UpgradeHero)] = c => UpgradeTab(c, "upgardeHeroItem", typeof(UpgradeHeroButton), "upgradeSPItem", typeof(UpgradeSPButton));
+		Engine.data[typeof(UpgradeCreature)] = c => UpgradeTab(c, "upgradeCreatureItem", typeof(UpgradeCreatureButton));
+		Engine.data[typeof(UpgradeSupport)] = c => UpgradeTab(c, "upgradeCreatureItem", typeof(UpgradeCreatureButton), "upgradeSupportItem", typeof(UpgradeSupportButton));
+		Engine.data[typeof(UpgradeItem)] = c => UpgradeTab(c, "upgradeItem", typeof(UpgradeItemButton));
+		Engine.data[typeof(UpgradePopup)] = c => { Set(c, "infoLabels", Cells(c, typeof(UILabel), 10)); Set(c, "infoTransform", Cells(c, typeof(Transform), 4)); };
+		Engine.data[typeof(ShopPopup)] = c => ShopData((ShopPopup)c);
+		Engine.data[typeof(TransferPopup)] = c => TransferData((TransferPopup)c, 1, 100, 10, 1100, 50, 6000);
 		Resources.prefabs["Prefabs/Creatures/Enemies/Units"] = key => Prefab(new GameObject("Assets"), key, typeof(SkeletonAnimation), typeof(PlayMakerFSM), typeof(Character), "HUD");
 	}
 
@@ -137,7 +145,7 @@ public static class Scenes
 	/// <summary>Sets a serialized field, as the scene data would.</summary>
 	private static void Set(Component component, string field, object value)
 	{
-		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
 	}
 
 	/// <summary>A prefab: an object with its components (and named children) under a holder kept inactive, out of the
@@ -160,7 +168,8 @@ public static class Scenes
 		System.Array cells = System.Array.CreateInstance(type, count);
 		for (int i = 0; i < count; i++)
 		{
-			cells.SetValue(Part(owner.gameObject, type.Name + (i + 1)).AddComponent(type), i);
+			GameObject cell = Part(owner.gameObject, type.Name + (i + 1));
+			cells.SetValue(type == typeof(Transform) ? cell.transform : cell.AddComponent(type), i);
 		}
 		return cells;
 	}
@@ -196,5 +205,60 @@ public static class Scenes
 		Set(panel, "enemyPosTrans", slots.transform);
 		Part(slots, "1");
 		Part(slots, "2");
+	}
+
+	/// <summary>The upgrade menu's tabs: a host with the pages below it, each on its tab button.</summary>
+	private static void Tabs(params System.Type[] pages)
+	{
+		GameObject host = new GameObject("Tabs", typeof(UITabHost));
+		foreach (System.Type page in pages)
+		{
+			Part(host, page.Name).AddComponent(page);
+		}
+	}
+
+	/// <summary>An upgrade tab's data: its host, and its row prefabs by field, each with its button on a child "button"
+	/// whose icon takes a tap for the info popup.</summary>
+	private static void UpgradeTab(Component page, params object[] rows)
+	{
+		Set(page, "tabHost", NGUITools.FindInParents<UITabHost>(page.gameObject));
+		for (int i = 0; i < rows.Length; i += 2)
+		{
+			GameObject row = Prefab(Part(page.gameObject, "Assets"), (string)rows[i], "button");
+			GameObject button = Part(row, "button");
+			button.AddComponent((System.Type)rows[i + 1]);
+			UIButtonMessage icon = Part(button, "upgradeIcon").AddComponent<UIButtonMessage>();
+			icon.target = button;
+			icon.functionName = "OnClickIcon";
+			Set(page, (string)rows[i], row);
+		}
+	}
+
+	/// <summary>The shop's package holder, laid out as a table, its free-gems button and its package prefab.</summary>
+	private static void ShopData(ShopPopup shop)
+	{
+		Set(shop, "package", Part(shop.gameObject, "package").AddComponent<UITable>().transform);
+		Set(shop, "freeCoinsBtnGO", Part(shop.gameObject, "freeCoinsBtnGO"));
+		Part(shop.gameObject, "freeCoinsBtnGO").AddComponent<BoxCollider>();
+		Set(shop, "shopPackage", Prefab(Part(shop.gameObject, "Assets"), "shopPackage", typeof(ShopPackage)).GetComponent<ShopPackage>());
+	}
+
+	/// <summary>The transfer popup's packages as its prefab lays them out under "package" (gems and coins of each), and
+	/// its coin tween telling the popup when the effect has moved, so the fade follows.</summary>
+	private static void TransferData(TransferPopup popup, params int[] gemsAndCoins)
+	{
+		Set(popup, "transferPackage", Prefab(Part(popup.gameObject, "Assets"), "transferPackage", typeof(TransferPackage)).GetComponent<TransferPackage>());
+		GameObject package = Part(popup.gameObject, "package");
+		Set(popup, "package", package.transform);
+		for (int i = 0; i < gemsAndCoins.Length; i += 2)
+		{
+			TransferPackage transfer = Part(package, "transfer" + gemsAndCoins[i]).AddComponent<TransferPackage>();
+			transfer.gemNum = gemsAndCoins[i];
+			transfer.coinNum = gemsAndCoins[i + 1];
+		}
+		TweenPosition tween = Part(popup.gameObject, "tweenTransferCoinPos").AddComponent<TweenPosition>();
+		tween.eventReceiver = popup.gameObject;
+		tween.callWhenFinished = "EndCoinPosTransfer";
+		Set(popup, "tweenTransferCoinPos", tween);
 	}
 }

@@ -184,6 +184,17 @@ public static class Manager
 		}
 	}
 
+	private static PanelManager panelManager;
+
+	public static PanelManager PanelManager
+	{
+		get
+		{
+			if (panelManager == null) panelManager = new PanelManager();
+			return panelManager;
+		}
+	}
+
 	private static DailyRewardManager dailyRewardManager;
 
 	public static DailyRewardManager DailyRewardManager

@@ -319,7 +319,7 @@ public class UpgradePopup : BasicPopup
 			// Enum.Parse accepts a name or a numeric string and throws on anything else.
 			BuyUnit buyCurrency = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), buyUnit);
 			
-			buyUnitIcon.spriteName = (int)buyCurrency == 0 ? "icon_gems" : "icon_gems";
+			buyUnitIcon.spriteName = (int)buyCurrency == 0 ? "icon_coins" : "icon_gems";
 			buyUnitIcon.MakePixelPerfect();
 
 			// Currency 0 compares against coins and any other value against gems.
