@@ -16,10 +16,15 @@ public class LobbyPopup : BasicPopup {
 	public delegate void TimesUpHandler();
 	public TimesUpHandler timesupHandler;
 	
+	public override void SetupUI(System.Collections.Hashtable pAttributeHash) {
+		base.SetupUI(pAttributeHash);
+		countDownLimit = float.Parse((string)pAttributeHash["CountDownSecond"] ?? "0");
+	}
+	
 	public override void FinishShow() {
 		base.FinishShow();
 		
-		// countDownLimit starts at 0, so no countdown runs unless something sets it above 0.
+		// The countdown runs only for a popup given a "CountDownSecond" above 0.
 		if(countDownLimit > 0) {
 			iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", countDownLimit, "time", countDownLimit, 
 			                                       "easetype", iTween.EaseType.linear, "onupdate", "UpdateCountDown", "oncomplete", "CompleteCountDown"));

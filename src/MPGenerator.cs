@@ -343,14 +343,14 @@ public class MPGenerator : MonoBehaviour
         if (!Manager.RequestManager.CheckCustomRequestCode(CustomRequest.UpgradeMP, evData))
             return;
 
-        if (!evData.Contains((byte)ParamKeyUpgradeMP.IsFromOwner))
+        if (!evData.Contains((int)ParamKeyUpgradeMP.IsFromOwner))
         {
             Debug.Log("Require ParamKeyDataSync not found");
             return;
         }
         // A request flagged as from the owner only plays the effect; otherwise the upgrade runs
         // here and a response is sent.
-        bool isFromOwner = (bool)evData[(byte)ParamKeyUpgradeMP.IsFromOwner];
+        bool isFromOwner = (bool)evData[(int)ParamKeyUpgradeMP.IsFromOwner];
         if (isFromOwner)
         {
             PlayUpLevelEffect(UnitOwner.Enemy);

@@ -50,6 +50,8 @@ public static class Manager
 				managerObject.AddComponent<AudioEngine>();
 				managerObject.AddComponent<UpgradeManager>();
 				managerObject.AddComponent<M2Wrapper>();
+				managerObject.AddComponent<PhotonNetworkManager>();
+				managerObject.AddComponent<NetworkEventManager>();
 			}
 			return managerObject;
 		}
@@ -181,6 +183,47 @@ public static class Manager
 		{
 			if (popupConfig == null) popupConfig = new PopupConfiguration();
 			return popupConfig;
+		}
+	}
+
+	private static RequestManager requestManager;
+	private static ResponseManager responseManager;
+	private static FacebookWrapper facebookWrapper;
+
+	public static PhotonNetworkManager PhotonNetworkManager
+	{
+		get { return ManagerObject.GetComponent<PhotonNetworkManager>(); }
+	}
+
+	public static NetworkEventManager NetworkEventManager
+	{
+		get { return ManagerObject.GetComponent<NetworkEventManager>(); }
+	}
+
+	public static RequestManager RequestManager
+	{
+		get
+		{
+			if (requestManager == null) requestManager = new RequestManager();
+			return requestManager;
+		}
+	}
+
+	public static ResponseManager ResponseManager
+	{
+		get
+		{
+			if (responseManager == null) responseManager = new ResponseManager();
+			return responseManager;
+		}
+	}
+
+	public static FacebookWrapper FacebookWrapper
+	{
+		get
+		{
+			if (facebookWrapper == null) facebookWrapper = new FacebookWrapper();
+			return facebookWrapper;
 		}
 	}
 }

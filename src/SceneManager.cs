@@ -78,6 +78,7 @@ public class SceneManager : MonoBehaviour
 			LoadSceneWithLoadingScreen(Scene.SelectionMenu);
 			break;
 		case Scene.SelectionMenu:
+		case Scene.Lobby:
 			LoadSceneWithLoadingScreen(Scene.PlayGame);
 			break;
 		}
@@ -94,11 +95,20 @@ public class SceneManager : MonoBehaviour
 			LoadSceneWithLoadingScreen(Scene.UpgradeMenu);
 			break;
 		case Scene.SelectionMenu:
+		case Scene.Lobby:
 			LoadSceneWithLoadingScreen(Scene.Map);
 			break;
 		case Scene.Option:
 			LoadSceneWithLoadingScreen(lastScene);
 			break;
 		}
+	}
+
+	/// <summary>
+	/// The map's lobby button leads to the PVP lobby.
+	/// </summary>
+	public void OnClickLobby()
+	{
+		LoadSceneWithLoadingScreen(Scene.Lobby);
 	}
 }

@@ -423,9 +423,12 @@ namespace UnityEngine
 				go.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
 		}
 
-		/// <summary>Saves PlayerPrefs and forgets every object, as a new start of the program.</summary>
+		/// <summary>Quits the running program (OnApplicationQuit), saves PlayerPrefs and forgets every object, as a new
+		/// start of the program.</summary>
 		public static void Reset()
 		{
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (b.live) Messages.Send(b, "OnApplicationQuit", null);
 			PlayerPrefs.Save();
 			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
 			foreach (MonoBehaviour b in behaviours) b.destroyed = true;

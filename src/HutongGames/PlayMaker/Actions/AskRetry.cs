@@ -335,13 +335,13 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            if (!evData.ContainsKey(ParamKeyRetry.Retry))
+            if (!evData.ContainsKey((int)ParamKeyRetry.Retry))
             {
                 Debug.Log("ParamKeyRetry.Retry not found");
                 return;
             }
 
-            bool opponentRetry = (bool)evData[ParamKeyRetry.Retry];
+            bool opponentRetry = (bool)evData[(int)ParamKeyRetry.Retry];
 
             // If we already answered, the opponent's answer changes nothing shown; otherwise an
             // opponent yes reopens the popup with their request text.

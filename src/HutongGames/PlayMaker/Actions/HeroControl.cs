@@ -312,9 +312,9 @@ namespace HutongGames.PlayMaker.Actions
             {
                 return;
             }
-            if (!(evData.Contains(ParamKeyBasic.Sender)
-              && evData.Contains(ParamKeySPAttack.SPIndex)
-              && evData.Contains(ParamKeySPAttack.Position)))
+            if (!(evData.Contains((int)ParamKeyBasic.Sender)
+              && evData.Contains((int)ParamKeySPAttack.SPIndex)
+              && evData.Contains((int)ParamKeySPAttack.Position)))
             {
                 Debug.Log("Require ParamKeySPAttack not found");
                 return;

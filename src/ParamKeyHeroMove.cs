@@ -1,0 +1,8 @@
+/// <summary>
+/// Keys of a hero move request.
+/// </summary>
+public enum ParamKeyHeroMove
+{
+	Direction,
+	Position
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Keys of a rematch answer.
+/// </summary>
+public enum ParamKeyRetry
+{
+	Retry
+}
