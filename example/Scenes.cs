@@ -14,7 +14,16 @@ public static class Scenes
 		Engine.scenes["OP_Hero1"] = Engine.scenes["OP_Hero2"] = Engine.scenes["OP_Hero3"] = Opening;
 		Engine.scenes["Option"] = Option;
 		Engine.scenes["Ending"] = Ending;
-		Engine.scenes["Lobby"] = () => LobbyScene(new GameObject("Lobby", typeof(Lobby), typeof(EnergyBar)).GetComponent<Lobby>());
+		Engine.scenes["Map"] = () => { new GameObject("Map", typeof(MapPanel)); DungeonIcons(); Button("LobbyButton", Manager.SceneManager.gameObject, "OnClickLobby").AddComponent<LobbyButton>(); };
+		Engine.data[typeof(MapPanel)] = c => MapPrefabs((MapPanel)c);
+		Engine.data[typeof(DailyRewardPopup)] = c => Set(c, "dailyRewardContentList", Cells(c, typeof(DailyRewardContent), DailyRewardManager.GIFT_DAYS));
+		Engine.scenes["SelectionMenu"] = () => { new GameObject("InfoPanel", typeof(InfoPanel)); Button("Back", Manager.SceneManager.gameObject, "OnClickBack"); Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue"); };
+		Engine.data[typeof(InfoPanel)] = c => InfoPanelData((InfoPanel)c);
+		Resources.prefabs["Prefabs/Creatures/Enemies/Units"] = key => Prefab(new GameObject("Assets"), key, typeof(SkeletonAnimation), typeof(PlayMakerFSM), typeof(Character), "HUD");
+		Engine.scenes["Lobby"] = () => { new GameObject("Lobby", typeof(Lobby), typeof(EnergyBar)); new GameObject("inviteFriendButton", typeof(InviteFriendButton)); };
+		Engine.data[typeof(FriendList)] = c => Set(c, "friendListItemObject", Prefab(Part(c.gameObject, "Assets"), "friendListItemObject", typeof(FriendListItem)));
+		Engine.data[typeof(JoinButton)] = c => Set(c, "button", Part(c.gameObject, "button").AddComponent<UISprite>().gameObject.AddComponent<UIButton>());
+		Engine.data[typeof(InviteFriendButton)] = c => Set(c, "lobby", Object.FindObjectOfType<Lobby>());
 	}
 
 	/// <summary>A button as NGUI's UIButtonMessage makes one: a tap sends the function to the target.</summary>
@@ -135,28 +144,61 @@ public static class Scenes
 		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
 	}
 
-	/// <summary>The lobby's data beyond the scene-data rule: the friend list's item prefab, whose join button colors its
-	/// background, and the invite button, which points at the lobby.</summary>
-	private static void LobbyScene(Lobby lobby)
+	/// <summary>A prefab: an object with its components (and named children) under a holder kept inactive, out of the
+	/// scene, as an asset is.</summary>
+	private static GameObject Prefab(GameObject holder, string name, params object[] parts)
 	{
-		GameObject item = Part(lobby.FriendList.gameObject, "friendListItemObject");
-		Prefab(item, typeof(FriendListItem));
-		item.GetComponentsInChildren<UIButton>(true)[0].gameObject.AddComponent<UISprite>();
-		InviteFriendButton invite = new GameObject("inviteFriendButton").AddComponent<InviteFriendButton>();
-		GameObject made = Part(invite.gameObject, "lobby");
-		made.SetActive(false);
-		Object.Destroy(made);
-		Set(invite, "lobby", lobby);
+		holder.SetActive(false);
+		GameObject prefab = Part(holder, name);
+		foreach (object part in parts)
+		{
+			if (part is string child) Part(prefab, child);
+			else prefab.AddComponent((System.Type)part);
+		}
+		return prefab;
 	}
 
-	/// <summary>A prefab the scene's data points to, with its components, kept out of the scene as an asset is: under an
-	/// inactive holder.</summary>
-	private static void Prefab(GameObject prefab, params System.Type[] components)
+	/// <summary>Children of the owner, each carrying the component, as the cells of a list.</summary>
+	private static System.Array Cells(Component owner, System.Type type, int count)
 	{
-		GameObject assets = new GameObject("Assets");
-		assets.SetActive(false);
-		assets.transform.parent = prefab.transform.parent;
-		prefab.transform.parent = assets.transform;
-		foreach (System.Type type in components) prefab.AddComponent(type);
+		System.Array cells = System.Array.CreateInstance(type, count);
+		for (int i = 0; i < count; i++)
+		{
+			cells.SetValue(Part(owner.gameObject, type.Name + (i + 1)).AddComponent(type), i);
+		}
+		return cells;
+	}
+
+	private static void MapPrefabs(MapPanel map)
+	{
+		map.pointPrefabs = Prefab(Part(map.gameObject, "Assets"), "pointPrefabs", typeof(UISprite), typeof(UIEnhancedImageButton), typeof(BoxCollider));
+		map.linePrefabs = Prefab(Part(map.gameObject, "Assets"), "linePrefabs", typeof(UISprite));
+	}
+
+	/// <summary>The dungeon icons beside the map, set up as the dungeon choice would set them: each one selected, so a
+	/// locked one takes a tap.</summary>
+	private static void DungeonIcons()
+	{
+		for (int id = 1; id <= Manager.DungeonConfig.GetTotalDungeons(); id++)
+		{
+			DungeonIcon icon = new GameObject("Dungeon" + id, typeof(UIImageButton), typeof(BoxCollider)).AddComponent<DungeonIcon>();
+			icon.setupIcon(Manager.DungeonConfig.getDungeonSetting(id), id - 1);
+			icon.ChangeIcon(true, false);
+		}
+	}
+
+	/// <summary>The info panel starts hidden to the right and slides on its own object; its enemy slots are named as
+	/// the levels' DisplayEnemy entries.</summary>
+	private static void InfoPanelData(InfoPanel panel)
+	{
+		TweenPosition tween = panel.gameObject.AddComponent<TweenPosition>();
+		tween.enabled = false;
+		Set(panel, "panelTween", tween);
+		panel.transform.localPosition = new Vector3(400f, 0f, 0f);
+		Set(panel, "hideInfoPos", panel.transform.localPosition);
+		GameObject slots = Part(panel.gameObject, "enemyPosTrans");
+		Set(panel, "enemyPosTrans", slots.transform);
+		Part(slots, "1");
+		Part(slots, "2");
 	}
 }

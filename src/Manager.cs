@@ -186,6 +186,17 @@ public static class Manager
 		}
 	}
 
+	private static DailyRewardManager dailyRewardManager;
+
+	public static DailyRewardManager DailyRewardManager
+	{
+		get
+		{
+			if (dailyRewardManager == null) dailyRewardManager = new DailyRewardManager();
+			return dailyRewardManager;
+		}
+	}
+
 	private static RequestManager requestManager;
 	private static ResponseManager responseManager;
 	private static FacebookWrapper facebookWrapper;

@@ -19,6 +19,10 @@ namespace UnityEngine
 
 		/// <summary>Each scene's root objects, built by the start program's line for that scene.</summary>
 		public static readonly Dictionary<string, System.Action> scenes = new Dictionary<string, System.Action>();
+		/// <summary>What a scene's or a prefab's data holds beyond the scene-data rule (the cells of a list, a prefab,
+		/// a position), by component type: the start program registers it; it runs when such a component is added,
+		/// before the rule fills the fields it left null, and before Awake.</summary>
+		public static readonly Dictionary<Type, System.Action<Component>> data = new Dictionary<Type, System.Action<Component>>();
 		/// <summary>How many levels of null scene fields are filled with child objects.</summary>
 		public static int sceneDepth = 3;
 		public static float frameTime = 1f / 30f;
@@ -66,6 +70,8 @@ namespace UnityEngine
 			c.go = go;
 			go.components.Add(c);
 			if (c is MonoBehaviour mb) behaviours.Add(mb);
+			System.Action<Component> fill;
+			if (data.TryGetValue(type, out fill)) fill(c);
 			if (fillDepth < sceneDepth)
 			{
 				fillDepth++;
