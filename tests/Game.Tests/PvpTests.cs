@@ -41,7 +41,9 @@ public class PvpTests : IDisposable
 	private static Lobby EnterLobby(bool facebookSession)
 	{
 		FacebookManager.sessionAnswer = () => facebookSession;
-		Manager.SceneManager.OnClickLobby();
+		Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.Map);
+		Play.Reach("Map");
+		Play.Tap("LobbyButton");
 		Play.Reach("Lobby");
 		return Play.Find<Lobby>("Lobby");
 	}
