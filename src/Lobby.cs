@@ -58,6 +58,12 @@ public class Lobby : MonoBehaviour
 
 		Manager.PhotonNetworkManager.EventHandler += HandleNetworkEvent;
 		Manager.PhotonNetworkManager.Connect();
+		// Back from a battle whose rematch was wanted, the room may still hold both players; any other room is left.
+		CheckOpponent();
+		if (showLobby)
+		{
+			Manager.PhotonNetworkManager.LeaveRoom();
+		}
 	}
 
 	void OnDestroy()
@@ -191,14 +197,15 @@ public class Lobby : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Once the other side of the room has written its profile, the battle is PVP against it.
+	/// Once the other side of the room has written its profile, the battle is PVP against it, if the energy is there.
 	/// </summary>
 	private void CheckOpponent()
 	{
 		PhotonNetworkManager network = Manager.PhotonNetworkManager;
 		Room room = network.CurrentRoom;
 		string side = network.IsHost() ? CLIENT : HOST;
-		if (!showLobby || room == null || room.PlayerCount < PhotonNetworkManager.MAX_PLAYERS || room.CustomProperties[side + "Player"] == null)
+		if (!showLobby || room == null || room.PlayerCount < PhotonNetworkManager.MAX_PLAYERS || room.CustomProperties[side + "Player"] == null
+			|| !Manager.UserProfileManager.EnoughPvpPoint())
 		{
 			return;
 		}

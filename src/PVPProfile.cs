@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A side of a PVP battle: the player, from the selected hero's profile, or a generated opponent for a battle
-/// against the computer, with a random hero and the player's own army.
+/// against the computer, with a random hero and the player's own army (or, while that is empty, its unlocked units).
 /// </summary>
 public class PVPProfile
 {
@@ -25,5 +25,13 @@ public class PVPProfile
 		PlayerName = generated ? "CPU" : "Player";
 		PlayerPic = string.Empty;
 		SelectedSummonArmy = new List<string>(profile.SelectedSummonArmy);
+		if (generated && !SelectedSummonArmy.Exists(key => key != "Lock"))
+		{
+			// A player whose army is still empty meets the units it has unlocked.
+			foreach (Definition unit in Manager.ArmyUnitConfig.GetSummonableUnitList())
+			{
+				if (profile.AllArmyLevel[unit.Key].LevelNum != "-1") SelectedSummonArmy.Add(unit.Key);
+			}
+		}
 	}
 }

@@ -44,13 +44,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		client.PlayerJoined += player => Raise(PhotonNetworkEvent.PlayerJoined, player);
 		client.PlayerLeft += player => Raise(PhotonNetworkEvent.PlayerLeft, player);
 		client.RoomListUpdated += () => Raise(PhotonNetworkEvent.RoomListUpdated, null);
-		client.EventReceived += (eventCode, evData) =>
-		{
-			if (CustomEventHandler != null)
-			{
-				CustomEventHandler(eventCode, evData);
-			}
-		};
+		client.EventReceived += ReceiveEvent;
 	}
 
 	void Update()
@@ -99,14 +93,11 @@ public class PhotonNetworkManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends a game event to the other player of the room. The table carries the event's code under
-	/// ParamKeyBasic.Code, written by number as it arrives, so a received table that is sent on as another event no
-	/// longer reads as the first.
+	/// Sends a game event to the other player of the room.
 	/// </summary>
 	public void SendEvent(byte eventCode, Hashtable evData)
 	{
-		evData[(int)ParamKeyBasic.Code] = (int)eventCode;
-		client.OpRaiseEvent(eventCode, evData);
+		client.OpRaiseEvent(eventCode, Stamped(eventCode, evData));
 	}
 
 	/// <summary>
@@ -115,6 +106,29 @@ public class PhotonNetworkManager : MonoBehaviour
 	public bool IsEvent(byte eventCode, Hashtable evData)
 	{
 		return object.Equals(evData[(int)ParamKeyBasic.Code], (int)eventCode);
+	}
+
+	/// <summary>
+	/// Hands a game event to this device's handlers, as one from the other player is handed.
+	/// </summary>
+	public void ReceiveEvent(byte eventCode, Hashtable evData)
+	{
+		if (CustomEventHandler != null)
+		{
+			CustomEventHandler(eventCode, Stamped(eventCode, evData));
+		}
+	}
+
+	/// <summary>
+	/// A copy of the table that carries the event's code under ParamKeyBasic.Code, written by number as it arrives;
+	/// the caller's table is left as it is, so an answer sent on a received table does not change it for the other
+	/// handlers of that event.
+	/// </summary>
+	private Hashtable Stamped(byte eventCode, Hashtable evData)
+	{
+		Hashtable stamped = (Hashtable)evData.Clone();
+		stamped[(int)ParamKeyBasic.Code] = (int)eventCode;
+		return stamped;
 	}
 
 	private void Raise(PhotonNetworkEvent e, object data)

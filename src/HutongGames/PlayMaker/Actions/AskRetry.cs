@@ -226,6 +226,7 @@ namespace HutongGames.PlayMaker.Actions
             }
             else
             {
+                popupSettings[BasicPopup.ATTKEY_POPUP_SHOW_TICKET] = retryPopup.showTicket;
                 retryPopup.SetupPopUp(popupSettings);
             }
         }
@@ -254,7 +255,7 @@ namespace HutongGames.PlayMaker.Actions
 					popupSettings.Add("Message", string.Format(loc.Get("txt_EnergyNotEnough"), loc.Get((string)heroDef.AttributeMap["name"]), loc.Get(energyDisplayKey)));
 					popupSettings.Add("ConfirmButtonLabel", "Close");
 					popupSettings.Add("PopupIcon", "icon_caution");
-					popupSettings.Add("PopupHandler", new BasicPopup.PopupHandler(PressRetryPopup));
+					popupSettings.Add("PopupHandler", new BasicPopup.PopupHandler(PressEPWarningPopup));
 
 					Manager.PopupManager.ShowPopup(popupSettings);
 
