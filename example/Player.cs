@@ -1,5 +1,5 @@
 // The start program's player: loads the first scene, runs frames and takes typed commands
-// (tap NAME, slide NAME VALUE, escape, wait SECONDS, show, quit).
+// (tap NAME, hold NAME SECONDS, slide NAME VALUE, escape, background, foreground, wait SECONDS, show, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -13,6 +13,7 @@ public static class Player
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
 		Scenes.Register();
+		new GameObject("AndroidMessage", typeof(AndroidMessage));
 		Engine.Load(Scenes.First);
 		Engine.Run(0.1f);
 	}
@@ -31,9 +32,20 @@ public static class Player
 		case "slide":
 			if (!Slide(argument)) output.WriteLine("no active slider " + argument);
 			break;
+		case "hold":
+			int space = argument.LastIndexOf(' ');
+			if (space < 0 || !Hold(argument.Substring(0, space), float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture)))
+				output.WriteLine("no active object " + argument);
+			break;
 		case "escape":
 			Engine.Press(KeyCode.Escape);
 			Engine.Run(0.1f);
+			break;
+		case "background":
+			Device(true);
+			break;
+		case "foreground":
+			Device(false);
 			break;
 		case "wait":
 			Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
@@ -44,7 +56,7 @@ public static class Player
 		case "quit":
 			return false;
 		default:
-			output.WriteLine("commands: tap NAME, slide NAME VALUE, escape, wait SECONDS, show, quit");
+			output.WriteLine("commands: tap NAME, hold NAME SECONDS, slide NAME VALUE, escape, background, foreground, wait SECONDS, show, quit");
 			break;
 		}
 		return true;
@@ -71,6 +83,28 @@ public static class Player
 		go.GetComponent<UISlider>().sliderValue = float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture);
 		Engine.Run(0.1f);
 		return true;
+	}
+
+	/// <summary>Holds an object pressed for the time, as a finger on a button: OnPress(true), the frames, OnPress(false).</summary>
+	public static bool Hold(string name, float seconds)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null) return false;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Engine.Run(seconds);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Engine.Run(0.1f);
+		return true;
+	}
+
+	/// <summary>The app goes to the background (or comes back): Unity tells every object by OnApplicationPause, and the
+	/// Android side sends its OnPause message to the AndroidMessage object.</summary>
+	public static void Device(bool pause)
+	{
+		Engine.Broadcast("OnApplicationPause", pause);
+		GameObject android = GameObject.Find("AndroidMessage");
+		if (android != null) android.SendMessage("OnPause", pause ? "true" : "false");
+		Engine.Run(0.1f);
 	}
 
 	/// <summary>The screen as text: the scene's active objects, indented, with the text of their labels.</summary>

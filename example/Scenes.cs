@@ -20,6 +20,11 @@ public static class Scenes
 		Engine.scenes["SelectionMenu"] = () => { new GameObject("InfoPanel", typeof(InfoPanel)); Button("Back", Manager.SceneManager.gameObject, "OnClickBack"); Button("Continue", Manager.SceneManager.gameObject, "OnClickContinue"); };
 		Engine.data[typeof(InfoPanel)] = c => InfoPanelData((InfoPanel)c);
 		Resources.prefabs["Prefabs/Creatures/Enemies/Units"] = key => Prefab(new GameObject("Assets"), key, typeof(SkeletonAnimation), typeof(PlayMakerFSM), typeof(Character), "HUD");
+		Engine.scenes["PlayGame"] = Battle;
+		Engine.data[typeof(InGameObjectCollector)] = c => BattleGroups((InGameObjectCollector)c);
+		Engine.data[typeof(MPButton)] = c => Set(c, "readyGlow", Tween(Part(c.gameObject, "readyGlow").AddComponent<UISprite>()));
+		Engine.data[typeof(DramaDirector)] = DirectorPrefabs;
+		Engine.data[typeof(ResultPopup)] = ResultData;
 	}
 
 	/// <summary>A button as NGUI's UIButtonMessage makes one: a tap sends the function to the target.</summary>
@@ -196,5 +201,78 @@ public static class Scenes
 		Set(panel, "enemyPosTrans", slots.transform);
 		Part(slots, "1");
 		Part(slots, "2");
+	}
+
+	/// <summary>The battle: the camera on the map, the battle clock, the controls (the summon bar, a button a slot of the
+	/// summon list; the skill bar; the move buttons; the MP bar; pause; the progress bar) and GameCore with the battle's
+	/// managers and state machine. The units are not scene data: UnitManager builds them.</summary>
+	private static void Battle()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>().orthographicSize = 360f;
+		camera.AddComponent<CameraMove>();
+		new GameObject("Timer", typeof(GameTimer));
+		GameObject summon = new GameObject("SummonControl");
+		for (int i = 1; i <= 7; i++)
+		{
+			GameObject button = Part(summon, "Summon" + i);
+			button.AddComponent<UIFilledButton>();
+			button.AddComponent<BoxCollider>();
+			button.AddComponent<SummonButton>();
+		}
+		new GameObject("SkillControl");
+		GameObject move = new GameObject("MovementControl");
+		Part(move, "Left").AddComponent<HeroControlButton>().moveDirection = Character.Direction.Left;
+		Part(move, "Right").AddComponent<HeroControlButton>().moveDirection = Character.Direction.Right;
+		new GameObject("MPButton", typeof(MPButton));
+		new GameObject("Pause", typeof(PauseButton));
+		new GameObject("ProgressBar", typeof(ProgressBar));
+		new GameObject("GameCore", typeof(EnvManager), typeof(UnitManager), typeof(DropItemsManager), typeof(MPGenerator), typeof(WaveResolver),
+			typeof(LevelManager), typeof(InGameObjectCollector), typeof(PlayMakerFSM)).GetComponent<PlayMakerFSM>().Load("GameCore");
+	}
+
+	private static void BattleGroups(InGameObjectCollector groups)
+	{
+		groups.summonGroup = GameObject.Find("SummonControl");
+		groups.skillGroup = GameObject.Find("SkillControl");
+		groups.moveControlGroup = GameObject.Find("MovementControl");
+		groups.mpButtonObject = GameObject.Find("MPButton");
+	}
+
+	/// <summary>A sprite's tween, waiting to be played.</summary>
+	private static UISprite Tween(UISprite sprite)
+	{
+		sprite.gameObject.AddComponent<TweenAlpha>().enabled = false;
+		return sprite;
+	}
+
+	/// <summary>The drama director's prefabs: a story actor's state machine, which reports to the director through its
+	/// event transporter, and the trigger of the story's move check.</summary>
+	private static void DirectorPrefabs(Component director)
+	{
+		GameObject assets = Part(director.gameObject, "Assets");
+		GameObject actor = Prefab(assets, "actorFSMPrefab", typeof(FSMEnentTransporter), typeof(PlayMakerFSM));
+		actor.GetComponent<PlayMakerFSM>().Load("Actor");
+		Set(director, "actorFSMPrefab", actor);
+		GameObject trigger = Prefab(assets, "dummyColliderPrefab", typeof(BoxCollider), typeof(PhysicsEventDispatcher));
+		trigger.GetComponent<BoxCollider>().isTrigger = true;
+		Set(director, "dummyColliderPrefab", trigger);
+	}
+
+	/// <summary>The result popup: its coin label, its background sprite, its OK button and its confirm button able to take
+	/// taps, and the prefab of a picked item's icon.</summary>
+	private static void ResultData(Component popup)
+	{
+		Set(popup, "coinLabels", Cells(popup, typeof(UILabel), 1));
+		Set(popup, "bgGroup", Cells(popup, typeof(tk2dSprite), 1));
+		Set(popup, "bgData", Cells(popup, typeof(tk2dSpriteCollectionData), 1));
+		GameObject ok = Part(popup.gameObject, "okButton");
+		ok.AddComponent<UIButtonEventDispatcher>();
+		ok.AddComponent<BoxCollider>();
+		Set(popup, "okButton", ok);
+		Set(popup, "confirmBtnGO", Part(popup.gameObject, "confirmBtnGO"));
+		Part(popup.gameObject, "confirmBtnGO").AddComponent<BoxCollider>();
+		Set(popup, "iconPrefab", Prefab(Part(popup.gameObject, "Assets"), "iconPrefab", typeof(ResultItem)).GetComponent<ResultItem>());
 	}
 }

@@ -45,6 +45,25 @@ public class ArmyUnitConfiguration : Configuration
 		return GetDefinitionByInternalKey(key) != null;
 	}
 
+	/// <summary>
+	/// Gives the unit its kind and the stats of that level of its definition (maxLife, defense, moveSpeed); a unit
+	/// of the environment units (the base) takes the same attributes.
+	/// </summary>
+	public Character SetupConfig(Definition def, Character unit, int level)
+	{
+		unit.UnitType = (UnitType)System.Enum.Parse(typeof(UnitType), def.GetAttributeValue(KEY_UNIT_TYPE), true);
+		foreach (ObjectLevelDefinition levelDef in def.LevelArray)
+		{
+			if (levelDef.LevelNum == level.ToString())
+			{
+				unit.Hp = float.Parse(levelDef.GetAttributeValue("maxLife"));
+				unit.Defense = float.Parse(levelDef.GetAttributeValue("defense") ?? "0");
+				unit.MoveSpeed = float.Parse(levelDef.GetAttributeValue("moveSpeed") ?? "0");
+			}
+		}
+		return unit;
+	}
+
 	private ArrayList GetUnitList(string unitType)
 	{
 		ArrayList list = new ArrayList();

@@ -1,10 +1,29 @@
 using UnityEngine;
 
 /// <summary>
-/// A fighting unit: its Spine animation, and the freeze that holds it still, as the enemy preview does.
+/// A unit that walks: where it wants to go, how fast, its defence, and its Spine animation on the same object, beside
+/// its state machine; and the freeze that holds it still, as the enemy preview does.
 /// </summary>
-public class Character : MonoBehaviour
+public class Character : Unit
 {
+	public enum Direction
+	{
+		None,
+		Left,
+		Right
+	}
+
+	/// <summary>
+	/// Raised when this character is hit.
+	/// </summary>
+	public GameDelegate.VoidDelegate dealDamageDelegate;
+
+	public Direction MoveDirection { get; set; }
+
+	public float MoveSpeed { get; set; }
+
+	public float Defense { get; set; }
+
 	public SkeletonAnimation CharAnimation
 	{
 		get { return GetComponent<SkeletonAnimation>(); }
@@ -15,6 +34,6 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public void TriggerFreezeUnit(bool freeze)
 	{
-		GetComponent<PlayMakerFSM>().enabled = !freeze;
+		Fsm.enabled = !freeze;
 	}
 }

@@ -65,7 +65,7 @@ public class MPButton : MonoBehaviour
     {
         // With PlayerMP at half of Capacity, the width is 224 * 0.5 = 112. It never goes below
         // 0.01 so the scale never reaches zero.
-        float width = Mathf.Max(0.01f, mpBarMaxWidth[3] * (MPGenerator.PlayerMP / mpGenerator.Capacity));
+        float width = Mathf.Max(0.01f, (float)(mpBarMaxWidth[3] * (MPGenerator.PlayerMP / mpGenerator.Capacity)));
         mpBar.transform.localScale = new Vector3(width, mpBar.transform.localScale.y, mpBar.transform.localScale.z);
         mpText.text = Mathf.Floor(MPGenerator.PlayerMP).ToString("0.");
 

@@ -50,6 +50,7 @@ public static class Manager
 				managerObject.AddComponent<AudioEngine>();
 				managerObject.AddComponent<UpgradeManager>();
 				managerObject.AddComponent<M2Wrapper>();
+				managerObject.AddComponent<DramaDirector>();
 			}
 			return managerObject;
 		}
@@ -194,4 +195,25 @@ public static class Manager
 			return dailyRewardManager;
 		}
 	}
+
+	public static DramaDirector DramaDirector
+	{
+		get { return ManagerObject.GetComponent<DramaDirector>(); }
+	}
+
+	private static AchievementManager achManager;
+
+	public static AchievementManager AchManager
+	{
+		get
+		{
+			if (achManager == null) achManager = new AchievementManager();
+			return achManager;
+		}
+	}
+	// INTERIM-BEGIN
+	public static PhotonNetworkManager PhotonNetworkManager { get { return PhotonNetworkManager.Instance; } }
+	public static RequestManager RequestManager = new RequestManager();
+	public static ResponseManager ResponseManager = new ResponseManager();
+	// INTERIM-END
 }

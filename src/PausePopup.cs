@@ -60,7 +60,7 @@ public class PausePopup : BasicPopup {
 		}
 	}
 	
-	public virtual void SetupUI(Hashtable pAttributeHash) {		
+	public override void SetupUI(Hashtable pAttributeHash) {		
 		base.SetupUI(pAttributeHash);
 
         if (continueButtonLabel)
@@ -181,7 +181,7 @@ public class PausePopup : BasicPopup {
 
 	public void OnGUI2()
 	{
-		if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GameMode.SinglePlayer){
+		if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE){
 			GUI.color = new Color(0, 0, 0,0);
 			if (GUI.Button(new Rect(Screen.width - 100, Screen.height/2 - 50, 100, 100), "Win" ))
 			{

@@ -84,6 +84,9 @@ public class SceneManager : MonoBehaviour
 		case Scene.SelectionMenu:
 			LoadSceneWithLoadingScreen(Scene.PlayGame);
 			break;
+		case Scene.PlayGame:
+			LoadSceneWithLoadingScreen(Scene.Map);
+			break;
 		}
 	}
 

@@ -5,7 +5,6 @@ using System.Collections;
 using GameConfigure;
 using GameStructure;
 
-public delegate void CriticalWaveEvent(Definition unitDef);
 /// <summary>
 /// Spawns enemy waves one unit at a time, pausing for critical waves and handing story waves to the
 /// drama director.
@@ -79,7 +78,7 @@ public class WaveResolver : MonoBehaviour
                     criticalWaveHandler(nextWave.CriticalWave);
                     // Restarts the pause so repeated deaths do not stack overlapping timers.
                     StopCoroutine("PendingSpwan");
-                    StartCoroutine(PendingSpwan());
+                    StartCoroutine("PendingSpwan");
                 }
                 else
                 {

@@ -8,6 +8,7 @@ public class UIImageButton : MonoBehaviour
 	public string normalSprite;
 	public string hoverSprite;
 	public string pressedSprite;
+	public string disabledSprite;
 
 	void OnEnable()
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class SkeletonAnimation : MonoBehaviour
 {
-	public string animationName;
+	public string animationName = "";
 	public bool useAnimationName;
 	public bool loop;
 	public Spine.AnimationState state;

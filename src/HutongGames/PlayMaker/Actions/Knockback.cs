@@ -38,7 +38,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             if (character != null)
             {
-                if (character.UnitOwner == Unit.Duellist.Hero)
+                if (character.UnitOwner == UnitOwner.Player)
                 {
                     // Bounds the parent object, not the character transform itself.
                     envManager.BoundInMap(character.UnitTransform.parent.gameObject, 300f, 0f);

@@ -43,7 +43,7 @@ namespace HutongGames.PlayMaker.Actions
             // Heroes keep their current direction; other units walk toward the enemy side.
             if (character.UnitType != UnitType.Hero)
             {
-                if (character.UnitOwner == Unit.Duellist.Hero)
+                if (character.UnitOwner == UnitOwner.Player)
                 {
                     character.MoveDirection = Character.Direction.Right;
                 }
@@ -97,12 +97,12 @@ namespace HutongGames.PlayMaker.Actions
             if (envManager != null)
             {
                 // Margins are chosen by side and mode: 150 and 300 for hero-side units, 500 and
-                // 300 for the others in story mode, defaults otherwise.
-                if (character.UnitOwner == Unit.Duellist.Hero)
+                // 300 for the others in PVE, defaults otherwise.
+                if (character.UnitOwner == UnitOwner.Player)
                 {
                     envManager.BoundInMap(transform.gameObject, 150f, 300f);
                 }
-                else if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GameMode.Story)
+                else if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE)
                 {
                     envManager.BoundInMap(transform.gameObject, 500f, 300f);
                 }

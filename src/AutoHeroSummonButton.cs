@@ -1,0 +1,6 @@
+/// <summary>
+/// A summon button for an auto hero.
+/// </summary>
+public class AutoHeroSummonButton : SummonButton
+{
+}
