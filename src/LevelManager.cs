@@ -72,6 +72,14 @@ public class LevelManager : MonoBehaviour
 		gameCoreFsm.SendEvent(EVENT_START);
 	}
 
+	void OnDestroy()
+	{
+		if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVP)
+		{
+			Manager.PhotonNetworkManager.EventHandler -= HandleNetworkEvent;
+		}
+	}
+
 	/// <summary>
 	/// A critical wave is coming: with its effect, the player is warned.
 	/// </summary>
