@@ -34,8 +34,8 @@ public class Hero : Character
 	}
 
 	/// <summary>
-	/// Puts the hero's state machine into its special attack; the attack's projectile is not part of this battle
-	/// yet, so there is none to return.
+	/// Sends the hero's state machine into its Special Attack state. The attack's projectile belongs to the fight,
+	/// which is not built here, so there is none to return.
 	/// </summary>
 	public GameObject DoHeroSPAttack(int spIndex, int spLevel)
 	{
