@@ -52,6 +52,8 @@ public static class Manager
 				managerObject.AddComponent<M2Wrapper>();
 				managerObject.AddComponent<PhotonNetworkManager>();
 				managerObject.AddComponent<NetworkEventManager>();
+				managerObject.AddComponent<ResponseManager>();
+				managerObject.AddComponent<DramaDirector>();
 			}
 			return managerObject;
 		}
@@ -208,8 +210,23 @@ public static class Manager
 		}
 	}
 
+	public static DramaDirector DramaDirector
+	{
+		get { return ManagerObject.GetComponent<DramaDirector>(); }
+	}
+
+	private static AchievementManager achManager;
+
+	public static AchievementManager AchManager
+	{
+		get
+		{
+			if (achManager == null) achManager = new AchievementManager();
+			return achManager;
+		}
+	}
+
 	private static RequestManager requestManager;
-	private static ResponseManager responseManager;
 	private static FacebookWrapper facebookWrapper;
 
 	public static PhotonNetworkManager PhotonNetworkManager
@@ -233,11 +250,7 @@ public static class Manager
 
 	public static ResponseManager ResponseManager
 	{
-		get
-		{
-			if (responseManager == null) responseManager = new ResponseManager();
-			return responseManager;
-		}
+		get { return ManagerObject.GetComponent<ResponseManager>(); }
 	}
 
 	public static FacebookWrapper FacebookWrapper

@@ -85,6 +85,9 @@ public class SceneManager : MonoBehaviour
 		case Scene.Lobby:
 			LoadSceneWithLoadingScreen(Scene.PlayGame);
 			break;
+		case Scene.PlayGame:
+			LoadSceneWithLoadingScreen(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE ? Scene.Map : Scene.Lobby);
+			break;
 		}
 	}
 
