@@ -7,6 +7,9 @@ using Xunit;
 
 public class PvpTests : IDisposable
 {
+	/// <summary>The join button of the friend list's first row.</summary>
+	private const string JOIN = "Lobby/friendList/friendListItemObject/button";
+
 	private readonly List<LoadBalancingClient> devices = new List<LoadBalancingClient>();
 	private readonly List<Hashtable> received = new List<Hashtable>();
 
@@ -108,8 +111,6 @@ public class PvpTests : IDisposable
 		}
 		lobby.FriendList.ParseFriendList(result);
 	}
-
-	private const string JOIN = "Lobby/friendList/friendListItemObject/button";
 
 	private static string Message()
 	{
