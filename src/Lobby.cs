@@ -39,13 +39,11 @@ public class Lobby : MonoBehaviour
 	/// </summary>
 	public bool PendingCreateRoom
 	{
-		get { return pendingCreateRoom; }
 		set { pendingCreateRoom = value; }
 	}
 
 	public string JoiningRoomName
 	{
-		get { return joiningRoomName; }
 		set { joiningRoomName = value; }
 	}
 

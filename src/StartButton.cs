@@ -9,7 +9,6 @@ public class StartButton : MonoBehaviour
 
 	public bool Visible
 	{
-		get { return gameObject.active; }
 		set { gameObject.active = value; }
 	}
 
