@@ -50,6 +50,10 @@ public static class Manager
 				managerObject.AddComponent<AudioEngine>();
 				managerObject.AddComponent<UpgradeManager>();
 				managerObject.AddComponent<M2Wrapper>();
+				managerObject.AddComponent<PhotonNetworkManager>();
+				managerObject.AddComponent<NetworkEventManager>();
+				managerObject.AddComponent<ResponseManager>();
+				managerObject.AddComponent<DramaDirector>();
 			}
 			return managerObject;
 		}
@@ -203,6 +207,58 @@ public static class Manager
 		{
 			if (dailyRewardManager == null) dailyRewardManager = new DailyRewardManager();
 			return dailyRewardManager;
+		}
+	}
+
+	public static DramaDirector DramaDirector
+	{
+		get { return ManagerObject.GetComponent<DramaDirector>(); }
+	}
+
+	private static AchievementManager achManager;
+
+	public static AchievementManager AchManager
+	{
+		get
+		{
+			if (achManager == null) achManager = new AchievementManager();
+			return achManager;
+		}
+	}
+
+	private static RequestManager requestManager;
+	private static FacebookWrapper facebookWrapper;
+
+	public static PhotonNetworkManager PhotonNetworkManager
+	{
+		get { return ManagerObject.GetComponent<PhotonNetworkManager>(); }
+	}
+
+	public static NetworkEventManager NetworkEventManager
+	{
+		get { return ManagerObject.GetComponent<NetworkEventManager>(); }
+	}
+
+	public static RequestManager RequestManager
+	{
+		get
+		{
+			if (requestManager == null) requestManager = new RequestManager();
+			return requestManager;
+		}
+	}
+
+	public static ResponseManager ResponseManager
+	{
+		get { return ManagerObject.GetComponent<ResponseManager>(); }
+	}
+
+	public static FacebookWrapper FacebookWrapper
+	{
+		get
+		{
+			if (facebookWrapper == null) facebookWrapper = new FacebookWrapper();
+			return facebookWrapper;
 		}
 	}
 }

@@ -82,7 +82,11 @@ public class SceneManager : MonoBehaviour
 			LoadSceneWithLoadingScreen(Scene.SelectionMenu);
 			break;
 		case Scene.SelectionMenu:
+		case Scene.Lobby:
 			LoadSceneWithLoadingScreen(Scene.PlayGame);
+			break;
+		case Scene.PlayGame:
+			LoadSceneWithLoadingScreen(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE ? Scene.Map : Scene.Lobby);
 			break;
 		}
 	}
@@ -98,6 +102,7 @@ public class SceneManager : MonoBehaviour
 			LoadSceneWithLoadingScreen(Scene.UpgradeMenu);
 			break;
 		case Scene.SelectionMenu:
+		case Scene.Lobby:
 			LoadSceneWithLoadingScreen(Scene.Map);
 			break;
 		case Scene.Option:
@@ -118,5 +123,13 @@ public class SceneManager : MonoBehaviour
 	private Scene Opening
 	{
 		get { return (Scene)System.Enum.Parse(typeof(Scene), "OP_" + Manager.UserProfileManager.GetSelectedHero()); }
+	}
+
+	/// <summary>
+	/// The map's lobby button leads to the PVP lobby.
+	/// </summary>
+	public void OnClickLobby()
+	{
+		LoadSceneWithLoadingScreen(Scene.Lobby);
 	}
 }
