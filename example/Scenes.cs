@@ -37,6 +37,12 @@ public static class Scenes
 		Engine.data[typeof(MPButton)] = c => Set(c, "readyGlow", Tween(Part(c.gameObject, "readyGlow").AddComponent<UISprite>()));
 		Engine.data[typeof(DramaDirector)] = DirectorPrefabs;
 		Engine.data[typeof(ResultPopup)] = ResultData;
+		Resources.prefabs["Prefabs/Ammo"] = AmmoPrefab;
+		Resources.prefabs["Prefabs/Effects"] = EffectPrefab;
+		Engine.data[typeof(SummoningSpell)] = c => Set(c, "markerTracker", Trigger(Part(c.gameObject, "markerTracker")).AddComponent<PhysicsEventDispatcher>());
+		Engine.data[typeof(ItemPanel)] = ItemPanelData;
+		Engine.data[typeof(DialogPopup)] = DialogData;
+		Layers();
 	}
 
 	/// <summary>A button as NGUI's UIButtonMessage makes one: a tap sends the function to the target.</summary>
@@ -151,10 +157,18 @@ public static class Scenes
 		return marks;
 	}
 
-	/// <summary>Sets a serialized field, as the scene data would.</summary>
+	/// <summary>Sets a serialized field of the component's class or of a class it derives from, as the scene data would.</summary>
 	private static void Set(Component component, string field, object value)
 	{
-		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
+		for (System.Type type = component.GetType(); ; type = type.BaseType)
+		{
+			FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (info != null)
+			{
+				info.SetValue(component, value);
+				return;
+			}
+		}
 	}
 
 	/// <summary>A prefab: an object with its components (and named children) under a holder kept inactive, out of the
@@ -234,14 +248,28 @@ public static class Scenes
 			button.AddComponent<BoxCollider>();
 			button.AddComponent<SummonButton>();
 		}
-		new GameObject("SkillControl");
+		GameObject skills = new GameObject("SkillControl");
+		for (int i = 1; i <= 2; i++)
+		{
+			Part(skills, "Skill" + i).AddComponent<BoxCollider>().gameObject.AddComponent<SkillButton>().buttonIndex = i;
+		}
+		GameObject items = Asleep("ItemSlots");
+		for (int i = 1; i <= 3; i++)
+		{
+			Part(items, "Item" + i).AddComponent<UIFilledButton>().gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<SlotItemButton>().buttonIndex = i;
+		}
+		items.SetActive(true);
+		Button("ItemButton", new GameObject("ItemPanel", typeof(ItemPanel)), "OnReleaseItemButton");
+		GameObject marker = new GameObject("Marker", typeof(Rigidbody), typeof(Marker));
+		marker.AddComponent<BoxCollider>().size = new Vector3(20f, 720f, 100f);
+		marker.transform.position = new Vector3(2200f, 0f, 0f);
 		GameObject move = new GameObject("MovementControl");
 		Part(move, "Left").AddComponent<HeroControlButton>().moveDirection = Character.Direction.Left;
 		Part(move, "Right").AddComponent<HeroControlButton>().moveDirection = Character.Direction.Right;
 		new GameObject("MPButton", typeof(MPButton));
 		new GameObject("Pause", typeof(PauseButton));
 		new GameObject("ProgressBar", typeof(ProgressBar));
-		new GameObject("GameCore", typeof(EnvManager), typeof(UnitManager), typeof(DropItemsManager), typeof(MPGenerator), typeof(WaveResolver),
+		new GameObject("GameCore", typeof(EnvManager), typeof(UnitManager), typeof(DropItemsManager), typeof(ItemManager), typeof(MPGenerator), typeof(WaveResolver),
 			typeof(LevelManager), typeof(InGameObjectCollector), typeof(PlayMakerFSM)).GetComponent<PlayMakerFSM>().Load("GameCore");
 	}
 
@@ -249,6 +277,7 @@ public static class Scenes
 	{
 		groups.summonGroup = GameObject.Find("SummonControl");
 		groups.skillGroup = GameObject.Find("SkillControl");
+		groups.slotItemGroup = GameObject.Find("ItemSlots");
 		groups.moveControlGroup = GameObject.Find("MovementControl");
 		groups.mpButtonObject = GameObject.Find("MPButton");
 	}
@@ -342,5 +371,111 @@ public static class Scenes
 		tween.eventReceiver = popup.gameObject;
 		tween.callWhenFinished = "EndCoinPosTransfer";
 		Set(popup, "tweenTransferCoinPos", tween);
+	}
+
+	/// <summary>The project's layer collision matrix: a side's sight, the layer its ammo flies on, does not meet that
+	/// side's own bodies and portals.</summary>
+	private static void Layers()
+	{
+		foreach (CustomLayer body in new[] { CustomLayer.AllyBody, CustomLayer.AllyPortal, CustomLayer.AllyAirBody })
+		{
+			Physics.IgnoreLayerCollision((int)CustomLayer.AllySight, (int)body);
+		}
+		foreach (CustomLayer body in new[] { CustomLayer.EnemyBody, CustomLayer.EnemyPortal, CustomLayer.EnemyAirBody })
+		{
+			Physics.IgnoreLayerCollision((int)CustomLayer.EnemySight, (int)body);
+		}
+	}
+
+	/// <summary>The object with a trigger box, its size the object's.</summary>
+	private static GameObject Trigger(GameObject go)
+	{
+		go.AddComponent<BoxCollider>().isTrigger = true;
+		return go;
+	}
+
+	/// <summary>An ammo prefab by its kind, on a trigger box as high as the field: a tide sweeps the map's length at 800 a
+	/// second (two sprites for twin tides), a wave steps 200 at each MoveWave of its clip until the map's end, a bullet
+	/// flies at 1000 a second and explodes, a summoning bullet spreads its minions up to 100 around it.</summary>
+	private static GameObject AmmoPrefab(string kind)
+	{
+		GameObject prefab = Prefab(new GameObject("Assets"), kind, typeof(BoxCollider));
+		BoxCollider box = Trigger(prefab).GetComponent<BoxCollider>();
+		box.size = new Vector3(200f, 720f, 100f);
+		Ammo ammo = (Ammo)prefab.AddComponent(typeof(Ammo).Assembly.GetType(kind));
+		Set(ammo, "distance", new Vector2(2560f, 0f));
+		if (ammo is Tide)
+		{
+			Set(ammo, "speed", 800f);
+			if (ammo is TwinsTide) Set(ammo, "spriteList", Cells(ammo, typeof(tk2dSprite), 2));
+			else prefab.AddComponent<SkeletonComponent>();
+		}
+		else if (ammo is Wave)
+		{
+			Set(ammo, "moveOffsetX", 200f);
+			tk2dSpriteAnimationClip clip = new tk2dSpriteAnimationClip();
+			clip.frames = new tk2dSpriteAnimationFrame[6];
+			for (int i = 0; i < clip.frames.Length; i++) clip.frames[i] = new tk2dSpriteAnimationFrame();
+			clip.frames[2].eventInfo = "MoveWave";
+			clip.frames[4].eventInfo = "NextWave";
+			prefab.transform.Find("orgSprite").GetComponent<tk2dAnimatedSprite>().clip = clip;
+		}
+		else if (ammo is TargetedBullet)
+		{
+			box.size = new Vector3(40f, 150f, 100f);
+			((TargetedBullet)ammo).speed = 1000f;
+			Set(ammo, "explosion", Resources.Load("Prefabs/Effects/Explosion"));
+		}
+		else
+		{
+			Set(ammo, "range", 100f);
+			Set(ammo, "summonEffect", Resources.Load("Prefabs/Effects/Summon"));
+		}
+		return prefab;
+	}
+
+	/// <summary>An effect prefab by its name: one that plays its animation of that name once and goes, or the invincible
+	/// buff's, which its state machine shows while the buff lasts.</summary>
+	private static GameObject EffectPrefab(string name)
+	{
+		if (name == "Invincible")
+		{
+			GameObject buffEffect = Prefab(new GameObject("Assets"), name, typeof(BuffEffect));
+			buffEffect.transform.Find("fsm").GetComponent<PlayMakerFSM>().Load("BuffEffect");
+			return buffEffect;
+		}
+		GameObject prefab = Prefab(new GameObject("Assets"), name, typeof(Effect));
+		SkeletonAnimation animation = prefab.transform.Find("skeletonAnimation").GetComponent<SkeletonAnimation>();
+		animation.animationName = name;
+		animation.useAnimationName = true;
+		return prefab;
+	}
+
+	/// <summary>The item panel's slides, waiting to be played, out and, swapped when the panel's has ended, back: the
+	/// panel's and its button's.</summary>
+	private static void ItemPanelData(Component panel)
+	{
+		TweenPosition panelSlide = Slide(panel, "panelTweenPosition");
+		panelSlide.eventReceiver = panel.gameObject;
+		panelSlide.callWhenFinished = "FinishTweenItemPanel";
+		Set(panel, "panelTweenPosition", panelSlide);
+		Set(panel, "buttonTweenPosition", Slide(panel, "buttonTweenPosition"));
+	}
+
+	private static TweenPosition Slide(Component panel, string name)
+	{
+		TweenPosition slide = Part(panel.gameObject, name).AddComponent<TweenPosition>();
+		slide.enabled = false;
+		slide.duration = 0.3f;
+		slide.to = new Vector3(-300f, 0f, 0f);
+		return slide;
+	}
+
+	/// <summary>The dialog popup: its text on the message's object, where its typewriter types.</summary>
+	private static void DialogData(Component popup)
+	{
+		GameObject message = Part(popup.gameObject, "message");
+		Set(popup, "message", message.AddComponent<UILabel>());
+		Set(popup, "sysMsg", message.AddComponent<UISysFontLabel>());
 	}
 }

@@ -47,7 +47,9 @@ public class ArmyUnitConfiguration : Configuration
 
 	/// <summary>
 	/// Gives the unit its kind and the stats of that level of its definition (maxLife, defense, moveSpeed); a unit
-	/// of the environment units (the base) takes the same attributes.
+	/// of the environment units (the base) takes the same attributes. Its attacks come with it: a melee attack of
+	/// attackDamage, a ranged attack of rangeAtkDamage and a healing spell of rangeHeal, each once every attackInterval
+	/// seconds, the ranged ones as far as attackRange; a summoner (summonKey) calls that unit.
 	/// </summary>
 	public Character SetupConfig(Definition def, Character unit, int level)
 	{
@@ -56,12 +58,39 @@ public class ArmyUnitConfiguration : Configuration
 		{
 			if (levelDef.LevelNum == level.ToString())
 			{
-				unit.Hp = float.Parse(levelDef.GetAttributeValue("maxLife"));
+				unit.MaxHp = float.Parse(levelDef.GetAttributeValue("maxLife"));
+				unit.Hp = unit.MaxHp;
 				unit.Defense = float.Parse(levelDef.GetAttributeValue("defense") ?? "0");
 				unit.MoveSpeed = float.Parse(levelDef.GetAttributeValue("moveSpeed") ?? "0");
+				SetupAttack(unit, typeof(MeleeAttack), levelDef, "attackDamage");
+				SetupAttack(unit, typeof(RangedAttack), levelDef, "rangeAtkDamage");
+				SetupAttack(unit, typeof(HealingSpell), levelDef, "rangeHeal");
 			}
 		}
+		if (def.GetAttributeValue("summonKey") != null && unit.GetComponent<SummoningSpell>() == null)
+		{
+			unit.gameObject.AddComponent<SummoningSpell>().AddSummonKey(def.GetAttributeValue("summonKey"));
+		}
 		return unit;
+	}
+
+	private void SetupAttack(Character unit, System.Type kind, ObjectLevelDefinition levelDef, string damageKey)
+	{
+		if (!levelDef.HasAttribute(damageKey))
+		{
+			return;
+		}
+		AttackAction attack = (AttackAction)unit.GetComponent(kind);
+		if (attack == null)
+		{
+			attack = (AttackAction)unit.gameObject.AddComponent(kind);
+		}
+		attack.AttackPower = float.Parse(levelDef.GetAttributeValue(damageKey));
+		attack.Interval = float.Parse(levelDef.GetAttributeValue("attackInterval") ?? "1");
+		if (kind != typeof(MeleeAttack) && levelDef.HasAttribute("attackRange"))
+		{
+			attack.Range = float.Parse(levelDef.GetAttributeValue("attackRange"));
+		}
 	}
 
 	private ArrayList GetUnitList(string unitType)

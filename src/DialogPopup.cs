@@ -115,6 +115,7 @@ public class DialogPopup : BasicPopup
             // Localised text holds the literal characters backslash and n. These are turned into
             // real newlines here.
             sysMsg.Text = Localization.instance.Get((string)messageHash[index.ToString()]).Replace("\\n", "\n");
+            typeEffect.enabled = true;
 		}
 	}
 

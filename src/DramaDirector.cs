@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -549,6 +550,13 @@ public class DramaDirector : MonoBehaviour
                     dropPos.x  = dropPos.x + float.Parse(actionDef.GetAttributeValue("itemPosX"));
             DropItem(actionDef.GetAttributeValue("itemKey"), dropPos);
             EndActionHandler(false);
+            return;
+        }
+        // TALK shows the dialog with the action's message list; the shot goes on once it has closed.
+        if (actionType == ACTORBEHAVIOR.TALK) {
+            Hashtable talk = new Hashtable();
+            talk[DialogPopup.ATTKEY_POPUP_MSG_LIST] = ((Definition)actionDef.ChildObjectMap[DialogPopup.ATTKEY_POPUP_MSG_LIST]).AttributeMap;
+            Manager.PopupManager.ShowPopup(PopupType.Dialog, delegate(PopupResponse response) { if (response == PopupResponse.FinishHide) EndActionHandler(false); }, talk);
             return;
         }
 

@@ -2,14 +2,20 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// What the player picked up in this battle: coins, gems and items (the level's award items join them on a win).
-/// The result shows them; the coins are kept whatever the result, the gems and items only on a win.
+/// What the player picked up in this battle: coins, gems and items (the level's award items join them on a win),
+/// and what falls where enemies die: each death may drop one item, by the items' drop rates. The result shows them;
+/// the coins went to the player as they were picked and stay whatever the result, the gems and items are kept only on
+/// a win.
 /// </summary>
 public class DropItemsManager : MonoBehaviour
 {
 	private const string KEY_COINS = "Coins";
-	private const string KEY_GEMS = "Gems";
+	private const string ITEM_GRAPH = "Item";
 	private static readonly Vector3 ITEM_SIZE = new Vector3(60f, 60f, 1f);
+	/// <summary>
+	/// Seconds a dropped item waits to be picked up.
+	/// </summary>
+	private const float APPEAR_TIME = 10f;
 
 	private int collectedCoins;
 	private int collectedGems;
@@ -18,6 +24,7 @@ public class DropItemsManager : MonoBehaviour
 	public int CollectedCoins
 	{
 		get { return collectedCoins; }
+		set { collectedCoins = value; }
 	}
 
 	public int CollectedGems
@@ -34,7 +41,8 @@ public class DropItemsManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts an item of the definition on the battlefield; picking it up counts it here.
+	/// Puts an item of the definition on the battlefield, its box standing on its place: coins, or a plain item, with
+	/// its state machine.
 	/// </summary>
 	public GameObject LoadItem(Definition itemDef)
 	{
@@ -42,25 +50,28 @@ public class DropItemsManager : MonoBehaviour
 		BoxCollider box = itemObject.AddComponent<BoxCollider>();
 		box.isTrigger = true;
 		box.size = ITEM_SIZE;
-		Item item = itemObject.AddComponent<Item>();
-		item.itemPickEvent += delegate(Item sender) { Pick(itemDef); };
+		box.center = new Vector3(0f, ITEM_SIZE.y / 2f, 0f);
+		itemObject.AddComponent(itemDef.Key == KEY_COINS ? typeof(Gems) : typeof(Item));
+		itemObject.AddComponent<PlayMakerFSM>().Load(ITEM_GRAPH);
 		return itemObject;
 	}
 
-	private void Pick(Definition itemDef)
+	/// <summary>
+	/// An enemy's death: one roll among the items that drop; the item won falls where the enemy stood.
+	/// </summary>
+	public void UnitDead(object sender)
 	{
-		int value = int.Parse(itemDef.GetAttributeValue("affectedValue"));
-		if (itemDef.Key == KEY_COINS)
+		float roll = Random.value;
+		foreach (Definition itemDef in Manager.ItemConfig.GetDropItemList())
 		{
-			collectedCoins += value;
-		}
-		else if (itemDef.Key == KEY_GEMS)
-		{
-			collectedGems += value;
-		}
-		else
-		{
-			AddPickedItem(itemDef.Key, 1);
+			roll -= float.Parse(itemDef.GetAttributeValue("dropRate"));
+			if (roll < 0f)
+			{
+				GameObject item = LoadItem(itemDef);
+				item.transform.position = ((Unit)sender).transform.position;
+				item.GetComponent<Item>().SetAppearTime(APPEAR_TIME);
+				return;
+			}
 		}
 	}
 
@@ -99,8 +110,11 @@ public class DropItemsManager : MonoBehaviour
 		profile.Gems += collectedGems;
 	}
 
+	/// <summary>
+	/// The picked coins went to the player as they were picked; this keeps them in the save.
+	/// </summary>
 	public void SavePickedCoins()
 	{
-		Manager.UserProfileManager.GetSelectedProfile().Coins += collectedCoins;
+		Manager.UserProfileManager.GetSelectedProfile().SaveUserProfile();
 	}
 }

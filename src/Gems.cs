@@ -44,7 +44,7 @@ public class Gems : Item {
 	}
 	
 	public override void PlaySfx() {
-		CM.Reference.Manager.Audio.SoundControl.PlaySFX((int)CM.Reference.AudioEngine.SoundEffectType.GetCoin,false);
+		Manager.Audio.SoundControl.PlaySFX((int)AudioEngine.SoundEffectType.GetCoin,false);
 	}
 	
 }

@@ -24,6 +24,9 @@ public class InvincibleBuff : Buff
         originalDefense = character.Defense;
         try
         {
+            GameObject effect = (GameObject)Instantiate(Resources.Load(RESOURCE_EFFECT), transform.position, Quaternion.identity);
+            effect.transform.parent = transform;
+            buffEffect = effect.GetComponent<BuffEffect>();
         }
         catch (Exception ex)
         {

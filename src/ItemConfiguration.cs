@@ -40,6 +40,22 @@ public class ItemConfiguration : Configuration
 		return GetInGameItemList(false, true);
 	}
 
+	/// <summary>
+	/// The items that a fallen enemy may drop: those with a dropRate, in file order.
+	/// </summary>
+	public ArrayList GetDropItemList()
+	{
+		ArrayList list = new ArrayList();
+		foreach (Definition def in definitions)
+		{
+			if (def.GetAttributeValue("dropRate") != null)
+			{
+				list.Add(def);
+			}
+		}
+		return list;
+	}
+
 	private ArrayList GetInGameItemList(bool pve, bool pvp)
 	{
 		ArrayList list = new ArrayList();

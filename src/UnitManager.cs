@@ -3,12 +3,23 @@ using UnityEngine;
 /// <summary>
 /// Spawns and keeps the battle's units: at the start the player's hero, the two portals and, against an opponent, its
 /// hero; then the summons, the waves' enemies and the story's actors. A unit is built as its prefab would be: a root
-/// object under its spawn name, and under it the body with its Character and its state machine. A summon
-/// spends its side's MP; an enemy's death is passed to the wave resolver and the progress bar.
+/// object under its spawn name, and under it the body with its Character and its state machine, its hit box on its
+/// side's body layer. A summon spends its side's MP; an enemy's death is passed to the wave resolver, the progress bar
+/// and the drops.
 /// </summary>
 public class UnitManager : MonoBehaviour
 {
 	private const string UNIT_GRAPH = "Unit";
+	private const string HERO_GRAPH = "Hero";
+	/// <summary>
+	/// The generated opponent's hero moves and fights by itself.
+	/// </summary>
+	private const string FAKE_HERO_GRAPH = "FakeHero";
+	/// <summary>
+	/// A summoner seeks its marker before it fights.
+	/// </summary>
+	private const string SUMMONER_GRAPH = "Summoner";
+	private const string KEY_SUMMON = "summonKey";
 	private const string KEY_REQUIRE_MP = "requireMP";
 	/// <summary>
 	/// How far in from the map's ends the portals stand; units spawn at their side's portal.
@@ -59,6 +70,18 @@ public class UnitManager : MonoBehaviour
 		get { return unitCounter; }
 	}
 
+	public ProgressBar ProgressBar
+	{
+		get
+		{
+			if (progressBar == null)
+			{
+				progressBar = (ProgressBar)FindObjectOfType(typeof(ProgressBar));
+			}
+			return progressBar;
+		}
+	}
+
 	/// <summary>
 	/// The hero and the portals stand from the start, before any other part of the battle looks for them.
 	/// </summary>
@@ -67,9 +90,9 @@ public class UnitManager : MonoBehaviour
 		envManager = GetComponent<EnvManager>();
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		Definition baseDef = Manager.EnvUnitConfig.BaseDef;
-		homePortal = Build("HomePortal", new Vector3(envManager.BgBound.xMin + PORTAL_X, 0f, 0f), UnitOwner.Player, typeof(Character), false);
+		homePortal = Build("HomePortal", new Vector3(envManager.BgBound.xMin + PORTAL_X, 0f, 0f), UnitOwner.Player, typeof(Character), null);
 		Manager.ArmyUnitConfig.SetupConfig(baseDef, homePortal, int.Parse(profile.GetCurrectLevel(Manager.EnvUnitConfig, baseDef.Key).LevelNum));
-		enemyPortal = Build("EnemyPortal", new Vector3(envManager.BgBound.xMax - PORTAL_X, 0f, 0f), UnitOwner.Enemy, typeof(Character), false);
+		enemyPortal = Build("EnemyPortal", new Vector3(envManager.BgBound.xMax - PORTAL_X, 0f, 0f), UnitOwner.Enemy, typeof(Character), null);
 		Manager.ArmyUnitConfig.SetupConfig(baseDef, enemyPortal, 1);
 		unitCounter.AddUnit(enemyPortal);
 
@@ -78,10 +101,13 @@ public class UnitManager : MonoBehaviour
 		{
 			summonedHero.SpDef.Add(Manager.SpConfig.GetDefinitionByInternalKey(spKey));
 		}
+		SetupSkillBar(profile);
 		if (profile.GameMode != GamePlayMode.PVE)
 		{
 			// The opponent's hero waits until the player takes control.
 			summonedEnemyHero = SpawnHero("EnemyHero", Manager.UserProfileManager.EnemyProfile.HeroKey, 1, UnitOwner.Enemy);
+			// The opponent's skills, as its hero has them.
+			summonedEnemyHero.SpDef = Manager.SpConfig.GetHeroSPList(Manager.UserProfileManager.EnemyProfile.HeroKey);
 			summonedEnemyHero.Fsm.enabled = false;
 			unitCounter.AddUnit(summonedEnemyHero);
 		}
@@ -90,12 +116,43 @@ public class UnitManager : MonoBehaviour
 	private Hero SpawnHero(string name, string heroKey, int level, UnitOwner owner)
 	{
 		float x = owner == UnitOwner.Player ? envManager.BgBound.xMin + HERO_X : envManager.BgBound.xMax - HERO_X;
-		Hero hero = (Hero)Build(name, new Vector3(x, 0f, 0f), owner, typeof(Hero), true);
+		bool generated = owner == UnitOwner.Enemy && Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.FakePVP;
+		Hero hero = (Hero)Build(name, new Vector3(x, 0f, 0f), owner, typeof(Hero), generated ? FAKE_HERO_GRAPH : HERO_GRAPH);
+		hero.gameObject.AddComponent<SpecialAttackPool>();
+		if (generated)
+		{
+			hero.gameObject.AddComponent<Vision>();
+		}
 		Manager.ArmyUnitConfig.SetupConfig(Manager.ArmyUnitConfig.GetDefinitionByInternalKey(heroKey), hero, level);
 		return hero;
 	}
 
-	private Character Build(string name, Vector3 position, UnitOwner owner, System.Type kind, bool withFsm)
+	/// <summary>
+	/// The skill bar, in button order: a button for each selected skill, empty ones up to the skill slots the player
+	/// has, the rest locked.
+	/// </summary>
+	private void SetupSkillBar(UserProfile profile)
+	{
+		SkillButton[] buttons = GameObject.Find("SkillControl").GetComponentsInChildren<SkillButton>();
+		System.Array.Sort(buttons);
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			if (i < summonedHero.SpDef.Count)
+			{
+				buttons[i].SetupButton(summonedHero.SpDef[i], i);
+			}
+			else if (i < profile.SpSlotLimit)
+			{
+				buttons[i].EmptyButton();
+			}
+			else
+			{
+				buttons[i].LockButton();
+			}
+		}
+	}
+
+	private Character Build(string name, Vector3 position, UnitOwner owner, System.Type kind, string graph)
 	{
 		GameObject root = new GameObject(name);
 		root.transform.position = position;
@@ -108,15 +165,16 @@ public class UnitManager : MonoBehaviour
 		colliders.transform.parent = body.transform;
 		GameObject hitBox = new GameObject("Body");
 		hitBox.transform.parent = colliders.transform;
+		hitBox.layer = (int)(owner == UnitOwner.Player ? CustomLayer.AllyBody : CustomLayer.EnemyBody);
 		BoxCollider box = hitBox.AddComponent<BoxCollider>();
 		box.size = HIT_BOX;
 		box.center = new Vector3(0f, HIT_BOX.y / 2f, 0f);
 		Character unit = (Character)body.AddComponent(kind);
 		unit.UnitOwner = owner;
-		if (withFsm)
+		if (graph != null)
 		{
 			PlayMakerFSM fsm = body.AddComponent<PlayMakerFSM>();
-			fsm.Load(UNIT_GRAPH);
+			fsm.Load(graph);
 			fsm.FsmVariables.GetFsmGameObject("root").Value = root;
 		}
 		return unit;
@@ -170,6 +228,14 @@ public class UnitManager : MonoBehaviour
 		return UnitSpawn(unitDef, GetNextSpawnPosition(unitDef, UnitOwner.Player), UnitOwner.Player);
 	}
 
+	/// <summary>
+	/// A summoner's minion.
+	/// </summary>
+	public GameObject UnitSpawn(string unitKey, Vector3 position, UnitOwner owner)
+	{
+		return UnitSpawn(Manager.ArmyUnitConfig.GetDefinitionByInternalKey(unitKey), position, owner);
+	}
+
 	public GameObject UnitSpawn(Definition unitDef, Vector3 position, UnitOwner owner, bool applyConfig = true)
 	{
 		return UnitSpawn(GetNextSummonUnitName(owner, unitDef.Key), unitDef, position, owner, applyConfig);
@@ -182,7 +248,7 @@ public class UnitManager : MonoBehaviour
 	/// </summary>
 	public GameObject UnitSpawn(string spawnName, Definition unitDef, Vector3 position, UnitOwner owner = UnitOwner.Player, bool applyConfig = true)
 	{
-		Character unit = Build(spawnName, position, owner, typeof(Character), true);
+		Character unit = Build(spawnName, position, owner, typeof(Character), unitDef.GetAttributeValue(KEY_SUMMON) != null ? SUMMONER_GRAPH : UNIT_GRAPH);
 		if (applyConfig)
 		{
 			Manager.ArmyUnitConfig.SetupConfig(unitDef, unit, UnitLevel(unitDef, owner));
@@ -192,14 +258,11 @@ public class UnitManager : MonoBehaviour
 		if (owner == UnitOwner.Enemy)
 		{
 			unit.unitDeadEvent += GetComponent<WaveResolver>().UnitDead;
-			if (progressBar == null)
+			if (ProgressBar != null)
 			{
-				progressBar = (ProgressBar)FindObjectOfType(typeof(ProgressBar));
+				unit.unitDeadEvent += ProgressBar.UnitDead;
 			}
-			if (progressBar != null)
-			{
-				unit.unitDeadEvent += progressBar.UnitDead;
-			}
+			unit.unitDeadEvent += GetComponent<DropItemsManager>().UnitDead;
 		}
 		// Last, so that the handlers above still find the unit counted.
 		unit.unitDeadEvent += UnitDead;

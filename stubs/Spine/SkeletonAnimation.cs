@@ -15,6 +15,7 @@ public class SkeletonAnimation : SkeletonComponent
 	{
 		base.Awake();
 		state = new Spine.AnimationState();
+		if (useAnimationName) state.SetAnimation(animationName, loop);
 	}
 
 	private void Update()

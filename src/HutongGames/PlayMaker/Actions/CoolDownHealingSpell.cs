@@ -22,6 +22,11 @@ namespace HutongGames.PlayMaker.Actions
             gameObject = null;
         }
 
+        public override void Awake()
+        {
+            Fsm.HandleFixedUpdate = true;
+        }
+
         public override void OnEnter()
         {
             var go = Fsm.GetOwnerDefaultTarget(gameObject);
