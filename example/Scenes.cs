@@ -39,7 +39,7 @@ public static class Scenes
 		Engine.data[typeof(ResultPopup)] = ResultData;
 		Resources.prefabs["Prefabs/Ammo"] = AmmoPrefab;
 		Resources.prefabs["Prefabs/Effects"] = EffectPrefab;
-		Engine.data[typeof(SummoningSpell)] = c => Set(c, "markerTracker", Trigger(Part(c.gameObject, "markerTracker")).AddComponent<PhysicsEventDispatcher>());
+		Engine.data[typeof(SummoningSpell)] = MarkerTracker;
 		Engine.data[typeof(ItemPanel)] = ItemPanelData;
 		Engine.data[typeof(DialogPopup)] = DialogData;
 		Layers();
@@ -373,10 +373,13 @@ public static class Scenes
 		Set(popup, "tweenTransferCoinPos", tween);
 	}
 
-	/// <summary>The project's layer collision matrix: a side's sight, the layer its ammo flies on, does not meet that
-	/// side's own bodies and portals.</summary>
+	/// <summary>The project's layer collision matrix: a side's sight, the layer its ammo and its trackers are on, does not
+	/// meet that side's own bodies and portals, nor any sight.</summary>
 	private static void Layers()
 	{
+		Physics.IgnoreLayerCollision((int)CustomLayer.AllySight, (int)CustomLayer.AllySight);
+		Physics.IgnoreLayerCollision((int)CustomLayer.AllySight, (int)CustomLayer.EnemySight);
+		Physics.IgnoreLayerCollision((int)CustomLayer.EnemySight, (int)CustomLayer.EnemySight);
 		foreach (CustomLayer body in new[] { CustomLayer.AllyBody, CustomLayer.AllyPortal, CustomLayer.AllyAirBody })
 		{
 			Physics.IgnoreLayerCollision((int)CustomLayer.AllySight, (int)body);
@@ -387,6 +390,14 @@ public static class Scenes
 		}
 	}
 
+	/// <summary>A summoner's marker tracker: a trigger on its side's sight.</summary>
+	private static void MarkerTracker(Component spell)
+	{
+		GameObject tracker = Trigger(Part(spell.gameObject, "markerTracker"));
+		tracker.layer = (int)(spell.GetComponent<Unit>().UnitOwner == UnitOwner.Player ? CustomLayer.AllySight : CustomLayer.EnemySight);
+		Set(spell, "markerTracker", tracker.AddComponent<PhysicsEventDispatcher>());
+	}
+
 	/// <summary>The object with a trigger box, its size the object's.</summary>
 	private static GameObject Trigger(GameObject go)
 	{
@@ -394,19 +405,19 @@ public static class Scenes
 		return go;
 	}
 
-	/// <summary>An ammo prefab by its kind, on a trigger box as high as the field: a tide sweeps the map's length at 800 a
+	/// <summary>An ammo prefab by its kind, on a trigger box as high as the field: a tide sweeps the map's length at 1500 a
 	/// second (two sprites for twin tides), a wave steps 200 at each MoveWave of its clip until the map's end, a bullet
 	/// flies at 1000 a second and explodes, a summoning bullet spreads its minions up to 100 around it.</summary>
 	private static GameObject AmmoPrefab(string kind)
 	{
-		GameObject prefab = Prefab(new GameObject("Assets"), kind, typeof(BoxCollider));
+		GameObject prefab = Prefab(new GameObject("Assets"), kind);
 		BoxCollider box = Trigger(prefab).GetComponent<BoxCollider>();
 		box.size = new Vector3(200f, 720f, 100f);
 		Ammo ammo = (Ammo)prefab.AddComponent(typeof(Ammo).Assembly.GetType(kind));
 		Set(ammo, "distance", new Vector2(2560f, 0f));
 		if (ammo is Tide)
 		{
-			Set(ammo, "speed", 800f);
+			Set(ammo, "speed", 1500f);
 			if (ammo is TwinsTide) Set(ammo, "spriteList", Cells(ammo, typeof(tk2dSprite), 2));
 			else prefab.AddComponent<SkeletonComponent>();
 		}

@@ -41,12 +41,13 @@ public class DropItemsManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts an item of the definition on the battlefield, its box standing on its place: coins, or a plain item, with
-	/// its state machine.
+	/// Puts an item of the definition on the battlefield, its body's box standing on its place: coins, or a plain item,
+	/// with its state machine.
 	/// </summary>
 	public GameObject LoadItem(Definition itemDef)
 	{
 		GameObject itemObject = new GameObject(itemDef.Key);
+		itemObject.AddComponent<Rigidbody>();
 		BoxCollider box = itemObject.AddComponent<BoxCollider>();
 		box.isTrigger = true;
 		box.size = ITEM_SIZE;

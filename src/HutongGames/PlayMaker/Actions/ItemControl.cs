@@ -8,7 +8,7 @@ namespace HutongGames.PlayMaker.Actions
 	/// of the mode in order (the shared ones, then the mode's own) and the slots past them are locked. A press uses one
 	/// of the item if the profile holds any: a potion heals the hero by its value, a bomb hits every unit of the other
 	/// side for its value, a freeze holds those units still for its value in seconds. The slots then cool down together
-	/// for ItemCoolDown seconds.
+	/// for ItemCoolDown seconds, refusing presses meanwhile.
 	/// </summary>
 	[ActionCategory("Game Logic - Main Game")]
 	[Tooltip("Item Control")]
@@ -23,6 +23,7 @@ namespace HutongGames.PlayMaker.Actions
 		private UnitManager unitManager;
 		private List<Character> frozen = new List<Character>();
 		private float freezeTime;
+		private float coolDownTimer;
 
 		public float ItemCoolDown
 		{
@@ -59,11 +60,13 @@ namespace HutongGames.PlayMaker.Actions
 		}
 
 		/// <summary>
-		/// The frozen units thaw when the freeze has run out.
+		/// The slots cool down, and the frozen units thaw when the freeze has run out.
 		/// </summary>
 		public override void OnUpdate()
 		{
-			if (frozen.Count > 0 && (freezeTime -= Time.deltaTime) <= 0f)
+			coolDownTimer -= Time.deltaTime;
+			freezeTime -= Time.deltaTime;
+			if (frozen.Count > 0 && freezeTime <= 0f)
 			{
 				Freeze(false);
 			}
@@ -72,11 +75,12 @@ namespace HutongGames.PlayMaker.Actions
 		public bool PressedItemButton(string itemKey)
 		{
 			UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
-			if (profile.InGameItemQty[itemKey] <= 0)
+			if (coolDownTimer > 0f || profile.InGameItemQty[itemKey] <= 0)
 			{
 				return false;
 			}
 			profile.InGameItemQty[itemKey]--;
+			coolDownTimer = ItemCoolDown;
 			float value = float.Parse(Manager.ItemConfig.GetDefinitionByInternalKey(itemKey).GetAttributeValue("affectedValue"));
 			Hero hero = unitManager.SummonedHero;
 			switch (itemKey)
