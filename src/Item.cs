@@ -25,7 +25,7 @@ public class Item : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		Unit unit = other.attachedRigidbody.GetComponent<Unit>();
+		Unit unit = other.attachedRigidbody != null ? other.attachedRigidbody.GetComponent<Unit>() : null;
 		if (unit != null && unit.UnitOwner == UnitOwner.Player)
 		{
 			TriggerEffect(other);

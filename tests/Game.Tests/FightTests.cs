@@ -4,14 +4,14 @@ using Xunit;
 
 public class FightTests
 {
-	/// <summary>A new player starts the battle of stage 2 of the first dungeon with the hero, the skills and the items.</summary>
-	private static void Battle(string hero = "Hero1", string skill = "H1SP01", int potions = 0)
+	/// <summary>A new player starts the battle of the stage of the first dungeon with the hero, the skill and the potions.</summary>
+	private static void Battle(string hero = "Hero1", string skill = "H1SP01", int potions = 0, int stage = 2)
 	{
 		Play.NewGame();
 		Manager.UserProfileManager.SetSelectedHero(hero);
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		profile.CurrentDungeon = 1;
-		profile.CurrentStage = 2;
+		profile.CurrentStage = stage;
 		profile.SelectedSP[0] = skill;
 		profile.SPLevel[skill] = Manager.SpConfig.GetSpecificLevel(skill, 1);
 		profile.InGameItemQty["Potion"] = potions;
@@ -204,15 +204,12 @@ public class FightTests
 	}
 
 	[Fact]
-	public void AStoryShotWalksItsActorTalksThroughTheDialogSetsItUpAndWaitsForAHitThenAKill()
+	public void AStoryShotWalksItsActorTalksThroughTheDialogSetsItUpAndWaitsForAHitThenTheWavesGoOn()
 	{
-		Battle();
-		int cuts = 0;
-		GameDelegate.VoidDelegate cut = delegate { cuts++; };
-		Manager.DramaDirector.StartShot(3, cut);
-		Play.Wait(1.5f);
+		Battle(stage: 3);
+		Play.Wait(1f);
 		Character actor = Play.Find<Character>("E_TALK/Body");
-		Play.Wait(0.5f);
+		Play.Wait(1f);
 		UISysFontLabel text = Play.Find<UISysFontLabel>("DialogPopup/message");
 		Assert.StartsWith("Halt!", text.Text);
 		Assert.NotEqual("Halt! This road is ours.\nTurn back.", text.Text);
@@ -225,14 +222,16 @@ public class FightTests
 		Play.Wait(0.5f);
 		Assert.Null(GameObject.Find("DialogPopup"));
 		Assert.Equal(5f, actor.Defense);
-		Assert.Equal(0, cuts);
+		Play.Wait(4f);
+		Assert.Null(GameObject.Find("Wave02_01_E01"));
 		actor.DealDamage(20f, 0f, 0f);
-		Assert.Equal(1, cuts);
-		Manager.DramaDirector.RemoveOnCutHandler(cut);
-		Manager.DramaDirector.StartShot(6, cut);
+		Play.Wait(4f);
+		Assert.NotNull(GameObject.Find("Wave02_01_E01"));
+		int cuts = 0;
+		Manager.DramaDirector.StartShot(6, delegate { cuts++; });
 		Play.Wait(0.5f);
 		actor.Hp = 0f;
-		Assert.Equal(2, cuts);
+		Assert.Equal(1, cuts);
 	}
 
 	[Fact]

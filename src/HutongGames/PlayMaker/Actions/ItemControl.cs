@@ -4,8 +4,9 @@ using UnityEngine;
 namespace HutongGames.PlayMaker.Actions
 {
 	/// <summary>
-	/// The battle's item slots, beside SummonControl and HeroControl: the slot buttons of the item group get the items
-	/// of the mode in order (the shared ones, then the mode's own) and the slots past them are locked. A press uses one
+	/// The battle's item slots, beside SummonControl and HeroControl: the slot buttons of the item group get, in order,
+	/// the items of the profile's slot list for the mode (the first list in PVE, the second against an opponent), and
+	/// the slots past them are locked. A press uses one
 	/// of the item if the profile holds any: a potion heals the hero by its value, a bomb hits every unit of the other
 	/// side for its value, a freeze holds those units still for its value in seconds. The slots then cool down together
 	/// for ItemCoolDown seconds, refusing presses meanwhile.
@@ -34,15 +35,9 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
 			unitManager = go.GetComponent<UnitManager>();
-			List<Definition> items = Manager.ItemConfig.GetSharedInGameItemList().ArrayToList();
-			if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE)
-			{
-				items.AddRange(Manager.ItemConfig.GetPVEInGameItemList().ArrayToList());
-			}
-			else
-			{
-				items.AddRange(Manager.ItemConfig.GetPVPInGameItemList().ArrayToList());
-			}
+			UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+			int slotList = profile.GameMode == GamePlayMode.PVE ? 0 : 1;
+			List<string> items = Manager.UserProfileManager.GetListConfig(profile.HeroKey + "_" + slotList + "_" + UserProfileManager.KEY_SLOT_ITEM);
 			SlotItemButton[] buttons = go.GetComponent<InGameObjectCollector>().slotItemGroup.GetComponentsInChildren<SlotItemButton>();
 			System.Array.Sort(buttons);
 			for (int i = 0; i < buttons.Length; i++)
@@ -50,7 +45,7 @@ namespace HutongGames.PlayMaker.Actions
 				buttons[i].ItemControl = this;
 				if (i < items.Count)
 				{
-					buttons[i].SetupButton(items[i]);
+					buttons[i].SetupButton(Manager.ItemConfig.GetDefinitionByInternalKey(items[i]));
 				}
 				else
 				{
