@@ -92,22 +92,26 @@ public class Unit : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The living units of the side whose distance along the field from this unit is at most range, nearest first;
+	/// The living units of the side whose hit box is at most range away from this unit along the field, nearest first;
 	/// never this unit itself.
 	/// </summary>
 	public List<Unit> UnitsInRange(UnitOwner side, float range)
 	{
-		float x = transform.position.x;
 		List<Unit> units = new List<Unit>();
 		foreach (Unit unit in OnField)
 		{
-			if (unit != this && unit.UnitOwner == side && unit.Hp > 0f && Mathf.Abs(unit.transform.position.x - x) <= range)
+			if (unit != this && unit.UnitOwner == side && unit.Hp > 0f && DistanceTo(unit) <= range)
 			{
 				units.Add(unit);
 			}
 		}
-		units.Sort((a, b) => Mathf.Abs(a.transform.position.x - x).CompareTo(Mathf.Abs(b.transform.position.x - x)));
+		units.Sort((a, b) => DistanceTo(a).CompareTo(DistanceTo(b)));
 		return units;
+	}
+
+	private float DistanceTo(Unit unit)
+	{
+		return Mathf.Max(0f, Mathf.Abs(unit.transform.position.x - transform.position.x) - unit.BodyCollider.size.x / 2f);
 	}
 
 	/// <summary>

@@ -34,6 +34,10 @@ public class UnitManager : MonoBehaviour
 	/// The size of a unit's hit box, which stands on the unit's feet.
 	/// </summary>
 	private static readonly Vector3 HIT_BOX = new Vector3(100f, 150f, 1f);
+	/// <summary>
+	/// A portal's hit box, as wide as its castle: the units that walk up to it stand within reach of it.
+	/// </summary>
+	private static readonly Vector3 PORTAL_HIT_BOX = new Vector3(600f, 300f, 1f);
 
 	private Hero summonedHero;
 	private Hero summonedEnemyHero;
@@ -167,8 +171,8 @@ public class UnitManager : MonoBehaviour
 		hitBox.transform.parent = colliders.transform;
 		hitBox.layer = (int)(owner == UnitOwner.Player ? CustomLayer.AllyBody : CustomLayer.EnemyBody);
 		BoxCollider box = hitBox.AddComponent<BoxCollider>();
-		box.size = HIT_BOX;
-		box.center = new Vector3(0f, HIT_BOX.y / 2f, 0f);
+		box.size = graph != null ? HIT_BOX : PORTAL_HIT_BOX;
+		box.center = new Vector3(0f, box.size.y / 2f, 0f);
 		Character unit = (Character)body.AddComponent(kind);
 		unit.UnitOwner = owner;
 		if (graph != null)

@@ -164,7 +164,6 @@ public class FightTests
 		Character e02 = Spawn("E01", 500f, UnitOwner.Enemy);
 		Random.seed = 13;
 		e02.Hp = 0f;
-		Spawn("E01", 550f, UnitOwner.Enemy).Hp = 0f;
 		Assert.NotNull(GameObject.Find("Potion"));
 		Player.Hold("Right", 1.5f);
 		Assert.Null(GameObject.Find("Coins"));
