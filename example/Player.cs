@@ -124,6 +124,8 @@ public static class Player
 			if (label.enabled) text.Append(" \"").Append(label.text).Append('"');
 		foreach (UISysFontLabel label in t.GetComponents<UISysFontLabel>())
 			if (label.enabled) text.Append(" \"").Append(label.Text).Append('"');
+		foreach (Unit unit in t.GetComponents<Unit>())
+			text.Append(" hp ").Append(unit.Hp).Append(" at ").Append((int)unit.UnitTransform.position.x);
 		text.Append('\n');
 		for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, text);
 	}
