@@ -35,7 +35,7 @@ public class UpgradeItemButton : UpgradeButton {
 		BuyUnit bUnit = (BuyUnit) System.Enum.Parse(typeof(BuyUnit), buyUnitDef);
 		
 		buyUnitSprite.enabled = true;
-		buyUnitSprite.spriteName = "icon_gems";
+		buyUnitSprite.spriteName = bUnit == BuyUnit.Coins ? "icon_coins" : "icon_gems";
 			
 		buyAmountLabel.Text = buyAmount.ToString();
 		
