@@ -660,6 +660,8 @@ public class DramaDirector : MonoBehaviour
                     spawnPos.x = float.Parse(actionDef.GetAttributeValue("startPoint"));
                 }
                 currentActor = unitManager.UnitSpawn(actorID, unitDef, spawnPos, owner, true);
+                // An enemy actor's death counts on the progress bar, so its total counts the actor too.
+                if (owner == UnitOwner.Enemy) unitManager.ProgressBar.AddStageEnemies(1);
 
                 PlayMakerFSM sourceFsm = currentActor.GetComponentInChildren<PlayMakerFSM>();
                 if (sourceFsm)

@@ -17,7 +17,7 @@ public class HintsController : MonoBehaviour
 	void Start () 
     {
         currentProfile = Manager.UserProfileManager.GetSelectedProfile();
-        int currentStage = Manager.DungeonConfig.GetStageLevel(currentProfile.CurrentDungeon, currentProfile.CurrentStage);
+        int currentStage = LevelManager.CurrentLevel;
         if (targetStage == currentStage)
         {
             StartHints();

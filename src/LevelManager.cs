@@ -13,9 +13,17 @@ public class LevelManager : MonoBehaviour
 	private const string EVENT_FINISHED = "FINISHED";
 
 	/// <summary>
-	/// The level of the stage being played.
+	/// The level of the stage being played; while the tutorial is on, the tutorial's (dungeon 1 stage 1), whatever
+	/// the profile's stage.
 	/// </summary>
-	public static int CurrentLevel;
+	public static int CurrentLevel
+	{
+		get
+		{
+			UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+			return Manager.UserProfileManager.ActiveTutorial ? Manager.DungeonConfig.GetStageLevel(1, 1) : Manager.DungeonConfig.GetStageLevel(profile.CurrentDungeon, profile.CurrentStage);
+		}
+	}
 
 	public PlayerWinLose playerWinLose;
 
@@ -38,12 +46,6 @@ public class LevelManager : MonoBehaviour
 	public int PvpAwardPoint { get; set; }
 
 	public int RetryPopupTicket { get; set; }
-
-	void Awake()
-	{
-		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
-		CurrentLevel = Manager.DungeonConfig.GetStageLevel(profile.CurrentDungeon, profile.CurrentStage);
-	}
 
 	void Start()
 	{

@@ -76,7 +76,7 @@ public class MPGenerator : MonoBehaviour
 
         Debug.Log("MPGenerator - Awake");
         UserProfile userProfile = Manager.UserProfileManager.GetSelectedProfile();
-        currentLevel = Manager.DungeonConfig.GetStageLevel(userProfile.CurrentDungeon, userProfile.CurrentStage);
+        currentLevel = LevelManager.CurrentLevel;
 	    currentGameMode = userProfile.GameMode;
 	    levelConfig = Manager.LevelConfig;
         gameConfig = Manager.GameConfig;

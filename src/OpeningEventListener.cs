@@ -125,6 +125,7 @@ public class OpeningEventListener : MonoBehaviour
 	{
 		if( Manager.UserProfileManager.isPassedTutorial )
 		{
+			Manager.UserProfileManager.isWatchedOpening = true;
 			Manager.SceneManager.LoadSceneWithLoadingScreen( Scene.UpgradeMenu );
 		}
 		else

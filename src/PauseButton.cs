@@ -51,7 +51,7 @@ public class PauseButton : MonoBehaviour
         }
 
         Localization localization = Localization.instance;
-        Manager.PopupManager.ShowPopup(PopupType.Pause, PauseResponse, null);
+        Manager.PopupManager.ShowPopup(PopupType.Pause, PauseResponse, Manager.PopupConfig.GetMessageSettingHash("pause"));
 
         // Pausing happens only if the game is not already paused; the popup is shown in both
         // cases.
@@ -111,7 +111,7 @@ public class PauseButton : MonoBehaviour
                     try
                     {
                         Localization localization = Localization.instance;               
-                        Manager.PopupManager.ShowPopup(PopupType.Pause, PauseResponse, null);
+                        Manager.PopupManager.ShowPopup(PopupType.Pause, PauseResponse, Manager.PopupConfig.GetMessageSettingHash("pause"));
                         levelManager.PauseInGame();
                     }
                     catch(Exception e)

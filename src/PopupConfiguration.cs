@@ -10,7 +10,7 @@ public class PopupConfiguration : Configuration
 	/// <summary>
 	/// The attributes that hold texts: localization keys, or text already in the player's language.
 	/// </summary>
-	private static readonly string[] TEXT_KEYS = new string[] { "Title", "SubTitle", "Message", "ConfirmButtonLabel", "CancelButtonLabel", "ImageText", "BannerText" };
+	private static readonly string[] TEXT_KEYS = new string[] { "Title", "SubTitle", "Message", "ConfirmButtonLabel", "CancelButtonLabel", "ImageText", "BannerText", PausePopup.ATTKEY_POPUP_CONTINUE_BTN_LABLE, PausePopup.ATTKEY_POPUP_RESTART_BTN_LABLE, PausePopup.ATTKEY_POPUP_EXIT_BTN_LABLE };
 
 	public PopupConfiguration() : base(ConfigType.Dialog)
 	{

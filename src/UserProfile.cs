@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class UserProfile
 {
-	private const string KEY_CURRENT_STAGE = "CurrentStage";
+	public const string KEY_CURRENT_STAGE = "CurrentStage";
 	private const string KEY_GAME_ENDED = "GameEnded";
 	private const string KEY_LAST_MAP_POINT = "LastMapPoint";
 

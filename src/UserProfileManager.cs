@@ -723,6 +723,7 @@ public class UserProfileManager : MonoBehaviour
 		}
 		
 		AddKeyPairConfig(heroKey + "_" + KEY_CURRENT_DUNGEON, "1");
+		AddKeyPairConfig(heroKey + "_" + UserProfile.KEY_CURRENT_STAGE, "1");
 		
 		// The coin total is reset to the stored paid-money gain total, or "0" when that key was
 		// never written.

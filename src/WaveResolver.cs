@@ -39,7 +39,7 @@ public class WaveResolver : MonoBehaviour
 
 
         UserProfile userProfile = Manager.UserProfileManager.GetSelectedProfile();
-        currentLevel = Manager.DungeonConfig.GetStageLevel(userProfile.CurrentDungeon, userProfile.CurrentStage);
+        currentLevel = LevelManager.CurrentLevel;
         // Only PVE sets up waves; in other modes levelDefinition and nextWave stay null and
         // StartWave must not be called.
         if (userProfile.GameMode == GamePlayMode.PVE)

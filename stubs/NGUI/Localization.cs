@@ -1,5 +1,6 @@
 // Stand-in for NGUI's Localization (with the game's Get(key, languageIndex)): one "key = value" table a language in
-// Resources/Localization, the languages listed in order in Resources/Localization/languages.txt.
+// Resources/Localization, the languages listed in order in Resources/Localization/languages.txt; the chosen language
+// is kept in PlayerPrefs ("Language") across starts, as the library keeps it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,7 +35,7 @@ public class Localization : MonoBehaviour
 		foreach (string name in list.text.Split('\n'))
 			if (name.Trim().Length > 0) found.Add((TextAsset)Resources.Load("Localization/" + name.Trim()));
 		languages = found.ToArray();
-		currentLanguage = languages[0].name;
+		currentLanguage = PlayerPrefs.GetString("Language", languages[0].name);
 	}
 
 	public string currentLanguage
@@ -47,6 +48,7 @@ public class Localization : MonoBehaviour
 				if (languages[i].name != value) continue;
 				mLanguage = value;
 				mDictionary = Table(i);
+				PlayerPrefs.SetString("Language", value);
 			}
 		}
 	}

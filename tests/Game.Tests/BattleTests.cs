@@ -16,6 +16,8 @@ public class BattleTests
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		profile.CurrentDungeon = dungeon;
 		profile.CurrentStage = stage;
+		// A save past the first stage has passed the tutorial.
+		Manager.UserProfileManager.isPassedTutorial = dungeon > 1 || stage > 1;
 		for (int i = 0; i < army.Length; i++) profile.SelectedSummonArmy[i] = army[i];
 		Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.PlayGame);
 		Play.Reach("PlayGame");

@@ -12,6 +12,7 @@ public class FightTests
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		profile.CurrentDungeon = 1;
 		profile.CurrentStage = stage;
+		Manager.UserProfileManager.isPassedTutorial = true;
 		profile.SelectedSP[0] = skill;
 		profile.SPLevel[skill] = Manager.SpConfig.GetSpecificLevel(skill, 1);
 		profile.InGameItemQty["Potion"] = potions;

@@ -98,7 +98,7 @@ namespace HutongGames.PlayMaker.Actions
                     }
 
                     //Award Coin
-                    Definition levelDef = Manager.LevelConfig.GetLevelSetting(Manager.DungeonConfig.GetStageLevel(profile.CurrentDungeon, profile.CurrentStage));
+                    Definition levelDef = Manager.LevelConfig.GetLevelSetting(LevelManager.CurrentLevel);
                     if (levelDef.AttributeMap["award"] != null)
                     {
                         // The product is truncated toward zero by the int cast.
@@ -235,8 +235,15 @@ namespace HutongGames.PlayMaker.Actions
                             Manager.Audio.SoundControl.PlaySFX(0, false);
 
                             // Progress advances and coins, gems and items are saved only on a
-                            // single-player win.
-                            Manager.UserProfileManager.GetSelectedProfile().Advance();
+                            // single-player win; a replayed tutorial leaves the stage as it was.
+                            // The tutorial's end marks it passed and turns it off, as the pause
+                            // popup's Exit does.
+                            if (!Manager.UserProfileManager.ActiveTutorial || !Manager.UserProfileManager.isPassedTutorial)
+                            {
+                                Manager.UserProfileManager.GetSelectedProfile().Advance();
+                            }
+                            Manager.UserProfileManager.ActiveTutorial = false;
+                            Manager.UserProfileManager.isPassedTutorial = true;
                             Manager.UserProfileManager.GetSelectedProfile().Coins += awardCoins;
                             Manager.UserProfileManager.GetSelectedProfile().Gems += awardGems;
                             dropItemsManager.SavePickedItem();

@@ -41,6 +41,10 @@ namespace HutongGames.PlayMaker.Actions
 		Vector2 scrollViewVector = Vector2.zero;
 		Vector2 scrollViewVector2 = Vector2.zero;
 		public bool tutorialMode = false;
+		/// <summary>
+		/// The tutorial's army: only the first slot holds a unit; the other six, one a button, are locked.
+		/// </summary>
+		public static readonly string[] TUTORIAL_ARMY = { "G01", "Lock", "Lock", "Lock", "Lock", "Lock", "Lock" };
 		int strongestUnit = 0;
 
 		public override void Awake()
@@ -74,6 +78,7 @@ namespace HutongGames.PlayMaker.Actions
 				sumButtonList[i].collider.enabled = true;
 			}
 			userProfile = userProfileMgr.GetSelectedProfile();
+			tutorialMode = userProfileMgr.ActiveTutorial;
 			
 			if (!tutorialMode)
 			{
@@ -81,14 +86,7 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			else
 			{
-				// Tutorial army: only the first slot holds a unit; the other four are locked.
-				summonList = new List<string>(new string[5] {
-					"G01",
-					"Lock",
-					"Lock",
-					"Lock",
-					"Lock"
-				});
+				summonList = new List<string>(TUTORIAL_ARMY);
 			}
 		
 			// Seven slots, indexed by each button's coolDownTimerIndex, which SummonSetup sets to
@@ -535,7 +533,7 @@ namespace HutongGames.PlayMaker.Actions
 			FsmFloat summonInterval = Fsm.GetFsmFloat("summonInterval");
 			summonInterval.Value = float.Parse(gameConfig.AttributeMap["summonCoolDownTime"] as string);
 
-			List<string> SummonList = userProfile.SelectedSummonArmy;
+			List<string> SummonList = Manager.UserProfileManager.ActiveTutorial ? new List<string>(SummonControl.TUTORIAL_ARMY) : userProfile.SelectedSummonArmy;
 			
 			//config always hero first; for battle lv < 3 swap
 			if(SummonList[0] == "Lock" && SummonList[1] != "Lock")
