@@ -322,6 +322,47 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void WinningTheTutorialMarksItPassedTurnsItOffAndMovesOnToStageTwo()
+	{
+		Battle(1);
+		Kill(Units.EnemyPortal);
+		Play.Wait(1f);
+		Assert.True(Manager.UserProfileManager.isPassedTutorial);
+		Assert.False(Manager.UserProfileManager.ActiveTutorial);
+		Assert.Equal(2, Manager.UserProfileManager.GetSelectedProfile().CurrentStage);
+	}
+
+	[Fact]
+	public void TheTutorialReplayedOnStageThreeIsStageOnesBattleWithItsOwnArmyAndLeavesTheStage()
+	{
+		Play.NewGame();
+		Manager.UserProfileManager.isPassedTutorial = true;
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.Advance();
+		profile.Advance();
+		Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.Option);
+		Play.Reach("Option");
+		Play.Tap("tutorialButton");
+		Play.Reach("PlayGame");
+		Play.Wait(1f);
+		Assert.NotNull(GameObject.Find("E_GUIDE"));
+		Assert.Equal("10", Play.Find<UILabel>("SummonControl/Summon1/mpLabel").text);
+		Kill(Units.EnemyPortal);
+		Play.Wait(1f);
+		Assert.Equal(3, profile.CurrentStage);
+		Assert.Equal(3, profile.GetLastStage(1));
+	}
+
+	[Fact]
+	public void TheEnemiesLeftBarCountsAStoryActor()
+	{
+		Battle(3);
+		Play.Wait(1f);
+		Kill(Play.Find<Character>("E_TALK/Body"));
+		Assert.Equal("80%", Play.Find<UISysFontLabel>("ProgressBar/progressLabel").Text);
+	}
+
+	[Fact]
 	public void StoryShotPausesMPRunsItsActionsAndWaitsForTheMPUpgradeUnderTheHintArrow()
 	{
 		Battle(1);

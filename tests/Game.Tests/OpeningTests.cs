@@ -62,6 +62,7 @@ public class OpeningTests
 		Play.Wait(57.5f);
 		Assert.Equal(Localization.instance.Get("txt_opening08"), Play.Find<UISysFontLabel>("sysScriptLabel").Text);
 		Play.Reach("UpgradeMenu");
+		Assert.True(Manager.UserProfileManager.isWatchedOpening);
 	}
 
 	[Fact]
@@ -133,6 +134,7 @@ public class OpeningTests
 		Play.NewGame();
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		profile.Coins = 500;
+		profile.CurrentStage = 2;
 		profile.SaveUserProfile();
 		Manager.UserProfileManager.isWatchedOpening = true;
 		OpenOptions();
@@ -146,6 +148,7 @@ public class OpeningTests
 		Play.Tap("confirmBtnGO");
 		Play.Wait(0.5f);
 		Assert.Equal(0, Manager.UserProfileManager.GetSelectedProfile().Coins);
+		Assert.Equal(1, Manager.UserProfileManager.GetSelectedProfile().CurrentStage);
 		Assert.False(Manager.UserProfileManager.isWatchedOpening);
 	}
 

@@ -12,6 +12,11 @@ public class PopupTests
 		return table;
 	}
 
+	private static string[] PauseCaptions()
+	{
+		return new[] { Play.Find<UILabel>("continueButtonLabel").text, Play.Find<UILabel>("restartButtonLabel").text, Play.Find<UILabel>("exitButtonLabel").text };
+	}
+
 	[Fact]
 	public void PopupAnswersConfirmAndClosesButIgnoresTapsDuringItsAnimation()
 	{
@@ -83,5 +88,21 @@ public class PopupTests
 		Manager.PopupManager.ShowPopup(PopupType.Message, null, table);
 		Assert.Single(table);
 		Assert.NotSame(Manager.PopupConfig.GetMessageSettingHash("YesNo"), Manager.PopupConfig.GetMessageSettingHash("YesNo"));
+	}
+
+	[Fact]
+	public void PausePopupCaptionsComeFromTheConfigurationInTheCurrentLanguage()
+	{
+		Play.NewGame();
+		Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.PlayGame);
+		Play.Reach("PlayGame");
+		Play.Tap("Pause");
+		Play.Wait(0.5f);
+		Assert.Equal(new[] { "Continue", "Restart", "Exit" }, PauseCaptions());
+		Play.Tap("continueButtonGO");
+		Play.Wait(0.5f);
+		Localization.instance.currentLanguage = "Japanese";
+		Play.Tap("Pause");
+		Assert.Equal(new[] { "続ける", "リスタート", "終了" }, PauseCaptions());
 	}
 }

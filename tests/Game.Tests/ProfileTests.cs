@@ -14,6 +14,8 @@ public class ProfileTests
 			Play.NewGame();
 			Assert.Equal(GameLanguage.Japanese, Manager.UserProfileManager.CurrentLanguage);
 			Assert.Equal("Japanese", Localization.instance.currentLanguage);
+			Play.Restart();
+			Assert.Equal("Japanese", Localization.instance.currentLanguage);
 			Manager.UserProfileManager.CurrentLanguage = GameLanguage.English;
 			Play.Restart();
 			Assert.Equal(GameLanguage.English, Manager.UserProfileManager.CurrentLanguage);
