@@ -13,16 +13,24 @@ public class LevelManager : MonoBehaviour
 	private const string EVENT_FINISHED = "FINISHED";
 
 	/// <summary>
-	/// The level of the stage being played; while the tutorial is on, the tutorial's (dungeon 1 stage 1), whatever
-	/// the profile's stage.
+	/// The level of the stage being played; in the tutorial, the tutorial's (dungeon 1 stage 1), whatever the
+	/// profile's stage.
 	/// </summary>
 	public static int CurrentLevel
 	{
 		get
 		{
 			UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
-			return Manager.UserProfileManager.ActiveTutorial ? Manager.DungeonConfig.GetStageLevel(1, 1) : Manager.DungeonConfig.GetStageLevel(profile.CurrentDungeon, profile.CurrentStage);
+			return IsTutorial ? Manager.DungeonConfig.GetStageLevel(1, 1) : Manager.DungeonConfig.GetStageLevel(profile.CurrentDungeon, profile.CurrentStage);
 		}
+	}
+
+	/// <summary>
+	/// The battle is the tutorial while the tutorial is on, in a battle of the stages (its entries set PVE).
+	/// </summary>
+	public static bool IsTutorial
+	{
+		get { return Manager.UserProfileManager.ActiveTutorial && Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE; }
 	}
 
 	public PlayerWinLose playerWinLose;

@@ -78,7 +78,7 @@ namespace HutongGames.PlayMaker.Actions
 				sumButtonList[i].collider.enabled = true;
 			}
 			userProfile = userProfileMgr.GetSelectedProfile();
-			tutorialMode = userProfileMgr.ActiveTutorial;
+			tutorialMode = LevelManager.IsTutorial;
 			
 			if (!tutorialMode)
 			{
@@ -533,7 +533,7 @@ namespace HutongGames.PlayMaker.Actions
 			FsmFloat summonInterval = Fsm.GetFsmFloat("summonInterval");
 			summonInterval.Value = float.Parse(gameConfig.AttributeMap["summonCoolDownTime"] as string);
 
-			List<string> SummonList = Manager.UserProfileManager.ActiveTutorial ? new List<string>(SummonControl.TUTORIAL_ARMY) : userProfile.SelectedSummonArmy;
+			List<string> SummonList = LevelManager.IsTutorial ? new List<string>(SummonControl.TUTORIAL_ARMY) : userProfile.SelectedSummonArmy;
 			
 			//config always hero first; for battle lv < 3 swap
 			if(SummonList[0] == "Lock" && SummonList[1] != "Lock")
