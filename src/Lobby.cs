@@ -62,6 +62,15 @@ public class Lobby : MonoBehaviour
 		{
 			Manager.PhotonNetworkManager.LeaveRoom();
 		}
+		// The friend list, while it is shown, lists the friends that the signed-in user's account names.
+		if (showLobby && Manager.FacebookWrapper.IsSessionValid())
+		{
+			Manager.FacebookWrapper.RequestFriends(result =>
+			{
+				friendList.ParseFriendList(result);
+				friendList.UpdateRoomList();
+			});
+		}
 	}
 
 	void OnDestroy()

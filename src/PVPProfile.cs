@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A side of a PVP battle: the player, from the selected hero's profile, or a generated opponent for a battle
-/// against the computer, with a random hero and the player's own army (or, while that is empty, its unlocked units).
+/// A side of a PVP battle: the player, from the selected hero's profile and under the signed-in user's name, or a
+/// generated opponent for a battle against the computer, with a random hero and the player's own army (or, while that
+/// is empty, its unlocked units).
 /// </summary>
 public class PVPProfile
 {
@@ -22,7 +23,7 @@ public class PVPProfile
 	{
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		HeroKey = generated ? HERO_KEYS[UnityEngine.Random.Range(0, HERO_KEYS.Length)] : profile.HeroKey;
-		PlayerName = generated ? "CPU" : "Player";
+		PlayerName = generated ? "CPU" : Manager.FacebookWrapper.UserName ?? "Player";
 		PlayerPic = string.Empty;
 		SelectedSummonArmy = new List<string>(profile.SelectedSummonArmy);
 		if (generated && !SelectedSummonArmy.Exists(key => key != "Lock"))

@@ -2,10 +2,14 @@
 // one list shared by the clients of this process. A client joins the lobby, creates, joins and leaves rooms, sets room
 // properties and raises events to the other players of its room. The server's answers and the other players' events
 // wait in the client until its Service runs, as they would wait in the network. A raised table travels as Photon
-// sends it: each receiver gets its own copy, where an enum key or value arrives as its number.
+// sends it: each receiver gets its own copy, where an enum key or value arrives as its number, and a value of the game's
+// own types (a position, an MP state) as the receiver's type of that name, field by field, as Photon rebuilds a
+// registered type on the other side (the start program's second phone holds its own copy of the game's types).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Loader;
 
 namespace ExitGames.Client.Photon.LoadBalancing
 {
@@ -122,9 +126,10 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			if (CurrentRoom == null) return;
 			foreach (LoadBalancingClient other in InRoom(CurrentRoom))
 			{
-				if (other == this) continue;
+				if (other == this || other.EventReceived == null) continue;
+				AssemblyLoadContext receiver = AssemblyLoadContext.GetLoadContext(other.EventReceived.Method.DeclaringType.Assembly);
 				Hashtable sent = new Hashtable();
-				foreach (DictionaryEntry entry in customEventContent) sent[AsSent(entry.Key)] = AsSent(entry.Value);
+				foreach (DictionaryEntry entry in customEventContent) sent[AsSent(entry.Key, receiver)] = AsSent(entry.Value, receiver);
 				Post(other, () => Raise(other.EventReceived, eventCode, sent));
 			}
 		}
@@ -173,9 +178,19 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			client.incoming.Enqueue(delivery);
 		}
 
-		private static object AsSent(object value)
+		private static object AsSent(object value, AssemblyLoadContext receiver)
 		{
-			return value is Enum ? Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType())) : value;
+			if (value is Enum) return Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
+			if (value == null) return null;
+			Type type = value.GetType();
+			foreach (Assembly assembly in receiver.Assemblies)
+			{
+				if (assembly == type.Assembly || assembly.GetName().Name != type.Assembly.GetName().Name) continue;
+				object copy = Activator.CreateInstance(assembly.GetType(type.FullName));
+				foreach (FieldInfo field in type.GetFields()) copy.GetType().GetField(field.Name).SetValue(copy, field.GetValue(value));
+				return copy;
+			}
+			return value;
 		}
 
 		private static void Raise(System.Action handler)

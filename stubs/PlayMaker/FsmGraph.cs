@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.Loader;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -87,7 +88,7 @@ namespace HutongGames.PlayMaker
 
 		private static FsmStateAction NewAction(string className)
 		{
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			foreach (Assembly assembly in AssemblyLoadContext.GetLoadContext(typeof(Fsm).Assembly).Assemblies)
 			{
 				Type type = assembly.GetType("HutongGames.PlayMaker.Actions." + className);
 				if (type != null) return (FsmStateAction)Activator.CreateInstance(type);

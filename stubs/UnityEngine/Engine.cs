@@ -26,6 +26,11 @@ namespace UnityEngine
 		/// <summary>How many levels of null scene fields are filled with child objects.</summary>
 		public static int sceneDepth = 3;
 		public static float frameTime = 1f / 30f;
+		/// <summary>Which phone of the start program runs this copy of the game: "" the first, "2" the second.</summary>
+		public static string phone = "";
+		/// <summary>What a plug-in's native side hands to the game: run at the start of the next frame, as Unity
+		/// delivers the native side's messages.</summary>
+		public static readonly List<System.Action> fromNative = new List<System.Action>();
 
 		private static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -35,6 +40,12 @@ namespace UnityEngine
 		private static int fillDepth;
 		internal static string pendingScene;
 		internal static AsyncOperation pendingLoad;
+
+		/// <summary>A setting of this phone: the environment variable of that name, ending in "_2" on the second phone.</summary>
+		public static string Setting(string name)
+		{
+			return Environment.GetEnvironmentVariable(phone == "" ? name : name + "_" + phone);
+		}
 
 		internal static void Register(GameObject go)
 		{
@@ -320,6 +331,9 @@ namespace UnityEngine
 		{
 			Time.frameCount++;
 			Input.NextFrame();
+			System.Action[] answers = fromNative.ToArray();
+			fromNative.Clear();
+			foreach (System.Action answer in answers) answer();
 			Time.unscaledDeltaTime = seconds;
 			Time.realtimeSinceStartup += seconds;
 			float delta = seconds * Time.timeScale;
@@ -442,6 +456,7 @@ namespace UnityEngine
 			objects.Clear();
 			behaviours.Clear();
 			destroyQueue.Clear();
+			fromNative.Clear();
 			pendingScene = null;
 			pendingLoad = null;
 			Physics.touching.Clear();

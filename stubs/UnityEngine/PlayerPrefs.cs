@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: one file, named by the GAME_PREFS setting (default PlayerPrefs.json in the working folder), saved at the end of each frame that changed it.
+// Stand-in for UnityEngine.PlayerPrefs: one file, named by the GAME_PREFS setting (default PlayerPrefs.json in the working folder; GAME_PREFS_2, default PlayerPrefs2.json, on the start program's second phone), saved at the end of each frame that changed it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +14,7 @@ namespace UnityEngine
 
 		public static string file
 		{
-			get { return Environment.GetEnvironmentVariable("GAME_PREFS") ?? "PlayerPrefs.json"; }
+			get { return Engine.Setting("GAME_PREFS") ?? "PlayerPrefs" + Engine.phone + ".json"; }
 		}
 
 		private static Dictionary<string, string> Values

@@ -16,7 +16,8 @@ public class PvpTests : IDisposable
 	public void Dispose()
 	{
 		foreach (LoadBalancingClient device in devices) device.Disconnect();
-		FacebookManager.sessionAnswer = () => false;
+		SignIn(null);
+		Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", null);
 	}
 
 	/// <summary>Another phone on the same server, in the lobby; what its game receives is kept in received.</summary>
@@ -88,28 +89,20 @@ public class PvpTests : IDisposable
 		Play.Wait(0.5f);
 	}
 
+	/// <summary>The phone's Facebook account, as its setting gives it: the signed-in user, or none.</summary>
+	private static void SignIn(string user)
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", user);
+	}
+
 	private static Lobby EnterLobby(bool facebookSession)
 	{
-		FacebookManager.sessionAnswer = () => facebookSession;
+		SignIn(facebookSession ? "Dana" : null);
 		Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.Map);
 		Play.Reach("Map");
 		Play.Tap("LobbyButton");
 		Play.Reach("Lobby");
 		return Play.Find<Lobby>("Lobby");
-	}
-
-	private static void Friends(Lobby lobby, params string[] names)
-	{
-		ArrayList result = new ArrayList();
-		for (int i = 0; i < names.Length; i++)
-		{
-			Hashtable friend = new Hashtable();
-			friend["uid"] = (double)(i + 1);
-			friend["name"] = names[i];
-			friend["pic_square"] = "";
-			result.Add(friend);
-		}
-		lobby.FriendList.ParseFriendList(result);
 	}
 
 	private static string Message()
@@ -177,7 +170,7 @@ public class PvpTests : IDisposable
 		Assert.Equal("Log in to Facebook to challenge other players.", Message());
 		Play.Tap("confirmBtnGO");
 		Play.Wait(0.5f);
-		FacebookManager.sessionAnswer = () => true;
+		SignIn("Dana");
 		Play.Tap("challengeButton");
 		Play.Wait(0.5f);
 		Assert.Equal("Not enough energy for a battle. Energy comes back over time.", Message());
@@ -187,7 +180,7 @@ public class PvpTests : IDisposable
 		Manager.UserProfileManager.PvpPoint = 90;
 		Play.Tap("challengeButton");
 		Play.Wait(0.5f);
-		FacebookManager.sessionAnswer = () => false;
+		SignIn(null);
 		Play.Tap("challengeButton");
 		Play.Wait(0.5f);
 		Assert.Single(Engine.SceneRoots(), root => root.name == "LobbyPopup");
@@ -204,7 +197,7 @@ public class PvpTests : IDisposable
 		Play.Wait(0.5f);
 		Assert.False(Manager.PopupManager.IsShowing);
 		Assert.Equal(2, friend.CurrentRoom.PlayerCount);
-		Assert.Equal("Player", friend.CurrentRoom.CustomProperties["ClientPlayer"]);
+		Assert.Equal("Dana", friend.CurrentRoom.CustomProperties["ClientPlayer"]);
 		Assert.Equal(false, friend.CurrentRoom.CustomProperties["AllowJoin"]);
 		Assert.Equal(GamePlayMode.PVP, Manager.UserProfileManager.GetSelectedProfile().GameMode);
 		Assert.Equal("Alice", Manager.UserProfileManager.EnemyProfile.PlayerName);
@@ -216,9 +209,10 @@ public class PvpTests : IDisposable
 	public void FriendListShowsFriendsInRoomsAndAClosedRoomAsPlaying()
 	{
 		Play.NewGame();
-		Lobby lobby = EnterLobby(false);
-		Friends(lobby, "Alice", "Bob");
 		FriendRoom("Alice", true);
+		Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", "Alice, Bob");
+		Lobby lobby = EnterLobby(true);
+		Assert.Equal("Alice", lobby.FriendList.GetComponentInChildren<UILabel>().text);
 		FriendRoom("Bob", false);
 		FriendRoom("Carol", true);
 		Play.Wait(0.1f);
@@ -229,8 +223,8 @@ public class PvpTests : IDisposable
 	public void JoiningAFriendsRoomNeedsEnergyShowsAFailureAndClosesWhenBothAreIn()
 	{
 		Play.NewGame();
-		Lobby lobby = EnterLobby(false);
-		Friends(lobby, "Alice", "Bob");
+		Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", "Alice,Bob");
+		EnterLobby(true);
 		LoadBalancingClient alice = FriendRoom("Alice", true);
 		Play.Wait(0.1f);
 		Manager.UserProfileManager.PvpPoint = 10;
@@ -264,7 +258,7 @@ public class PvpTests : IDisposable
 		Play.Restart();
 		EnterLobby(true);
 		Assert.Equal("Invite", Play.Find<UILabel>("inviteFriendButton/labelText").text);
-		FacebookManager.sessionAnswer = () => false;
+		SignIn(null);
 		Play.Tap("inviteFriendButton");
 		Play.Wait(0.5f);
 		Assert.Equal("Could not connect to Facebook. Log in again?", Message());
