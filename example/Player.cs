@@ -8,6 +8,9 @@ using UnityEngine;
 
 public static class Player
 {
+	/// <summary>Runs the frames of a time: this phone's, or, while the start program has two, both phones' side by side.</summary>
+	public static Action<float> run = Engine.Run;
+
 	public static void Start()
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -48,7 +51,7 @@ public static class Player
 			Device(false);
 			break;
 		case "wait":
-			Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+			run(float.Parse(argument, CultureInfo.InvariantCulture));
 			break;
 		case "show":
 			output.Write(Show());
@@ -91,7 +94,7 @@ public static class Player
 		GameObject go = GameObject.Find(name);
 		if (go == null) return false;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		Engine.Run(seconds);
+		run(seconds);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Engine.Run(0.1f);
 		return true;

@@ -1,9 +1,8 @@
 // The start: does the engine's part and no more. Reads commands from standard input until its end. `phone 2` sends the
 // commands that follow to a second phone, started on first use: a second copy of the game and its stand-ins, loaded
 // beside the first in a context of its own, that shares only the Photon stand-in, so that both meet on its server;
-// `phone 1` goes back. While there are two, `wait` runs both phones' frames side by side in small steps.
+// `phone 1` goes back. While there are two, `wait` and `hold` run both phones' frames side by side in small steps.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -14,7 +13,6 @@ public static class Program
 	{
 		Func<string, TextWriter, bool> first = Start(""), second = null, current = first;
 		string line;
-		float seconds;
 		while ((line = Console.ReadLine()) != null)
 		{
 			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -22,14 +20,6 @@ public static class Program
 			{
 				if (words[1] == "2" && second == null) second = SecondPhone();
 				current = words[1] == "2" ? second : first;
-			}
-			else if (second != null && words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
-			{
-				for (int step = 0; step < Math.Max(1, (int)Math.Round(seconds / 0.1f)); step++)
-				{
-					first("wait 0.1", Console.Out);
-					second("wait 0.1", Console.Out);
-				}
 			}
 			else if (!current(line, Console.Out))
 			{
@@ -50,7 +40,19 @@ public static class Program
 	private static Func<string, TextWriter, bool> SecondPhone()
 	{
 		Assembly program = new Phone().LoadFromAssemblyName(typeof(Program).Assembly.GetName());
-		return (Func<string, TextWriter, bool>)program.GetType("Program").GetMethod("Start").Invoke(null, new object[] { "2" });
+		Func<string, TextWriter, bool> command = (Func<string, TextWriter, bool>)program.GetType("Program").GetMethod("Start").Invoke(null, new object[] { "2" });
+		FieldInfo secondRun = program.GetType("Player").GetField("run");
+		Action<float> first = Player.run, second = (Action<float>)secondRun.GetValue(null);
+		Player.run = seconds =>
+		{
+			for (int step = 0; step < Math.Max(1, (int)Math.Round(seconds / 0.1f)); step++)
+			{
+				first(0.1f);
+				second(0.1f);
+			}
+		};
+		secondRun.SetValue(null, Player.run);
+		return command;
 	}
 
 	/// <summary>The second phone's context: this program, the game and the stand-ins loaded again from the program's
