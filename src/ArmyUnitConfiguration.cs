@@ -48,8 +48,9 @@ public class ArmyUnitConfiguration : Configuration
 	/// <summary>
 	/// Gives the unit its kind and the stats of that level of its definition (maxLife, defense, moveSpeed); a unit
 	/// of the environment units (the base) takes the same attributes. Its attacks come with it: a melee attack of
-	/// attackDamage, a ranged attack of rangeAtkDamage and a healing spell of rangeHeal, each once every attackInterval
-	/// seconds, the ranged ones as far as attackRange; a summoner (summonKey) calls that unit.
+	/// attackDamage, a ranged attack of rangeAtkDamage, a healing spell of rangeHeal and the power and mighty attacks
+	/// that its combo brings, of powerAtkDamage and mightyAtkDamage, each once every attackInterval seconds, all but
+	/// the melee one as far as attackRange; a summoner (summonKey) calls that unit.
 	/// </summary>
 	public Character SetupConfig(Definition def, Character unit, int level)
 	{
@@ -65,6 +66,8 @@ public class ArmyUnitConfiguration : Configuration
 				SetupAttack(unit, typeof(MeleeAttack), levelDef, "attackDamage");
 				SetupAttack(unit, typeof(RangedAttack), levelDef, "rangeAtkDamage");
 				SetupAttack(unit, typeof(HealingSpell), levelDef, "rangeHeal");
+				SetupAttack(unit, typeof(PowerAttack), levelDef, "powerAtkDamage");
+				SetupAttack(unit, typeof(MightyAttack), levelDef, "mightyAtkDamage");
 			}
 		}
 		if (def.GetAttributeValue("summonKey") != null && unit.GetComponent<SummoningSpell>() == null)

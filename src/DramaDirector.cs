@@ -225,6 +225,13 @@ public class DramaDirector : MonoBehaviour
             Debug.LogError ("DramaDirector SetupChecking - config setting error : target not find");
             return;
         }
+        else if (actorFSMDict[targetName] == null)
+        {
+            // The target fell during the shot, so the hit or the fall it waits for has come.
+            beforeChecking = false;
+            EndShot();
+            return;
+        }
         else
         {
             checkingTarget = actorFSMDict[targetName].FsmVariables.GetFsmGameObject("root").Value;
@@ -563,6 +570,12 @@ public class DramaDirector : MonoBehaviour
         if (actorFSMDict.ContainsKey(actorID))
         {
             Debug.Log("SetupAction ContainsKey : " + actorID + " actionID:" + actionID);
+            // An actor that fell during the shot (its FSM went with it) has no part left; the shot goes on.
+            if (actorFSMDict[actorID] == null)
+            {
+                EndActionHandler(false);
+                return;
+            }
             if (actionType == ACTORBEHAVIOR.SETUP)
             {
                 SetupActor(actorFSMDict[actorID].FsmVariables.GetFsmGameObject("script").Value.GetComponent<Character>(), actionDef);

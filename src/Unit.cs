@@ -134,7 +134,9 @@ public class Unit : MonoBehaviour
 
 	/// <summary>
 	/// A hit on this unit: the damage less its armour, never below 0, doubled on a critical hit (one roll at
-	/// criticalRate), comes off its hit points, and the unit takes the hit (OnHit). A fallen unit takes no more hits.
+	/// criticalRate), comes off its hit points, and the unit takes the hit (OnHit). A hit as big as the hit points left
+	/// that gets through the armour at all takes them whole, so a sweep that spends just the unit's hit points on it
+	/// fells it. A fallen unit takes no more hits.
 	/// </summary>
 	public void DealDamage(float damage, float criticalRate, float knockbackDistance)
 	{
@@ -142,7 +144,7 @@ public class Unit : MonoBehaviour
 		{
 			return;
 		}
-		float dealt = Mathf.Max(0f, damage - Armor);
+		float dealt = damage >= hp && damage > Armor ? hp : Mathf.Max(0f, damage - Armor);
 		if (Random.value < criticalRate)
 		{
 			dealt *= CRITICAL_FACTOR;

@@ -329,4 +329,62 @@ public class FightTests
 		Assert.Equal(120f - 11f - 39f, near.Hp);
 		Assert.Equal(120f - 39f, far.Hp);
 	}
+
+	[Fact]
+	public void AStoryActorKilledDuringItsTalkLetsTheShotEndAndTheWavesCome()
+	{
+		Battle(stage: 3);
+		Play.Wait(2f);
+		Play.Find<Character>("E_TALK/Body").DealDamage(500f, 0f, 0f);
+		Play.Wait(0.5f);
+		Play.Tap("DialogPopup/confirmBtnGO");
+		Play.Tap("DialogPopup/confirmBtnGO");
+		Play.Wait(1f);
+		Play.Tap("DialogPopup/confirmBtnGO");
+		Play.Wait(0.5f);
+		Assert.Null(GameObject.Find("DialogPopup"));
+		Play.Wait(4f);
+		Assert.NotNull(GameObject.Find("Wave02_01_E01"));
+	}
+
+	[Fact]
+	public void TheUnitsLevelsBringThePowerAttackAndTheMightyAttackThroughTheCombo()
+	{
+		Battle();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.AllArmyLevel["G01"] = Manager.ArmyUnitConfig.GetSpecificLevel("G01", 2);
+		Character[] units = { Spawn("G01", 1000f, UnitOwner.Player), null };
+		profile.AllArmyLevel["G01"] = Manager.ArmyUnitConfig.GetSpecificLevel("G01", 3);
+		units[1] = Spawn("G01", 1700f, UnitOwner.Player);
+		Spawn("E01", 1080f, UnitOwner.Enemy);
+		Spawn("E01", 1780f, UnitOwner.Enemy);
+		string[] states = { "", "" }, last = { "", "" };
+		for (int i = 0; i < 150; i++)
+		{
+			Play.Wait(0.05f);
+			for (int u = 0; u < 2; u++)
+			{
+				string state = units[u].Fsm.ActiveStateName;
+				if (state != last[u] && state != "Wait" && state != "Walk") states[u] += state + " ";
+				last[u] = state;
+			}
+		}
+		Assert.StartsWith("Melee Melee Melee Power ", states[0]);
+		Assert.StartsWith("Melee Melee Melee Melee Melee Mighty ", states[1]);
+	}
+
+	[Fact]
+	public void ASweepSpendsWhatFellsAUnitAndGoesOnToTheNext()
+	{
+		Battle();
+		Character e02 = Spawn("E02", 1100f, UnitOwner.Enemy);
+		Character e01 = Spawn("E01", 1300f, UnitOwner.Enemy);
+		Play.Find<SkillButton>("Skill1").heroControl.SpCoolDownTimer[0] = 0f;
+		Play.Wait(0.1f);
+		Play.Tap("Skill1");
+		Play.Wait(2f);
+		Assert.True(e02.Hp <= 0f);
+		// The tide's 100 less E02's 90 hit points, less E01's defence of 1, doubled when critical.
+		Assert.Contains(120f - e01.Hp, new[] { 9f, 18f });
+	}
 }
