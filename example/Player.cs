@@ -30,10 +30,12 @@ public static class Player
 			if (!Tap(argument)) output.WriteLine("no active object " + argument);
 			break;
 		case "slide":
+			if (!IsNumber(argument.Substring(argument.LastIndexOf(' ') + 1))) goto default;
 			if (!Slide(argument)) output.WriteLine("no active slider " + argument);
 			break;
 		case "hold":
 			int space = argument.LastIndexOf(' ');
+			if (!IsNumber(argument.Substring(space + 1))) goto default;
 			if (space < 0 || !Hold(argument.Substring(0, space), float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture)))
 				output.WriteLine("no active object " + argument);
 			break;
@@ -48,6 +50,7 @@ public static class Player
 			Device(false);
 			break;
 		case "wait":
+			if (!IsNumber(argument)) goto default;
 			Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
 			break;
 		case "show":
@@ -62,10 +65,24 @@ public static class Player
 		return true;
 	}
 
+	/// <summary>A number as wait, hold and slide take it.</summary>
+	private static bool IsNumber(string text)
+	{
+		float value;
+		return float.TryParse(text, out value);
+	}
+
+	/// <summary>An active object by name or path that takes touches: NGUI finds none whose collider is off.</summary>
+	private static GameObject Touchable(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		return go != null && (go.collider == null || go.collider.enabled) ? go : null;
+	}
+
 	/// <summary>Taps an object by name or path, as NGUI does: OnPress(true), OnPress(false), then OnClick.</summary>
 	public static bool Tap(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Touchable(name);
 		if (go == null) return false;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -78,7 +95,7 @@ public static class Player
 	public static bool Slide(string argument)
 	{
 		int space = argument.LastIndexOf(' ');
-		GameObject go = space > 0 ? GameObject.Find(argument.Substring(0, space)) : null;
+		GameObject go = space > 0 ? Touchable(argument.Substring(0, space)) : null;
 		if (go == null || go.GetComponent<UISlider>() == null) return false;
 		go.GetComponent<UISlider>().sliderValue = float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture);
 		Engine.Run(0.1f);
@@ -88,7 +105,7 @@ public static class Player
 	/// <summary>Holds an object pressed for the time, as a finger on a button: OnPress(true), the frames, OnPress(false).</summary>
 	public static bool Hold(string name, float seconds)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Touchable(name);
 		if (go == null) return false;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		Engine.Run(seconds);

@@ -336,6 +336,13 @@ public class MapPanel : MonoBehaviour
 	{
 		Localization loc = Localization.instance;
 		
+		Hashtable param = new Hashtable();
+		param.Add("Title", loc.Get( config.getDungeonSetting( lastDungeon ).GetAttributeValue( "DisplayName" ) ));
+		param.Add("Message", loc.Get( "txt_NewDungeonMsg" ));
+		param.Add("CancelButtonVisible", "False");
+		param.Add("CloseButtonVisible", "false");
+		Manager.PopupManager.ShowPopup( PopupType.Message, ConfirmUnlockDungeon, param );
+		
 		// While the dungeon is coming soon the notification is not recorded, so the check passes
 		// again on the next visit.
 		if( comingSoon == false )
@@ -347,10 +354,19 @@ public class MapPanel : MonoBehaviour
 	
 	public void ConfirmUnlockDungeon(PopupResponse response)
 	{
+		// The message is the only way on, so any answer to it moves there.
+		if( lastDungeon != userProfile.CurrentDungeon )
+		{
+			LoadNextDungeon( lastDungeon );
+		}
 	}
 	
 	void LoadNextDungeon(int nextDungeon)
 	{
+		userProfile.CurrentDungeon = nextDungeon;
+		userProfile.CurrentStage = 1;
+		userProfile.SaveUserProfile();
+		Manager.SceneManager.LoadSceneWithLoadingScreen( Scene.Map );
 	}
 	
 	/// <summary>

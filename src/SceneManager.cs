@@ -86,7 +86,9 @@ public class SceneManager : MonoBehaviour
 			LoadSceneWithLoadingScreen(Scene.PlayGame);
 			break;
 		case Scene.PlayGame:
-			LoadSceneWithLoadingScreen(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE ? Scene.Map : Scene.Lobby);
+			// The win that ends the game goes on to the ending, which clears the flag.
+			UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+			LoadSceneWithLoadingScreen(profile.IsGameEnded ? Scene.Ending : profile.GameMode == GamePlayMode.PVE ? Scene.Map : Scene.Lobby);
 			break;
 		}
 	}

@@ -24,10 +24,8 @@ public class UserProfile
 	public int MPLevel;
 	public int SpSlotLimit;
 	public int SummonLimit;
-	public bool IsGameEnded;
 	public int UnlockNotificationLevel;
 	public int UnlockNotificationDungeon;
-	public int LastMapPoint;
 
 	public Dictionary<string, ObjectLevelDefinition> AllArmyLevel;
 	public Dictionary<string, ObjectLevelDefinition> AllAutoHeroLevel;
@@ -55,6 +53,24 @@ public class UserProfile
 		get { return heroKey; }
 	}
 
+	/// <summary>
+	/// Set by the win of the last stage, cleared by the ending; kept in the store as soon as it is set.
+	/// </summary>
+	public bool IsGameEnded
+	{
+		get { return GetInt(Key(KEY_GAME_ENDED), 0) == 1; }
+		set { mgr.AddKeyPairConfig(Key(KEY_GAME_ENDED), value ? "1" : "0"); }
+	}
+
+	/// <summary>
+	/// The map's point count once its reveal has played; kept in the store as soon as it is set.
+	/// </summary>
+	public int LastMapPoint
+	{
+		get { return GetInt(Key(KEY_LAST_MAP_POINT), 0); }
+		set { mgr.AddKeyPairConfig(Key(KEY_LAST_MAP_POINT), value.ToString()); }
+	}
+
 	private string Key(string name)
 	{
 		return heroKey + "_" + name;
@@ -76,10 +92,8 @@ public class UserProfile
 		Coins = GetInt(UserProfileManager.KEY_COIN_TOTAL, 0);
 		Gems = GetInt(UserProfileManager.KEY_GEM_TOTAL, 0);
 		HeroLevel = GetInt(Key(heroKey), 1);
-		IsGameEnded = GetInt(Key(KEY_GAME_ENDED), 0) == 1;
 		UnlockNotificationLevel = GetInt(Key(UserProfileManager.KEY_UNLOCK_NOTE_LEVEL), 0);
 		UnlockNotificationDungeon = GetInt(Key(UserProfileManager.KEY_UNLOCK_NOTE_DUNGEON), 0);
-		LastMapPoint = GetInt(Key(KEY_LAST_MAP_POINT), 0);
 
 		AllArmyLevel = LoadLevels(Manager.ArmyUnitConfig, Manager.ArmyUnitConfig.GetSummonableUnitList().ArrayToList());
 		foreach (Definition env in Manager.EnvUnitConfig.EnvUnitList)
@@ -164,10 +178,8 @@ public class UserProfile
 		mgr.AddKeyPairConfig(UserProfileManager.KEY_COIN_TOTAL, Coins.ToString());
 		mgr.AddKeyPairConfig(UserProfileManager.KEY_GEM_TOTAL, Gems.ToString());
 		mgr.AddKeyPairConfig(Key(heroKey), HeroLevel.ToString());
-		mgr.AddKeyPairConfig(Key(KEY_GAME_ENDED), IsGameEnded ? "1" : "0");
 		mgr.AddKeyPairConfig(Key(UserProfileManager.KEY_UNLOCK_NOTE_LEVEL), UnlockNotificationLevel.ToString());
 		mgr.AddKeyPairConfig(Key(UserProfileManager.KEY_UNLOCK_NOTE_DUNGEON), UnlockNotificationDungeon.ToString());
-		mgr.AddKeyPairConfig(Key(KEY_LAST_MAP_POINT), LastMapPoint.ToString());
 		foreach (Dictionary<string, ObjectLevelDefinition> levels in new[] { AllArmyLevel, AllAutoHeroLevel, SPLevel, AllSupportLevel })
 		{
 			foreach (KeyValuePair<string, ObjectLevelDefinition> pair in levels)
@@ -197,7 +209,7 @@ public class UserProfile
 	}
 
 	/// <summary>
-	/// The furthest stage reached, stored as "dungeon,stage"; a cleared dungeon's stage is one past its last.
+	/// The furthest stage reached, stored as "dungeon,stage"; the last dungeon, once cleared, stands one past its last stage.
 	/// </summary>
 	private int[] Progress()
 	{
@@ -239,16 +251,17 @@ public class UserProfile
 	}
 
 	/// <summary>
-	/// Records the clear of the current stage and moves on to the next one; clearing the last stage of the last
-	/// dungeon ends the game.
+	/// Records the clear of the current stage and moves on to the next one; clearing a dungeon's last stage opens
+	/// the next dungeon's first, and clearing the last stage of the last dungeon ends the game.
 	/// </summary>
 	public void Advance()
 	{
 		int count = StageCount(CurrentDungeon);
 		if (!IsReplay())
 		{
-			mgr.AddKeyPairConfig(Key(UserProfileManager.KEY_LEVEL_PROGRESS), CurrentDungeon + "," + (CurrentStage + 1));
-			if (CurrentStage == count && CurrentDungeon == Manager.DungeonConfig.GetTotalDungeons())
+			bool lastDungeon = CurrentDungeon == Manager.DungeonConfig.GetTotalDungeons();
+			mgr.AddKeyPairConfig(Key(UserProfileManager.KEY_LEVEL_PROGRESS), CurrentStage == count && !lastDungeon ? (CurrentDungeon + 1) + ",1" : CurrentDungeon + "," + (CurrentStage + 1));
+			if (CurrentStage == count && lastDungeon)
 			{
 				IsGameEnded = true;
 			}
