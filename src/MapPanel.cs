@@ -354,8 +354,8 @@ public class MapPanel : MonoBehaviour
 	
 	public void ConfirmUnlockDungeon(PopupResponse response)
 	{
-		// The message is the only way on, so any answer to it moves there.
-		if( lastDungeon != userProfile.CurrentDungeon )
+		// The message is the only way on: once it is closed, by its button or by Escape, the map moves there.
+		if( response == PopupResponse.FinishHide && lastDungeon != userProfile.CurrentDungeon )
 		{
 			LoadNextDungeon( lastDungeon );
 		}
