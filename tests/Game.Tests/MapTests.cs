@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -49,8 +50,8 @@ public class MapTests
 	public void MapDrawsTheStagesUpToTheCurrentOneAndRevealsANewOneOnce()
 	{
 		Play.NewGame();
-		Profile.Advance();
-		Profile.Advance();
+		StandAt(1, 3);
+		Profile.SaveUserProfile();
 		ToMap();
 		UIEnhancedImageButton current = Play.Find<UIEnhancedImageButton>("Map/pointGroup/MapPoint-3");
 		Assert.Equal(3, Play.Find<Transform>("Map/pointGroup").childCount);
@@ -60,6 +61,7 @@ public class MapTests
 		Play.Wait(2.5f);
 		Assert.True(current.lable.enabled);
 		Assert.Equal(1f, current.target.alpha);
+		Play.Restart();
 		ToMap();
 		Assert.True(Play.Find<UIEnhancedImageButton>("Map/pointGroup/MapPoint-3").lable.enabled);
 	}
@@ -149,6 +151,28 @@ public class MapTests
 		Assert.Equal(10, Profile.Gems);
 		Assert.True(Profile.IsDungeonUnlocked(2));
 		Assert.False(Play.Find<UISprite>("Dungeon2/lockImage").enabled);
+		StringWriter output = new StringWriter();
+		Player.Command("tap Dungeon2", output);
+		Assert.Equal("no active object Dungeon2", output.ToString().Trim());
+	}
+
+	[Fact]
+	public void ClearingADungeonOpensTheNextWhoseMessageMovesThereLockedUntilBought()
+	{
+		Play.NewGame();
+		StandAt(1, 3);
+		Profile.Advance();
+		ToMap();
+		Play.Wait(2.5f);
+		Assert.Equal("Dark Cave", Play.Find<UILabel>("MessagePopup/title").text);
+		Play.Tap("MessagePopup/confirmBtnGO");
+		Play.Wait(1f);
+		Play.Reach("Map");
+		Assert.Equal(4, Play.Find<Transform>("Map/pointGroup").childCount);
+		Assert.True(Play.Find<UISprite>("Dungeon2/lockImage").enabled);
+		Play.Tap("continueBtn");
+		Play.Reach("SelectionMenu");
+		Assert.NotNull(GameObject.Find("InfoPanel/enemyPosTrans/1/E03"));
 	}
 
 	[Fact]

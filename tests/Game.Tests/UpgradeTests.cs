@@ -142,6 +142,18 @@ public class UpgradeTests
 	}
 
 	[Fact]
+	public void UnitRowsShowLifeAndAttackBeforeAndAfterTheBuy()
+	{
+		Menu(150, 0, "1,3");
+		Play.Tap("UpgradeSupport");
+		Assert.Equal("300", Text("UpgradeSupport", "Unit_Tower", "healthText"));
+		Assert.Equal("20", Text("UpgradeSupport", "Unit_Tower", "atkText"));
+		Buy("UpgradeSupport", "Unit_Tower");
+		Assert.Equal("Lv. 1", Text("UpgradeSupport", "Unit_Tower", "levelLabel"));
+		Assert.True(Play.Find<UISysFontLabel>(Row("UpgradeSupport", "Unit_Tower") + "/atkText").enabled);
+	}
+
+	[Fact]
 	public void UpgradingSupportRowsRaisesTheLimitsTheBattleReads()
 	{
 		Menu(300, 0);
