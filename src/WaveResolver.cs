@@ -134,11 +134,9 @@ public class WaveResolver : MonoBehaviour
                     {
                         nextWave = levelDefinition.MoveToNextWave();
                         // A critical wave is held until the remaining enemies die and the
-                        // two-second pause ends.
-                        pendingSpwan = (nextWave.CriticalWave != 0);
-                        // Setting this before SetupStoryEvent makes that method return early, so
-                        // such a story wave starts only through the event flow elsewhere.
-                        pendingStoryEvent = nextWave.StoryWave;
+                        // two-second pause ends; a story wave until they die, when UnitDead
+                        // starts its shot.
+                        pendingSpwan = (nextWave.CriticalWave != 0 || nextWave.StoryWave);
                         Debug.Log("Last Wave Time : " + lastWaveTime);
                         Debug.Log("wave : " + levelDefinition.GetCursor() + ", Army count : " + nextWave.ArmyCount());
                     }

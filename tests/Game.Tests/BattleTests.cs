@@ -176,6 +176,31 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AStoryWaveAfterAnArmyWaitsForTheFieldToClearThenStartsItsShot()
+	{
+		Definition stage = Manager.LevelConfig.GetLevelSetting(2);
+		ObjectLevelDefinition story = new ObjectLevelDefinition("2");
+		story.AttributeMap["StoryWave"] = "true";
+		story.AttributeMap["ShotID"] = "3";
+		stage.LevelArray.Insert(1, story);
+		try
+		{
+			Battle(2);
+			Play.Wait(5f);
+			Assert.NotNull(GameObject.Find("Wave01_02_E02"));
+			Assert.Null(GameObject.Find("E_TALK"));
+			foreach (Character enemy in new List<Character>(Units.UnitCounter.EnemySpawnList.Values))
+				if (enemy != Units.EnemyPortal) Kill(enemy);
+			Play.Wait(1f);
+			Assert.NotNull(GameObject.Find("E_TALK"));
+		}
+		finally
+		{
+			stage.LevelArray.Remove(story);
+		}
+	}
+
+	[Fact]
 	public void EnemiesLeftBarFallsAsEnemiesDie()
 	{
 		Battle(2);
