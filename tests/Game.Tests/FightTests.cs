@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -232,6 +233,32 @@ public class FightTests
 		Play.Wait(0.5f);
 		actor.Hp = 0f;
 		Assert.Equal(1, cuts);
+	}
+
+	[Fact]
+	public void AStoryActorWithNoStartPointWalksFromWhereItStandsAtTheShotsSpeedOnACommaDecimalDevice()
+	{
+		Battle();
+		Definition walk = Manager.StoryboardConfig.GetShotActionList(3)[0];
+		walk.AttributeMap.Remove("startPoint");
+		walk.AttributeMap["speed"] = "7.5";
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Manager.DramaDirector.StartShot(3, delegate { });
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			walk.AttributeMap["startPoint"] = "1800";
+			walk.AttributeMap["speed"] = "5";
+		}
+		Play.Wait(1f);
+		Assert.Null(GameObject.Find("DialogPopup"));
+		Assert.InRange(Play.Find<Transform>("E_TALK").position.x, 2200f, 2300f);
+		Play.Wait(3f);
+		Assert.InRange(Play.Find<Transform>("E_TALK").position.x, 1500f, 1600f);
+		Assert.NotNull(GameObject.Find("DialogPopup"));
 	}
 
 	[Fact]

@@ -163,18 +163,18 @@ namespace HutongGames.PlayMaker.Actions
 			//---------------
 			if (actionDef.AttributeMap["startPoint"] != null)
 			{
-				startPointX = float.Parse(actionDef.GetAttributeValue("startPoint"));
+				startPointX = float.Parse(actionDef.GetAttributeValue("startPoint"), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else
 			{
-				// -999 means "not set": the actor keeps its current x, and the value still feeds
-				// the direction check below.
+				// -999 means "not set": the actor keeps its current x, from which the direction
+				// check below starts.
 				startPointX = -999f;
 			}
 
 			if (actionDef.AttributeMap["endPoint"] != null)
 			{
-				endPointX = float.Parse(actionDef.GetAttributeValue("endPoint"));
+				endPointX = float.Parse(actionDef.GetAttributeValue("endPoint"), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else
 			{
@@ -183,7 +183,7 @@ namespace HutongGames.PlayMaker.Actions
 
 			if (actionDef.AttributeMap["speed"] != null)
 			{
-				speed = float.Parse(actionDef.GetAttributeValue("speed"));
+				speed = float.Parse(actionDef.GetAttributeValue("speed"), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else
 			{
@@ -208,12 +208,12 @@ namespace HutongGames.PlayMaker.Actions
 				actorTransform.localPosition = new Vector3(startPointX, actorTransform.localPosition.y, actorTransform.localPosition.z);
 			}
 
-			// Equal start and end leaves direction as it was from any earlier entry.
-			if (endPointX < startPointX)
+			// An actor already at the end leaves direction as it was from any earlier entry.
+			if (endPointX < actorTransform.localPosition.x)
 			{
 				direction = Character.Direction.Left;
 			}
-			else if (endPointX > startPointX)
+			else if (endPointX > actorTransform.localPosition.x)
 			{
 				direction = Character.Direction.Right;
 			}
@@ -295,7 +295,7 @@ namespace HutongGames.PlayMaker.Actions
 			switch (One)
 			{
 				case SETTING_TYPE.DEFENSE:
-					character.Defense = float.Parse(settingValue);
+					character.Defense = float.Parse(settingValue, System.Globalization.CultureInfo.InvariantCulture);
 					break;
 				case SETTING_TYPE.SKILL:
 					// Only the exact upper-case values LOCK and UNLOCK change anything; other
