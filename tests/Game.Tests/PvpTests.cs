@@ -437,4 +437,29 @@ public class PvpTests : IDisposable
 		Play.Reach("Lobby");
 		Assert.Null(Manager.PhotonNetworkManager.CurrentRoom);
 	}
+
+	[Fact]
+	public void ASummonAnswerInTheBattleAfterARematchBringsOneUnit()
+	{
+		Play.NewGame();
+		Manager.UserProfileManager.GetSelectedProfile().SelectedSummonArmy[0] = "G01";
+		LoadBalancingClient host = FriendRoom("Alice", true);
+		EnterLobby(true);
+		Play.Tap("challengeButton");
+		Play.Wait(0.5f);
+		Play.Tap("startButton");
+		Play.Reach("PlayGame");
+		WinAndConfirmTheResult();
+		Send(host, (int)CustomRequest.Retry, Table(ParamKeyRetry.Retry, true));
+		Play.Wait(0.1f);
+		Play.Tap("MessagePopup/confirmBtnGO");
+		Play.Reach("Lobby");
+		Play.Tap("startButton");
+		Play.Reach("PlayGame");
+		Play.Tap("Summon1");
+		host.Service();
+		Send(host, (int)CustomResponse.SummonUnit, received.Find(data => Manager.RequestManager.CheckCustomRequestCode(CustomRequest.Summon, data)));
+		Play.Wait(0.1f);
+		Assert.Single(Engine.SceneRoots(), root => root.name.StartsWith("Player_G01"));
+	}
 }

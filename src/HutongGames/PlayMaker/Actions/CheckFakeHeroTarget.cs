@@ -65,6 +65,12 @@ namespace HutongGames.PlayMaker.Actions
             stepBackwardEvent = null;
         }
 
+        public override void Awake()
+        {
+            // Without this, OnFixedUpdate is not called and the check never runs.
+            Fsm.HandleFixedUpdate = true;
+        }
+
         public override void OnEnter()
         {
         	transform = Fsm.GetOwnerDefaultTarget(root).GetComponent<Transform>();

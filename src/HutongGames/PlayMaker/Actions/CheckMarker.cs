@@ -20,6 +20,13 @@ namespace HutongGames.PlayMaker.Actions
    	        summoningEvent = null;
         }
 
+        public override void Awake()
+        {
+            // Without this, OnFixedUpdate is not called and the marker is checked only once, in
+            // OnEnter.
+            Fsm.HandleFixedUpdate = true;
+        }
+
         public override void OnEnter()
         {
             GameObject selfGameObject = Fsm.GetOwnerDefaultTarget(gameObject);

@@ -21,9 +21,17 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			foreach (var button in buttonEventDispatchers)
 			{
-				// Handlers are added on every entry and never removed, so re-entering the state
-				// subscribes again.
+				// Handlers are added on every entry and removed in OnExit, so re-entering the state
+				// subscribes once.
 				button.ClickHandler += HandleButtonClick;
+			}
+		}
+
+		public override void OnExit()
+		{
+			foreach (var button in buttonEventDispatchers)
+			{
+				button.ClickHandler -= HandleButtonClick;
 			}
 		}
 

@@ -136,6 +136,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnExit()
         {
+            Manager.PhotonNetworkManager.CustomEventHandler -= HandleResponseSpecialAttack;
 
             // Cooldowns are zeroed on exit, so skills are ready if the state is entered again
             // before OnEnter reloads them.
@@ -174,13 +175,13 @@ namespace HutongGames.PlayMaker.Actions
                     if (spCoolDownTimer[skillButtons[index].spIndex] <= 0)
                     {
                         skillButtons[index].DisableButton(false);
-                        skillButtons[index].UpdateCoolDownLayer(spCoolDownTimer[index]);
+                        skillButtons[index].UpdateCoolDownLayer(spCoolDownTimer[skillButtons[index].spIndex]);
                     }
                 }
                 else
                 {
                     skillButtons[index].DisableButton(true);
-                    skillButtons[index].UpdateCoolDownLayer(spCoolDownTimer[index]);
+                    skillButtons[index].UpdateCoolDownLayer(spCoolDownTimer[skillButtons[index].spIndex]);
                 }
             }
         }       

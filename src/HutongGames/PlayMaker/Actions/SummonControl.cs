@@ -100,8 +100,7 @@ namespace HutongGames.PlayMaker.Actions
 				0,
 				0
 			});
-			// Subscribes on every state entry and is never removed in OnExit, so re-entering the
-			// state adds another handler.
+			// Subscribes on every state entry; OnExit removes it, so re-entering the state adds it once.
 			Manager.PhotonNetworkManager.CustomEventHandler += new PhotonNetworkManager.PhotonCustomEventHandler(HandleResponseSummonUnit);
 
 			// The simulated opponent gets its own timers, one per entry of its army, in the same
@@ -163,6 +162,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnExit()
 		{
+			Manager.PhotonNetworkManager.CustomEventHandler -= new PhotonNetworkManager.PhotonCustomEventHandler(HandleResponseSummonUnit);
 			// heroSummonButtons is never assigned here, so this cleanup only runs if it is set
 			// elsewhere.
 			if (heroSummonButtons != null && summonButtons != null)
