@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Base popup driven by a Hashtable of string attributes. Show and Hide hand their animation ends
@@ -135,15 +136,16 @@ public class BasicPopup : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Position and scale values are "x,y" strings parsed with float.Parse, for example "0,120".
+	/// Position and scale values are "x,y" strings parsed with float.Parse in the invariant culture, for
+	/// example "0,120".
 	/// Strings that do not split into exactly two parts are ignored, and z is always forced to -1.
 	/// </summary>
 	public virtual void SetupUI(Hashtable pAttributeHash) {
 		if (pAttributeHash.ContainsKey(ATTKEY_POPUP_POS)) {
 			string[] position = ((string) pAttributeHash[ATTKEY_POPUP_POS]).Split(',');
 			if (position.Length == 2) {
-				popupTweenerObject.transform.localPosition = new Vector3(float.Parse(position[0]),
-																		 float.Parse(position[1]), 
+				popupTweenerObject.transform.localPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+																		 float.Parse(position[1], CultureInfo.InvariantCulture), 
 																		 -1);
 			}
 		}
@@ -155,8 +157,8 @@ public class BasicPopup : MonoBehaviour {
 				if (pAttributeHash.ContainsKey(ATTKEY_POPUP_ICON_POS)) {
 					string[] position = ((string) pAttributeHash[ATTKEY_POPUP_ICON_POS]).Split(',');
 					if (position.Length == 2) {
-						icon.cachedTransform.localPosition = new Vector3(float.Parse(position[0]),
-						                                                 float.Parse(position[1]), 
+						icon.cachedTransform.localPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+						                                                 float.Parse(position[1], CultureInfo.InvariantCulture), 
 						                                                 -1);
 					}
 				}
@@ -182,8 +184,8 @@ public class BasicPopup : MonoBehaviour {
 					if (pAttributeHash.ContainsKey(ATTKEY_POPUP_TITLE_POS)) {
 						string[] position = ((string) pAttributeHash[ATTKEY_POPUP_TITLE_POS]).Split(',');
 						if (position.Length == 2) {
-							title.cachedTransform.localPosition = new Vector3(float.Parse(position[0]),
-																			  float.Parse(position[1]), 
+							title.cachedTransform.localPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+																			  float.Parse(position[1], CultureInfo.InvariantCulture), 
 																			  -1);
 						}
 					}
@@ -191,8 +193,8 @@ public class BasicPopup : MonoBehaviour {
 						string[] position = ((string) pAttributeHash[ATTKEY_POPUP_TITLE_SCALE]).Split(',');
 						if (position.Length == 2) {
 							// Passing z = -1 to localScale also mirrors the label along z.
-							title.cachedTransform.localScale = new Vector3(float.Parse(position[0]),
-																		   float.Parse(position[1]), 
+							title.cachedTransform.localScale = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+																		   float.Parse(position[1], CultureInfo.InvariantCulture), 
 																		   -1);
 						}
 					}
@@ -213,16 +215,16 @@ public class BasicPopup : MonoBehaviour {
 					if (pAttributeHash.ContainsKey(ATTKEY_POPUP_MSG_POS)) {
 						string[] position = ((string) pAttributeHash[ATTKEY_POPUP_MSG_POS]).Split(',');
 						if (position.Length == 2) {
-							message.cachedTransform.localPosition = new Vector3(float.Parse(position[0]),
-																		   float.Parse(position[1]), 
+							message.cachedTransform.localPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+																		   float.Parse(position[1], CultureInfo.InvariantCulture), 
 																		   -1);
 						}
 					}
 					if (pAttributeHash.ContainsKey(ATTKEY_POPUP_MSG_SCALE)) {
 						string[] position = ((string) pAttributeHash[ATTKEY_POPUP_MSG_SCALE]).Split(',');
 						if (position.Length == 2) {
-							message.cachedTransform.localScale = new Vector3(float.Parse(position[0]),
-																	    float.Parse(position[1]), 
+							message.cachedTransform.localScale = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+																	    float.Parse(position[1], CultureInfo.InvariantCulture), 
 																	    -1);
 						}
 					}
@@ -263,8 +265,8 @@ public class BasicPopup : MonoBehaviour {
 				if (pAttributeHash.ContainsKey(ATTKEY_POPUP_YES_BTN_POS)) {
 					string[] position = ((string) pAttributeHash[ATTKEY_POPUP_YES_BTN_POS]).Split(',');
 					if (position.Length == 2) {
-						confirmBtnGO.transform.localPosition = new Vector3(float.Parse(position[0]),
-																		   float.Parse(position[1]), 
+						confirmBtnGO.transform.localPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+																		   float.Parse(position[1], CultureInfo.InvariantCulture), 
 																		   -1);
 					}
 				}
@@ -287,8 +289,8 @@ public class BasicPopup : MonoBehaviour {
 				if (pAttributeHash.ContainsKey(ATTKEY_POPUP_NO_BTN_POS)) {
 					string[] position = ((string) pAttributeHash[ATTKEY_POPUP_NO_BTN_POS]).Split(',');
 					if (position.Length == 2) {
-						cancelBtnGO.transform.localPosition = new Vector3(float.Parse(position[0]),
-																		  float.Parse(position[1]), 
+						cancelBtnGO.transform.localPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+																		  float.Parse(position[1], CultureInfo.InvariantCulture), 
 																		  -1);
 					}
 				}
@@ -307,8 +309,8 @@ public class BasicPopup : MonoBehaviour {
 				if (pAttributeHash.ContainsKey(ATTKEY_POPUP_CLOSE_BTN_POS)) {
 					string[] position = ((string) pAttributeHash[ATTKEY_POPUP_CLOSE_BTN_POS]).Split(',');
 					if (position.Length == 2) {
-						closeBtnGO.transform.localPosition = new Vector3(float.Parse(position[0]),
-																		 float.Parse(position[1]), 
+						closeBtnGO.transform.localPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture),
+																		 float.Parse(position[1], CultureInfo.InvariantCulture), 
 																		 -1);
 					}
 				}
@@ -422,7 +424,7 @@ public class BasicPopup : MonoBehaviour {
 	}
 	
 	public virtual void OnClickCancel(GameObject go) {
-		if (!cancelBtnGO.active || !cancelBtnGO.collider.enabled)
+		if (!cancelBtnGO || !cancelBtnGO.active || !cancelBtnGO.collider.enabled)
 			return;
 		
 		if (isReady && isShowing)  {

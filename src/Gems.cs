@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class Gems : Item {
 	
@@ -18,16 +19,17 @@ public class Gems : Item {
 		if(LevelManager.CurrentLevel != 0){
 			LevelDefinition levelDef = Manager.LevelConfig.GetLevel(LevelManager.CurrentLevel);
 			if(levelDef.LevelSetting.ContainsKey("bonusRate")){
-				bonusRate = float.Parse(levelDef.LevelSetting["bonusRate"]);
+				bonusRate = float.Parse(levelDef.LevelSetting["bonusRate"], CultureInfo.InvariantCulture);
 			}
 		}
 	}
 	
 	public override void TriggerEffect(Collider collider)
 	{
-		// Parsed on each pickup; a non-integer attribute throws before any coin is counted.
+		// Parsed on each pickup and raised by the level's bonus rate; a non-integer attribute
+		// throws before any coin is counted.
 		int value = int.Parse(itemDef.GetAttributeValue("affectedValue"));
-		affectedValue = value; 
+		affectedValue = value * bonusRate; 
 		itemMgr.CollectedCoin += (int)affectedValue;
 		
 		AddToUserProfile((int)affectedValue);
@@ -37,7 +39,7 @@ public class Gems : Item {
 	}
 	
 	public override bool TriggerEffect(GameEventType eventType,Hashtable args) {
-		AddToUserProfile(int.Parse(itemDef.GetAttributeValue("affectedValue")));
+		AddToUserProfile((int)(int.Parse(itemDef.GetAttributeValue("affectedValue")) * bonusRate));
 		PlayGetItemEffect();
 		SentDestoryEvent();
 		return true;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Holoville.HOTween;
 
 /// <summary>
@@ -613,17 +614,18 @@ public class MapPanel : MonoBehaviour
 				
 				
 				
-				// A stage with no position is skipped but its button object stays as an extra
-				// child, outside pointList.
+				// A stage with no position is skipped and its button object destroyed, as it stays
+				// outside pointList.
 				if( string.IsNullOrEmpty( stageGeoLoc ))
 				{
+					Destroy( tempPoint.gameObject );
 					continue;
 				}
 				
 				string[] stagePosition = stageGeoLoc.Split(',');
 				if(stagePosition.Length == 2)
 				{
-					tempPoint.transform.localPosition = new Vector3((float.Parse(stagePosition[0])), (float.Parse(stagePosition[1])), 0);
+					tempPoint.transform.localPosition = new Vector3((float.Parse(stagePosition[0], CultureInfo.InvariantCulture)), (float.Parse(stagePosition[1], CultureInfo.InvariantCulture)), 0);
 				}
 				
 				tempPoint.target.depth = 2;

@@ -56,8 +56,7 @@ public class OptionPanel : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Handlers are added on every enable and never removed here, so each disable/enable cycle adds
-	/// one more subscription to each button.
+	/// Handlers are added on every enable and removed on disable, so each button has one subscription.
 	/// </summary>
 	private void OnEnable () 
 	{
@@ -85,6 +84,30 @@ public class OptionPanel : MonoBehaviour {
 		
 		// Loads the saved volumes into the sliders each time the panel is shown.
 		ResetUI();
+	}
+	
+	private void OnDisable ()
+	{
+		UIButtonEventDispatcher resetDispatcher = resetButton.GetComponent<UIButtonEventDispatcher>();
+		if (resetDispatcher != null)
+		{
+			resetDispatcher.ClickHandler -= HandleResetButtonClick;
+		}
+		UIButtonEventDispatcher backDispatcher = backButton.GetComponent<UIButtonEventDispatcher>();
+		if (backDispatcher != null)
+		{
+			backDispatcher.ClickHandler -= HandleBackButtonClick;
+		}
+		UIButtonEventDispatcher tutorialDispatcher = tutorialButton.GetComponent<UIButtonEventDispatcher>();
+		if (tutorialDispatcher != null)
+		{
+			tutorialDispatcher.ClickHandler -= HandleTutorialButtonClick;
+		}
+		UIButtonEventDispatcher csDispatcher = csButton.GetComponent<UIButtonEventDispatcher>();
+		if (csDispatcher != null)
+		{
+			csDispatcher.ClickHandler -= HandleCSButtonClick;
+		}
 	}
 	
 	#endregion

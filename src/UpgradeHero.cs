@@ -81,8 +81,7 @@ public class UpgradeHero : UITabController
 
 		if (show)
 		{
-            // ShowPanel can run before Start has built the list, so the show path guards against
-            // null.
+            // ShowPanel can run before Start has built the list, so both paths guard against null.
             if (upgradeButtonList != null)
             {
                 for (int i = 0; i < upgradeButtonList.Count; i++)
@@ -94,11 +93,13 @@ public class UpgradeHero : UITabController
 		}
 		else
 		{
-            // The hide path has no null guard and expects Start to have run.
-            for (int i = 0; i < upgradeButtonList.Count; i++)
-			{
-				upgradeButtonList[i].transform.parent.gameObject.SetActiveRecursively(false);
-			}
+            if (upgradeButtonList != null)
+            {
+                for (int i = 0; i < upgradeButtonList.Count; i++)
+                {
+                    upgradeButtonList[i].transform.parent.gameObject.SetActiveRecursively(false);
+                }
+            }
 		}
         addTarget.Reposition();
 	}

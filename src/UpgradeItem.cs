@@ -90,8 +90,7 @@ public class UpgradeItem : UITabController {
 	}
 	
 	public void OnNotEnoughCash(BuyUnit uType) {
-		// Here a gem shortfall opens the shop and anything else opens the transfer popup, the
-		// reverse of UpgradeSupport.
+		// Here a gem shortfall opens the shop and anything else opens the transfer popup.
 		if(uType == BuyUnit.Gems) {
 			Manager.PopupManager.ShowPopup(PopupType.Shop, OnShopPopupClose, null);
 		}

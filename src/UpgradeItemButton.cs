@@ -40,11 +40,11 @@ public class UpgradeItemButton : UpgradeButton {
 		buyAmountLabel.Text = buyAmount.ToString();
 		
 		// The quantity comes from the in-game dictionary first and falls back to before-game; a
-		// key in neither throws.
+		// key in neither counts as 0, as the tab that creates the button counts it.
 		if(Manager.UserProfileManager.GetSelectedProfile().InGameItemQty.ContainsKey(def.Key))
 			qty = Manager.UserProfileManager.GetSelectedProfile().InGameItemQty[def.Key];
 		else
-			qty = Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty[def.Key];
+			Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty.TryGetValue(def.Key, out qty);
 		qtyText.Text = "x " + qty;
 		
 		UserProfile userProfile = Manager.UserProfileManager.GetSelectedProfile();

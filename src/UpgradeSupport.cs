@@ -116,9 +116,8 @@ public class UpgradeSupport : UITabController {
 	}
 	
 	public void OnNotEnoughCash(BuyUnit uType) {
-		// Here a coin shortfall opens the shop and anything else opens the transfer popup, the
-		// reverse of UpgradeItem.
-		if(uType == BuyUnit.Coins) {
+		// As in the other tabs, a gem shortfall opens the shop and a coin shortfall the transfer popup.
+		if(uType == BuyUnit.Gems) {
 			Manager.PopupManager.ShowPopup(PopupType.Shop, OnShopPopupClose, null);
 		}
 		else {

@@ -384,4 +384,24 @@ public class BattleTests
 		Play.Wait(1f);
 		Assert.NotNull(GameObject.Find("Wave03_01_E01"));
 	}
+
+	[Fact]
+	public void CoinsPickedOnALevelWithABonusRateCountTheBonus()
+	{
+		Battle(2);
+		System.Collections.Hashtable setting = Manager.LevelConfig.GetLevelSetting(LevelManager.CurrentLevel).AttributeMap;
+		setting["bonusRate"] = "1.5";
+		try
+		{
+			GameObject coins = Play.Find<DropItemsManager>("GameCore").LoadItem(Manager.ItemConfig.GetDefinitionByInternalKey("Coins"));
+			coins.transform.position = Play.Find<Transform>("Hero").position + new Vector3(150f, 0f, 0f);
+		}
+		finally
+		{
+			setting.Remove("bonusRate");
+		}
+		Player.Hold("Right", 1.5f);
+		Assert.Equal(15, Play.Find<DropItemsManager>("GameCore").CollectedCoins);
+		Assert.Equal(15, Manager.UserProfileManager.GetSelectedProfile().Coins);
+	}
 }

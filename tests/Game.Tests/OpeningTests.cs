@@ -217,4 +217,19 @@ public class OpeningTests
 			Assert.Equal(((GameLanguage)i).ToString(), tables[i].name);
 		}
 	}
+
+	[Fact]
+	public void OptionsShownAgainAnswerEachTapOnce()
+	{
+		Play.NewGame();
+		OpenOptions();
+		GameObject options = GameObject.Find("Option");
+		options.SetActive(false);
+		options.SetActive(true);
+		Play.Tap("resetButton");
+		Play.Wait(0.5f);
+		Play.Tap("cancelBtnGO");
+		Play.Wait(0.5f);
+		Assert.False(Manager.PopupManager.IsShowing);
+	}
 }

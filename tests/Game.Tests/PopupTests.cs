@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -104,5 +105,24 @@ public class PopupTests
 		Localization.instance.currentLanguage = "Japanese";
 		Play.Tap("Pause");
 		Assert.Equal(new[] { "続ける", "リスタート", "終了" }, PauseCaptions());
+	}
+
+	[Fact]
+	public void PositionsAreReadTheSameOnADeviceWithCommaDecimals()
+	{
+		Play.NewGame();
+		Hashtable table = Message("Placed");
+		table["MessagePosition"] = "0,12.5";
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Manager.PopupManager.ShowPopup(PopupType.Message, null, table);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(12.5f, Play.Find<UILabel>("message").transform.localPosition.y);
 	}
 }
