@@ -11,10 +11,10 @@ public class LanguageButtonControl : MonoBehaviour {
 
 	private void OnEnable() {
 		
-		// Each dispatcher gets the handler here and again in the loop below, and each OnEnable
-		// adds it again with no removal.
+		// A handler left from an earlier enable is removed here, so the loop below adds each
+		// dispatcher's handler once.
 		foreach(UIButtonEventDispatcher dispatcher in langButtonDispatchers) {
-			dispatcher.ClickHandler += HandleLanguageButtonClick;	
+			dispatcher.ClickHandler -= HandleLanguageButtonClick;	
 		}
 		
 		for(int i = 0; i < langButtonDispatchers.Length; ++i) {

@@ -112,6 +112,10 @@ public class PauseButton : MonoBehaviour
                     {
                         Localization localization = Localization.instance;               
                         Manager.PopupManager.ShowPopup(PopupType.Pause, PauseResponse, Manager.PopupConfig.GetMessageSettingHash("pause"));
+                        if(levelManager == null)
+                        {
+                            levelManager = GameObject.Find("GameCore").GetComponent<LevelManager>();
+                        }
                         levelManager.PauseInGame();
                     }
                     catch(Exception e)

@@ -22,6 +22,7 @@ public class UpgradeButton : MonoBehaviour
     protected bool isMaxLevel = false;
     private UpgradePopup upgradePopup;
     private UpgradeManager upgradeMgr;
+    private Vector3 titlePosition;
 
     protected Configuration config;
     protected Definition def;
@@ -47,6 +48,7 @@ public class UpgradeButton : MonoBehaviour
     public void Awake()
     {
         upgradeMgr = Manager.UpgradeManager;
+        titlePosition = upgradeTitle.transform.localPosition;
     }
 
     /// <summary>
@@ -104,9 +106,10 @@ public class UpgradeButton : MonoBehaviour
         ObjectLevelDefinition ld = config.GetSpecificLevel(def.Key, currentLevel);
         
         // Level -1 and items take the "Buy" layout: no level text, and the title is moved to
-        // vertical centre.
+        // vertical centre; a level row puts the title back in its place.
         if (ld != null && currentLevel != -1 && purType != PurchaseType.Item)
         {
+            upgradeTitle.transform.localPosition = titlePosition;
             levelLabel.Text = locInstance.Get("txt_Level") + " " + currentLevel;
             strBuyUnit = ld.GetAttributeValue(KEY_BUY_UNIT);
 

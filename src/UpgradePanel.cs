@@ -95,6 +95,10 @@ public class UpgradePanel : MonoBehaviour {
 	
 	private void RefreshRewardButton()
 	{
+		if(rewardButton == null)
+		{
+			return;
+		}
 		bool hasReward = Manager.DailyRewardManager.HasDailyReward();
 		rewardButton.gameObject.SetActiveRecursively(hasReward);
 		TweenRotation tWeenRotation = rewardButton.GetComponent<TweenRotation>();
