@@ -62,7 +62,7 @@ public class ArmyUnitConfiguration : Configuration
 				unit.MaxHp = float.Parse(levelDef.GetAttributeValue("maxLife"));
 				unit.Hp = unit.MaxHp;
 				unit.Defense = float.Parse(levelDef.GetAttributeValue("defense") ?? "0");
-				unit.MoveSpeed = float.Parse(levelDef.GetAttributeValue("moveSpeed") ?? "0");
+				unit.MoveSpeed = float.Parse(levelDef.GetAttributeValue("moveSpeed") ?? "0", System.Globalization.CultureInfo.InvariantCulture);
 				SetupAttack(unit, typeof(MeleeAttack), levelDef, "attackDamage");
 				SetupAttack(unit, typeof(RangedAttack), levelDef, "rangeAtkDamage");
 				SetupAttack(unit, typeof(HealingSpell), levelDef, "rangeHeal");
@@ -89,7 +89,7 @@ public class ArmyUnitConfiguration : Configuration
 			attack = (AttackAction)unit.gameObject.AddComponent(kind);
 		}
 		attack.AttackPower = float.Parse(levelDef.GetAttributeValue(damageKey));
-		attack.Interval = float.Parse(levelDef.GetAttributeValue("attackInterval") ?? "1");
+		attack.Interval = float.Parse(levelDef.GetAttributeValue("attackInterval") ?? "1", System.Globalization.CultureInfo.InvariantCulture);
 		if (kind != typeof(MeleeAttack) && levelDef.HasAttribute("attackRange"))
 		{
 			attack.Range = float.Parse(levelDef.GetAttributeValue("attackRange"));

@@ -65,7 +65,7 @@ public class DropItemsManager : MonoBehaviour
 		float roll = Random.value;
 		foreach (Definition itemDef in Manager.ItemConfig.GetDropItemList())
 		{
-			roll -= float.Parse(itemDef.GetAttributeValue("dropRate"));
+			roll -= float.Parse(itemDef.GetAttributeValue("dropRate"), System.Globalization.CultureInfo.InvariantCulture);
 			if (roll < 0f)
 			{
 				GameObject item = LoadItem(itemDef);

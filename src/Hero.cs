@@ -60,7 +60,7 @@ public class Hero : Character
 				ammo.AttackPower += float.Parse(levelDef.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_DAMAGE[i])) * float.Parse(spDef.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_HIT_COUNT[i]));
 			}
 		}
-		ammo.CriticalRate = float.Parse(levelDef.GetAttributeValue("criticalRate") ?? "0");
+		ammo.CriticalRate = float.Parse(levelDef.GetAttributeValue("criticalRate") ?? "0", System.Globalization.CultureInfo.InvariantCulture);
 		ammo.KnockbackDistance = float.Parse(levelDef.GetAttributeValue("knockbackDistance") ?? "0");
 		ammo.SpecialKeyConfig = new Dictionary<string, string>();
 		foreach (DictionaryEntry entry in levelDef.AttributeMap)

@@ -243,9 +243,11 @@ public class FightTests
 		walk.AttributeMap.Remove("startPoint");
 		walk.AttributeMap["speed"] = "7.5";
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Character archer;
 		try
 		{
 			Manager.DramaDirector.StartShot(3, delegate { });
+			archer = Spawn("G02", 100f, UnitOwner.Player);
 		}
 		finally
 		{
@@ -253,6 +255,7 @@ public class FightTests
 			walk.AttributeMap["startPoint"] = "1800";
 			walk.AttributeMap["speed"] = "5";
 		}
+		Assert.Equal(1.5f, archer.GetComponent<RangedAttack>().Interval);
 		Play.Wait(1f);
 		Assert.Null(GameObject.Find("DialogPopup"));
 		Assert.InRange(Play.Find<Transform>("E_TALK").position.x, 2200f, 2300f);

@@ -93,8 +93,8 @@ namespace HutongGames.PlayMaker.Actions
                     // definition, e.g. award 200 with factor 0.5 gives 100.
                     if (Manager.UserProfileManager.GetSelectedProfile().IsReplay())
                     {
-                        coinsAwardFactor = float.Parse((string)gameDef.AttributeMap["coinsAwardReplayFactor"]);
-                        gemsAwardFactor = float.Parse((string)gameDef.AttributeMap["gemsAwardReplayFactor"]);
+                        coinsAwardFactor = float.Parse((string)gameDef.AttributeMap["coinsAwardReplayFactor"], System.Globalization.CultureInfo.InvariantCulture);
+                        gemsAwardFactor = float.Parse((string)gameDef.AttributeMap["gemsAwardReplayFactor"], System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     //Award Coin
