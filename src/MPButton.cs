@@ -61,6 +61,11 @@ public class MPButton : MonoBehaviour
         Manager.PhotonNetworkManager.CustomEventHandler += HandleResponseUpgradeMP;
     }
 
+    void OnDestroy()
+    {
+        Manager.PhotonNetworkManager.CustomEventHandler -= HandleResponseUpgradeMP;
+    }
+
     public void Update()
     {
         // With PlayerMP at half of Capacity, the width is 224 * 0.5 = 112. It never goes below

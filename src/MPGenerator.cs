@@ -198,6 +198,11 @@ public class MPGenerator : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        Manager.PhotonNetworkManager.CustomEventHandler -= HandleRequestUpgradeMP;
+    }
+
 	public bool IsMaxMPLevel()
 	{
 		// True once no next entry exists in LevelArray, including when the array holds a single
@@ -364,8 +369,8 @@ public class MPGenerator : MonoBehaviour
             Hashtable resData = evData;
             // resData is the same table as evData, so the response sent back is the incoming table
             // with result and enemy data added.
-            resData.Add(ParamKeyUpgradeMP.UpgradeSuccess, upgradeSuccess);
-            resData.Add(ParamKeyUpgradeMP.MPData, enemyData);
+            resData.Add((int)ParamKeyUpgradeMP.UpgradeSuccess, upgradeSuccess);
+            resData.Add((int)ParamKeyUpgradeMP.MPData, enemyData);
             Manager.ResponseManager.SendResponseUpgradeMP(evData);
         }
 

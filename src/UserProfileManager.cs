@@ -832,20 +832,20 @@ public class UserProfileManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The cached counters start at -1 and are only loaded by the PVPRecordWin and PVPRecordLose
-	/// getters, so reading those first keeps the increment counting from the stored record. Results
+	/// The cached counters start at -1 and are loaded by the PVPRecordWin and PVPRecordLose
+	/// getters, which the increment reads, so it counts from the stored record. Results
 	/// other than Win and Lose are not recorded.
 	/// </summary>
 	public void SavePVPRecord(PlayerWinLose winLose)
 	{
 		if(winLose == PlayerWinLose.Win)
 		{
-			pvpWin++;
+			pvpWin = PVPRecordWin + 1;
 			AddKeyPairConfig(KEY_PVP_WIN, pvpWin.ToString());
 		}
 		else if(winLose == PlayerWinLose.Lose)
 		{
-			pvpLose++;
+			pvpLose = PVPRecordLose + 1;
 			AddKeyPairConfig(KEY_PVP_LOSE, pvpLose.ToString());
 		}
 	}

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using ExitGames.Client.Photon.LoadBalancing;
 using UnityEngine;
 using Xunit;
@@ -63,6 +65,11 @@ public class PvpTests : IDisposable
 	private LoadBalancingClient BattleAsHost()
 	{
 		Play.NewGame();
+		return NextBattleAsHost();
+	}
+
+	private LoadBalancingClient NextBattleAsHost()
+	{
 		Manager.UserProfileManager.GetSelectedProfile().SelectedSummonArmy[0] = "G01";
 		EnterLobby(true);
 		Play.Tap("challengeButton");
@@ -74,6 +81,53 @@ public class PvpTests : IDisposable
 		Play.Tap("startButton");
 		Play.Reach("PlayGame");
 		return guest;
+	}
+
+	/// <summary>The player's PVP battle against the player waiting in a friend's room, who is the host.</summary>
+	private LoadBalancingClient BattleAsGuest(string hostName)
+	{
+		Manager.UserProfileManager.GetSelectedProfile().SelectedSummonArmy[0] = "G01";
+		LoadBalancingClient host = FriendRoom(hostName, true);
+		EnterLobby(true);
+		Play.Tap("challengeButton");
+		Play.Wait(0.5f);
+		Play.Tap("startButton");
+		Play.Reach("PlayGame");
+		return host;
+	}
+
+	/// <summary>The host answers the guest's MP upgrade request with its upgrade to the second level.</summary>
+	private static void AnswerUpgrade(LoadBalancingClient host, Hashtable upgrade)
+	{
+		MPData level2 = new MPData();
+		level2.CurrentMPLevel = 1;
+		level2.Capacity = 100;
+		upgrade[1] = true;
+		upgrade[2] = level2;
+		Send(host, (int)CustomResponse.UpgradeMP, upgrade);
+	}
+
+	/// <summary>The guest asks for an MP upgrade once its MP, which the host keeps, is 50.</summary>
+	private static void RequestUpgradeWithEnoughMP(LoadBalancingClient guest)
+	{
+		MPData enemyMP = Manager.UserProfileManager.EnemyProfile.MpData;
+		enemyMP.CurrentMP = 50f;
+		Manager.UserProfileManager.EnemyProfile.MpData = enemyMP;
+		Play.Wait(0.1f);
+		Send(guest, (int)CustomRequest.UpgradeMP, Table(ParamKeyUpgradeMP.IsHostUpgrade, false));
+		Play.Wait(0.1f);
+		guest.Service();
+	}
+
+	/// <summary>The other phone leaves the battle: the player wins, confirms the result and the news, and is back in the lobby.</summary>
+	private static void LeaveWhenTheOpponentLeaves(LoadBalancingClient other)
+	{
+		other.Disconnect();
+		Play.Wait(1f);
+		Play.Tap("okButton");
+		Play.Wait(0.5f);
+		Play.Tap("MessagePopup/confirmBtnGO");
+		Play.Reach("Lobby");
 	}
 
 	private static Hero EnemyHero
@@ -279,10 +333,10 @@ public class PvpTests : IDisposable
 		Assert.False(Manager.PhotonNetworkManager.IsHost());
 		Manager.PhotonNetworkManager.CustomEventHandler += (code, data) =>
 		{
-			// Answered as MPGenerator answers: on the received table, with the enum keys it adds.
+			// Answered as MPGenerator answers: on the received table, with the numbered keys it adds.
 			if (!Manager.RequestManager.CheckCustomRequestCode(CustomRequest.UpgradeMP, data)) return;
-			data.Add(ParamKeyUpgradeMP.UpgradeSuccess, true);
-			data.Add(ParamKeyUpgradeMP.MPData, new MPData());
+			data.Add((int)ParamKeyUpgradeMP.UpgradeSuccess, true);
+			data.Add((int)ParamKeyUpgradeMP.MPData, new MPData());
 			Manager.ResponseManager.SendResponseUpgradeMP(data);
 		};
 		Manager.RequestManager.SendRequestUpgradeMP(Table(ParamKeyUpgradeMP.IsHostUpgrade, false));
@@ -324,6 +378,16 @@ public class PvpTests : IDisposable
 	}
 
 	[Fact]
+	public void PvpResultSavedBeforeTheRecordIsReadAddsToTheStoredRecord()
+	{
+		Play.NewGame();
+		Manager.UserProfileManager.AddKeyPairConfig(UserProfileManager.KEY_PVP_WIN, "3");
+		Play.Restart();
+		Manager.UserProfileManager.SavePVPRecord(PlayerWinLose.Win);
+		Assert.Equal(4, Manager.UserProfileManager.PVPRecordWin);
+	}
+
+	[Fact]
 	public void GuestsRequestsReachTheHostWhichDecidesAndAnswers()
 	{
 		LoadBalancingClient guest = BattleAsHost();
@@ -346,12 +410,7 @@ public class PvpTests : IDisposable
 		Assert.Equal(false, received[1][(int)ParamKeySummonEvent.AllowSummon]);
 		Assert.Null(GameObject.Find("Enemy_G01_02"));
 
-		enemyMP.CurrentMP = 50f;
-		Manager.UserProfileManager.EnemyProfile.MpData = enemyMP;
-		Play.Wait(0.1f);
-		Send(guest, (int)CustomRequest.UpgradeMP, Table(ParamKeyUpgradeMP.IsHostUpgrade, false));
-		Play.Wait(0.1f);
-		guest.Service();
+		RequestUpgradeWithEnoughMP(guest);
 		Assert.Equal(true, received[2][1]);
 		Assert.Equal(1, ((MPData)received[2][2]).CurrentMPLevel);
 		Assert.Equal(1, Manager.UserProfileManager.EnemyProfile.MpData.CurrentMPLevel);
@@ -368,16 +427,20 @@ public class PvpTests : IDisposable
 	}
 
 	[Fact]
+	public void UpgradeRequestsInALaterBattleAreAnsweredOnce()
+	{
+		LeaveWhenTheOpponentLeaves(BattleAsHost());
+		RequestUpgradeWithEnoughMP(NextBattleAsHost());
+		Hashtable response = Assert.Single(received, data => Manager.ResponseManager.CheckCustomResponseCode(CustomResponse.UpgradeMP, data));
+		Assert.Equal(true, response[1]);
+		Assert.Equal(30f, ((MPData)response[2]).CurrentMP);
+	}
+
+	[Fact]
 	public void GuestAsksTheHostAndFollowsItsAnswers()
 	{
 		Play.NewGame();
-		Manager.UserProfileManager.GetSelectedProfile().SelectedSummonArmy[0] = "G01";
-		LoadBalancingClient host = FriendRoom("Alice", true);
-		EnterLobby(true);
-		Play.Tap("challengeButton");
-		Play.Wait(0.5f);
-		Play.Tap("startButton");
-		Play.Reach("PlayGame");
+		LoadBalancingClient host = BattleAsGuest("Alice");
 
 		Play.Tap("Summon1");
 		Assert.Null(GameObject.Find("Player_G01_01"));
@@ -393,12 +456,7 @@ public class PvpTests : IDisposable
 		host.Service();
 		Hashtable upgrade = received[1];
 		Assert.Equal(false, upgrade[(int)ParamKeyUpgradeMP.IsHostUpgrade]);
-		MPData level2 = new MPData();
-		level2.CurrentMPLevel = 1;
-		level2.Capacity = 100;
-		upgrade[1] = true;
-		upgrade[2] = level2;
-		Send(host, (int)CustomResponse.UpgradeMP, upgrade);
+		AnswerUpgrade(host, upgrade);
 		Play.Wait(0.1f);
 		Assert.Equal("Lv 2", Play.Find<UISysFontLabel>("MPButton/mpLvText").Text);
 
@@ -406,6 +464,27 @@ public class PvpTests : IDisposable
 		host.Service();
 		Assert.Contains(received, data => Manager.RequestManager.CheckCustomRequestCode(CustomRequest.HeroMove, data)
 			&& Equals(data[(int)ParamKeyHeroMove.Direction], (int)Character.Direction.Right));
+	}
+
+	[Fact]
+	public void GuestsUpgradeInALaterBattleFollowsTheHostsAnswer()
+	{
+		Play.NewGame();
+		LeaveWhenTheOpponentLeaves(BattleAsGuest("Alice"));
+		LoadBalancingClient host = BattleAsGuest("Bob");
+		MPGenerator.PlayerMP = 50f;
+		Play.Tap("MPButton");
+		host.Service();
+		AnswerUpgrade(host, received[received.Count - 1]);
+		TextWriter error = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		Debug.quiet = false;
+		Play.Wait(0.1f);
+		Debug.quiet = true;
+		Console.SetError(error);
+		Assert.Equal("Lv 2", Play.Find<UISysFontLabel>("MPButton/mpLvText").Text);
+		Assert.Single(Regex.Matches(log.ToString(), "sound. CastleLvUp"));
 	}
 
 	[Fact]
@@ -420,6 +499,19 @@ public class PvpTests : IDisposable
 		Play.Tap("MessagePopup/confirmBtnGO");
 		Play.Reach("Lobby");
 		Assert.NotNull(GameObject.Find("startButton"));
+	}
+
+	[Fact]
+	public void RematchQuestionAfterAnEarlierBattleIsAskedOnceAndAnswered()
+	{
+		LeaveWhenTheOpponentLeaves(BattleAsHost());
+		LoadBalancingClient guest = NextBattleAsHost();
+		WinAndConfirmTheResult();
+		Send(guest, (int)CustomRequest.Retry, Table(ParamKeyRetry.Retry, true));
+		Play.Wait(0.1f);
+		Assert.Single(Engine.SceneRoots(), root => root.name == "MessagePopup");
+		Play.Tap("MessagePopup/confirmBtnGO");
+		Play.Reach("Lobby");
 	}
 
 	[Fact]

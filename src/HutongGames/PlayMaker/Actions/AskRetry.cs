@@ -42,6 +42,11 @@ namespace HutongGames.PlayMaker.Actions
             Manager.PhotonNetworkManager.CustomEventHandler -= HandleRetryRequest;
         }
 
+        public override void OnExit()
+        {
+            Manager.PhotonNetworkManager.CustomEventHandler -= HandleRetryRequest;
+        }
+
         public override void OnEnter()
         {
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
