@@ -59,7 +59,7 @@ public class CameraMove : MonoBehaviour {
 	public void OnGUI2() {
 		if (Manager.UserProfileManager.GetSelectedProfile ().GameMode == GamePlayMode.PVP) {
 			if (GUI.Button (new Rect(Screen.width - 100, 60, 100, 40), "Chase other hero")) {
-				if (targetObject == unitManager.SummonedHero.gameObject){
+				if (targetObject != unitManager.SummonedEnemyHero.gameObject){
 					targetObject = unitManager.SummonedEnemyHero.gameObject;
 				} else {
 					targetObject = unitManager.SummonedHero.gameObject;

@@ -67,6 +67,13 @@ public class FriendListItem : MonoBehaviour
 		
 		if (mTex != null)
 		{
+			// The previous picture's material and texture are released as they are replaced
+			if (mMat != null)
+			{
+				Destroy(mMat.mainTexture);
+				Destroy(mMat);
+			}
+			
 			// Determine a suitable material to use
 			if (profilePicture.material == null)
 			{

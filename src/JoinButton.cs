@@ -43,6 +43,7 @@ public class JoinButton : MonoBehaviour {
 		this.roomName = roomName;
 
 		button.tweenTarget.GetComponent<UISprite>().color = new Color(0.13333334f, 0.7529412f, 0.25882354f);
+		EnableButtonEffect(true);
 		
 		Visible = true;
 		}

@@ -98,6 +98,7 @@ public class SummonButton : MonoBehaviour
         else
         {
             filledButton.target.color = new Color(1f, 1f, 1f);
+            summonBG.color = new Color(1f, 1f, 1f);
             filledButton.fillTarget.fillAmount = 0;
 
             if(summonReadyHandler != null)
