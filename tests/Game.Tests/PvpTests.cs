@@ -534,13 +534,7 @@ public class PvpTests : IDisposable
 	public void ASummonAnswerInTheBattleAfterARematchBringsOneUnit()
 	{
 		Play.NewGame();
-		Manager.UserProfileManager.GetSelectedProfile().SelectedSummonArmy[0] = "G01";
-		LoadBalancingClient host = FriendRoom("Alice", true);
-		EnterLobby(true);
-		Play.Tap("challengeButton");
-		Play.Wait(0.5f);
-		Play.Tap("startButton");
-		Play.Reach("PlayGame");
+		LoadBalancingClient host = BattleAsGuest("Alice");
 		WinAndConfirmTheResult();
 		Send(host, (int)CustomRequest.Retry, Table(ParamKeyRetry.Retry, true));
 		Play.Wait(0.1f);
