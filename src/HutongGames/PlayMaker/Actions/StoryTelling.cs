@@ -90,7 +90,7 @@ namespace HutongGames.PlayMaker.Actions
 		public Direction moveDirection;
 
 		private Transform targetTransform;
-		private Vector3 startTransform;
+		private Vector3 startPosition;
 		public float currentDistanceSum;
 
 		public enum Direction
@@ -103,7 +103,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			base.OnEnter();
 			targetTransform = Fsm.GetOwnerDefaultTarget(gameObject).transform;
-			startTransform = targetTransform.localPosition;
+			startPosition = targetTransform.localPosition;
 
 			currentDistanceSum = 0;
 		}
@@ -116,11 +116,11 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				// Distance is measured on one axis from the local position at entry; the absolute
 				// value lets movement in either direction count.
-				currentDistanceSum = targetTransform.localPosition.x - startTransform.x;
+				currentDistanceSum = targetTransform.localPosition.x - startPosition.x;
 			}
 			else
 			{
-				currentDistanceSum = targetTransform.localPosition.y - startTransform.y;
+				currentDistanceSum = targetTransform.localPosition.y - startPosition.y;
 			}
 
 			// The event is sent again every frame once the threshold is passed, until the state
@@ -279,7 +279,7 @@ namespace HutongGames.PlayMaker.Actions
 			character = Fsm.GetOwnerDefaultTarget(characterObject).GetComponent<Character>();
 
 			Definition actionDef = Manager.DramaDirector.getActionDefinition(actionID.Value);
-			SETTING_TYPE One = (SETTING_TYPE)System.Enum.Parse(typeof(SETTING_TYPE), actionDef.GetAttributeValue("setupType"), true);
+			SETTING_TYPE settingType = (SETTING_TYPE)System.Enum.Parse(typeof(SETTING_TYPE), actionDef.GetAttributeValue("setupType"), true);
 			string settingValue = string.Empty;
 
 			if (actionDef.AttributeMap["setupValue"] != null)
@@ -292,7 +292,7 @@ namespace HutongGames.PlayMaker.Actions
                 Debug.LogError("SetupActor OnEnter - config setting error : setupValue not find");
             }
 
-			switch (One)
+			switch (settingType)
 			{
 				case SETTING_TYPE.DEFENSE:
 					character.Defense = float.Parse(settingValue, System.Globalization.CultureInfo.InvariantCulture);
