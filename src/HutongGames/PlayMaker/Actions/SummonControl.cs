@@ -39,7 +39,7 @@ namespace HutongGames.PlayMaker.Actions
 		AutoHeroSummonButton[] heroSummonButtons;
 		bool trigger = false;
 		Vector2 scrollViewVector = Vector2.zero;
-		Vector2 scrollViewVector2 = Vector2.zero;
+		Vector2 enemyScrollViewVector = Vector2.zero;
 		public bool tutorialMode = false;
 		/// <summary>
 		/// The tutorial's army: only the first slot holds a unit; the other six, one a button, are locked.
@@ -473,7 +473,7 @@ namespace HutongGames.PlayMaker.Actions
 				}
 				GUI.EndScrollView();
 
-				scrollViewVector2 = GUI.BeginScrollView(new Rect(Screen.width - 100, 300, 100, 200), scrollViewVector2, new Rect(0, 0, 100, (Manager.ArmyUnitConfig.GetEnemyUnitList().Count + 1) * 50));
+				enemyScrollViewVector = GUI.BeginScrollView(new Rect(Screen.width - 100, 300, 100, 200), enemyScrollViewVector, new Rect(0, 0, 100, (Manager.ArmyUnitConfig.GetEnemyUnitList().Count + 1) * 50));
 
 				j = 0;
 				foreach (Definition def in Manager.ArmyUnitConfig.GetEnemyUnitList())
