@@ -25,11 +25,11 @@ public class AndroidMessage : MonoBehaviour
         if (Manager.SceneManager.CurrentScene == Scene.PlayGame)
         {
             Debug.Log("OnPause Scene.PlayGame");
-            GameObject x = GameObject.Find("Pause");
-            if (x != null)
+            GameObject pauseObject = GameObject.Find("Pause");
+            if (pauseObject != null)
             {
                 Debug.Log("OnPause Found Pause Button Game Object");
-                PauseButton pb = x.GetComponent<PauseButton>();
+                PauseButton pb = pauseObject.GetComponent<PauseButton>();
                 if (pb != null)
                 {
                     Debug.Log("OnPause Found Pause Button Component");
