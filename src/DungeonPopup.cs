@@ -72,8 +72,8 @@ public class DungeonPopup : BasicPopup
 		
 		// A negative result means the charge failed. The same amount is then passed again with its
 		// sign reversed.
-		int price = Manager.UpgradeManager.Purchase(buyUnit, unlockPrice);
-		if ( price < 0 )
+		int balance = Manager.UpgradeManager.Purchase(buyUnit, unlockPrice);
+		if ( balance < 0 )
 		{
 			// charge failed due to insufficient unit.
 			Manager.UpgradeManager.Purchase(buyUnit, -unlockPrice);
