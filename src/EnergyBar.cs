@@ -17,7 +17,7 @@ public class EnergyBar : MonoBehaviour
 	{
 		
 		// At exactly 90 points the bar is full and the timer label is blanked.
-		if ((int)Manager.UserProfileManager.PvpPoint != 90)
+		if ((int)Manager.UserProfileManager.PvpPoint != UserProfileManager.PVP_POINT_MAX)
 		{
 			this.timeText.text  = FormatTime(Manager.NetworkEventManager.GetNextPvpRemainTime());			
 		}
@@ -26,7 +26,7 @@ public class EnergyBar : MonoBehaviour
 			 this.timeText.text = " ";
 		}
 		
-		this.energySprite.fillAmount = Manager.UserProfileManager.PvpPoint / 90f;
+		this.energySprite.fillAmount = Manager.UserProfileManager.PvpPoint / UserProfileManager.PVP_POINT_MAX;
 	}
 	
 	/// <summary>
