@@ -102,15 +102,15 @@ public class TutorialPopup : BasicPopup
 				charSprite.MakePixelPerfect();
 			}
 			
-			string tutorFace = string.Empty;
+			string charDirection = string.Empty;
 			if(def.AttributeMap["charDirection"] != null)
 			{
-				tutorFace = def.GetAttributeValue("charDirection");
+				charDirection = def.GetAttributeValue("charDirection");
 			}
 			
 			// Any value other than "RIGHT", or no value at all, puts the portrait on the left,
 			// mirrored by a 180 degree turn about Y.
-			if(tutorFace == "RIGHT") 
+			if(charDirection == "RIGHT") 
 			{
 				charSprite.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 				// The tween runs only when the portrait is not already in place, so steps on the
@@ -139,10 +139,10 @@ public class TutorialPopup : BasicPopup
 			{
 				// Expects "x,y" in local units, for example "120,-40"; any other number of parts
 				// leaves the box where it is. float.Parse throws on text that is not a number.
-				string[] tmp = def.GetAttributeValue("dialogPosition").Split(',');
-				if(tmp.Length == 2)
+				string[] position = def.GetAttributeValue("dialogPosition").Split(',');
+				if(position.Length == 2)
 				{
-					dialogBox.cachedTransform.localPosition = new Vector3(float.Parse(tmp[0]), float.Parse(tmp[1]), 0);
+					dialogBox.cachedTransform.localPosition = new Vector3(float.Parse(position[0]), float.Parse(position[1]), 0);
 					
 					dialogBoxMoveEnd();
 				}
@@ -195,10 +195,9 @@ public class TutorialPopup : BasicPopup
 						{
 		    				playingSfx.Stop();
 						}
-						string resourcePath = null;
-						resourcePath = RESOURCE_STAGE_VO_DIR + def.GetAttributeValue("sound");
-						AudioClip rc = (AudioClip)Resources.Load(resourcePath);
-						playingSfx = Manager.Audio.Play(rc);
+						string resourcePath = RESOURCE_STAGE_VO_DIR + def.GetAttributeValue("sound");
+						AudioClip clip = (AudioClip)Resources.Load(resourcePath);
+						playingSfx = Manager.Audio.Play(clip);
 					} 
 					catch(System.Exception e){
 						
