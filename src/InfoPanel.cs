@@ -162,11 +162,7 @@ public class InfoPanel : MonoBehaviour {
 	
 	private string GetEnemyResourcePath (Definition unitDef)
     { 
-		string resourcePath = null;
-		
-		resourcePath = "Prefabs/Creatures/Enemies/Units/" + unitDef.Key;
-				
-		return resourcePath;
+		return "Prefabs/Creatures/Enemies/Units/" + unitDef.Key;
     }
 	
 	public GameObject EnemySpawn (string spawnName, Definition unitDef, Vector3 position)
