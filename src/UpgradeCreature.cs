@@ -28,17 +28,17 @@ public class UpgradeCreature : UITabController
         // directly during setup.
         Dictionary<string, ObjectLevelDefinition> createatureList = 
             new Dictionary<string, ObjectLevelDefinition>(userProfileMgr.GetSelectedProfile().AllArmyLevel);
-        foreach(KeyValuePair<string, ObjectLevelDefinition> item2 in createatureList)
+        foreach(KeyValuePair<string, ObjectLevelDefinition> entry in createatureList)
         {
             Configuration config = Manager.ArmyUnitConfig;
             // Keys that are not army units are skipped; no rows are built for them.
-            if (Manager.ArmyUnitConfig.IsUnitKey(item2.Key) == false)
+            if (Manager.ArmyUnitConfig.IsUnitKey(entry.Key) == false)
             {
                 config = Manager.EnvUnitConfig;
                 continue;
             }
 
-            def = config.GetDefinitionByInternalKey(item2.Key);
+            def = config.GetDefinitionByInternalKey(entry.Key);
             
             item = (GameObject) Instantiate(upgradeCreatureItem);
             item.transform.parent = addTarget.transform;
@@ -48,7 +48,7 @@ public class UpgradeCreature : UITabController
             // The prefab must contain an UpgradeCreatureButton in its children, or SetupButton
             // throws.
             upgradeCreature = item.GetComponentInChildren<UpgradeCreatureButton>();
-            upgradeCreature.SetupButton(buttonOwner, PurchaseType.Unit, config, def, int.Parse(item2.Value.LevelNum));
+            upgradeCreature.SetupButton(buttonOwner, PurchaseType.Unit, config, def, int.Parse(entry.Value.LevelNum));
             upgradeCreature.OnNotEnoughCash = OnNotEnoughCash;
             upgradeButtonList.Add(upgradeCreature);
         }

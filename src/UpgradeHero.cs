@@ -43,11 +43,11 @@ public class UpgradeHero : UITabController
         i = 0;
         // Iterates over a copy of the profile's special-skill map.
         Dictionary<string, ObjectLevelDefinition> spLevel = new Dictionary<string, ObjectLevelDefinition>(userProfileMgr.GetSelectedProfile().SPLevel);
-        foreach (KeyValuePair<string, ObjectLevelDefinition> item2 in spLevel)
+        foreach (KeyValuePair<string, ObjectLevelDefinition> entry in spLevel)
         {
             Configuration config = Manager.SpConfig;
 
-            def = config.GetDefinitionByInternalKey(item2.Key);
+            def = config.GetDefinitionByInternalKey(entry.Key);
 
 
             item = (GameObject)Instantiate(upgradeSPItem);
@@ -56,7 +56,7 @@ public class UpgradeHero : UITabController
             item.transform.localPosition = Vector3.zero;
 
             upgradeHero = item.GetComponentInChildren<UpgradeSPButton>();
-            upgradeHero.SetupButton(buttonOwner, PurchaseType.SpecialSkill, config, def, int.Parse(item2.Value.LevelNum));
+            upgradeHero.SetupButton(buttonOwner, PurchaseType.SpecialSkill, config, def, int.Parse(entry.Value.LevelNum));
             upgradeHero.OnNotEnoughCash = OnNotEnoughCash;
 
             // 나한테 필요한 아이템
