@@ -28,14 +28,14 @@ public class UpgradeHero : UITabController
         item.transform.localPosition = Vector3.zero;
 
         Definition def;
-        UpgradeButton upgradeHero = item.GetComponentInChildren<UpgradeHeroButton>();
+        UpgradeButton upgradeButton = item.GetComponentInChildren<UpgradeHeroButton>();
         def = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(userProfileMgr.GetSelectedHero());
         // The hero uses the army unit config with the profile's HeroLevel.
-        upgradeHero.SetupButton(buttonOwner, PurchaseType.Hero, Manager.ArmyUnitConfig, def, userProfileMgr.GetSelectedProfile().HeroLevel);
-        upgradeHero.OnNotEnoughCash = OnNotEnoughCash;
+        upgradeButton.SetupButton(buttonOwner, PurchaseType.Hero, Manager.ArmyUnitConfig, def, userProfileMgr.GetSelectedProfile().HeroLevel);
+        upgradeButton.OnNotEnoughCash = OnNotEnoughCash;
 
         // 나한테 필요한 아이템
-        upgradeButtonList.Add(upgradeHero);
+        upgradeButtonList.Add(upgradeButton);
 
         int i = 0;
 		
@@ -55,12 +55,12 @@ public class UpgradeHero : UITabController
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = Vector3.zero;
 
-            upgradeHero = item.GetComponentInChildren<UpgradeSPButton>();
-            upgradeHero.SetupButton(buttonOwner, PurchaseType.SpecialSkill, config, def, int.Parse(entry.Value.LevelNum));
-            upgradeHero.OnNotEnoughCash = OnNotEnoughCash;
+            upgradeButton = item.GetComponentInChildren<UpgradeSPButton>();
+            upgradeButton.SetupButton(buttonOwner, PurchaseType.SpecialSkill, config, def, int.Parse(entry.Value.LevelNum));
+            upgradeButton.OnNotEnoughCash = OnNotEnoughCash;
 
             // 나한테 필요한 아이템
-            upgradeButtonList.Add(upgradeHero);
+            upgradeButtonList.Add(upgradeButton);
 
             i++;
         }
