@@ -120,9 +120,9 @@ public class UpgradeManager : MonoBehaviour {
 	public bool PurchaseItem(string key, int amount) {
 		userProfile					= userProfileMgr.GetSelectedProfile();
 		Definition objDef			= Manager.ItemConfig.GetDefinitionByInternalKey(key);
-		object obj					= objDef.AttributeMap[KEY_UNLOCK_LEVEL];
+		object attributeValue					= objDef.AttributeMap[KEY_UNLOCK_LEVEL];
 		// A missing unlockLevel means the item is available from the start.
-		int unlockLevel 			= obj == null ? 0 : int.Parse(obj.ToString());
+		int unlockLevel 			= attributeValue == null ? 0 : int.Parse(attributeValue.ToString());
 		
 		//check the unlockLevel
 		int lastDungeonIndex 		= userProfile.GetLastDungeon();
@@ -135,13 +135,13 @@ public class UpgradeManager : MonoBehaviour {
 		}
 		
 		//determine currency
-		obj 						= objDef.AttributeMap[KEY_BUY_UNIT];
-		string buyUnitDef 			= obj == null ? "0" : obj.ToString();
+		attributeValue 						= objDef.AttributeMap[KEY_BUY_UNIT];
+		string buyUnitDef 			= attributeValue == null ? "0" : attributeValue.ToString();
 		BuyUnit bUnit 				= (BuyUnit) System.Enum.Parse(typeof(BuyUnit), buyUnitDef);
 		
 		//determine price
-		obj							= objDef.AttributeMap[KEY_UPGRADE_PRICE];
-		int buyAmount 				= obj == null ? 0 : int.Parse(obj.ToString());
+		attributeValue							= objDef.AttributeMap[KEY_UPGRADE_PRICE];
+		int buyAmount 				= attributeValue == null ? 0 : int.Parse(attributeValue.ToString());
 		
 		int currency 				= (bUnit == BuyUnit.Coins) ? userProfile.Coins : userProfile.Gems;
 		// The total price is the unit price times the amount, e.g. 30 x 3 = 90 gems.
@@ -158,8 +158,8 @@ public class UpgradeManager : MonoBehaviour {
 			userProfileMgr.AddKeyPairConfig(itemQty, count.ToString());
 			
 			//update profile value
-			obj 						= objDef.AttributeMap["itemType"];
-			string iType 				= obj == null ? "0" : obj.ToString();
+			attributeValue 						= objDef.AttributeMap["itemType"];
+			string iType 				= attributeValue == null ? "0" : attributeValue.ToString();
 			ItemType iT 				= (ItemType) System.Enum.Parse(typeof(ItemType), iType);
 			
 			// Type 0 is the default when itemType is missing; the quantity key must already exist
