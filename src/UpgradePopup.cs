@@ -237,21 +237,21 @@ public class UpgradePopup : BasicPopup
 				
 				
 				// Item Check.
-				int itemType = -1;
+				int ownedQty = -1;
 				// An item counts as owned when either the in-game or the before-game quantity
 				// table holds its key, and in-game is checked first.
 				if(Manager.UserProfileManager.GetSelectedProfile().InGameItemQty.TryGetValue(def.Key, out this.itemQty))
 				{
-					itemType = this.itemQty;
+					ownedQty = this.itemQty;
 					isItem = true;
 				}
 				else if(Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty.TryGetValue(def.Key, out this.itemQty))
 				{
-					itemType = this.itemQty;
+					ownedQty = this.itemQty;
 					isItem = true;
 				}
 				
-				if(itemType != -1)
+				if(ownedQty != -1)
 				{
 					infoLabels[(int)InfoLabel.Qty].text = "x " + this.itemQty; // Qty
 					
