@@ -319,11 +319,11 @@ public class UpgradePopup : BasicPopup
 			// Enum.Parse accepts a name or a numeric string and throws on anything else.
 			BuyUnit buyCurrency = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), buyUnit);
 			
-			buyUnitIcon.spriteName = (int)buyCurrency == 0 ? "icon_coins" : "icon_gems";
+			buyUnitIcon.spriteName = buyCurrency == BuyUnit.Coins ? "icon_coins" : "icon_gems";
 			buyUnitIcon.MakePixelPerfect();
 
 			// Currency 0 compares against coins and any other value against gems.
-			float cash = (int)buyCurrency == 0 ? Manager.UserProfileManager.GetSelectedProfile().Coins : Manager.UserProfileManager.GetSelectedProfile().Gems;
+			float cash = buyCurrency == BuyUnit.Coins ? Manager.UserProfileManager.GetSelectedProfile().Coins : Manager.UserProfileManager.GetSelectedProfile().Gems;
 			
 			// The price is read back from the label text, so it must be plain numeric text; when
 			// the player cannot pay, the price turns red.
