@@ -535,7 +535,7 @@ public class MapPanel : MonoBehaviour
 				
 			case PopupResponse.Cancel:
 			case PopupResponse.Close:
-				UserProfile profile2 = profileManager.GetSelectedProfile();
+				UserProfile profile = profileManager.GetSelectedProfile();
 				
 				// Each refusal halves the chance, and below 0.25 it drops to 0; for example 1.0,
 				// then 0.5, then 0.25, then 0.
@@ -556,9 +556,9 @@ public class MapPanel : MonoBehaviour
 		// Existing points and lines are destroyed first so that rebuilding never duplicates them.
 		if( pointList.Count > 0 )
 		{
-			foreach( UIEnhancedImageButton temp in pointList )
+			foreach( UIEnhancedImageButton point in pointList )
 			{
-				Destroy( temp.gameObject );
+				Destroy( point.gameObject );
 			}
 			pointList.Clear();
 			
@@ -567,9 +567,9 @@ public class MapPanel : MonoBehaviour
 		
 		if( lineList.Count > 0 )
 		{
-			foreach( UISprite temp in lineList )
+			foreach( UISprite line in lineList )
 			{
-				Destroy( temp.gameObject );
+				Destroy( line.gameObject );
 			}
 			lineList.Clear();
 			
