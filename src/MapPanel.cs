@@ -689,8 +689,8 @@ public class MapPanel : MonoBehaviour
 			tempLine.cachedTransform.localScale = new Vector3( wide, 10, 1 );
 			
 			
-			float dx = (float)(pointList[c+1].transform.localPosition.x - pointList[c].transform.localPosition.x);
-			float dy = (float)(pointList[c+1].transform.localPosition.y - pointList[c].transform.localPosition.y);
+			float dx = pointList[c+1].transform.localPosition.x - pointList[c].transform.localPosition.x;
+			float dy = pointList[c+1].transform.localPosition.y - pointList[c].transform.localPosition.y;
 			
 			// The angle of the gap in degrees; for example dx 0 and dy 100 gives 90.
 			float rotation = Mathf.Atan2(dy, dx) *(180 / Mathf.PI);
@@ -728,8 +728,8 @@ public class MapPanel : MonoBehaviour
 			tempLine.cachedTransform.localScale = new Vector3( wide, 10, 1 );
 			
 			
-			float dx = (float)(pointList[i+1].transform.localPosition.x - pointList[i].transform.localPosition.x);
-			float dy = (float)(pointList[i+1].transform.localPosition.y - pointList[i].transform.localPosition.y);
+			float dx = pointList[i+1].transform.localPosition.x - pointList[i].transform.localPosition.x;
+			float dy = pointList[i+1].transform.localPosition.y - pointList[i].transform.localPosition.y;
 			
 			float rotation = Mathf.Atan2(dy, dx) *(180 / Mathf.PI);
 			
