@@ -52,9 +52,9 @@ public class Loading : MonoBehaviour
 		}
 	}
 
-    IEnumerator WaitAndPlay(float num) 
+    IEnumerator WaitAndPlay(float delay) 
     {
-        yield return new WaitForSeconds(num);
+        yield return new WaitForSeconds(delay);
 
         Manager.SceneManager.LoadNextScene();
     }
