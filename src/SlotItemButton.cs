@@ -171,7 +171,6 @@ public class SlotItemButton : MonoBehaviour, IComparable<SlotItemButton>
 
     public int CompareTo(SlotItemButton other)
     {
-        int result = this.buttonIndex.CompareTo(other.buttonIndex);
-        return result;
+        return this.buttonIndex.CompareTo(other.buttonIndex);
     }
 }

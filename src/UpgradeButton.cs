@@ -79,8 +79,7 @@ public class UpgradeButton : MonoBehaviour
 
         // Removes the per-item UIPanel on the parent, so the row is drawn by the surrounding
         // panel.
-        UIPanel panel = gameObject.transform.parent.GetComponent<UIPanel>();
-        Destroy(panel);
+        Destroy(gameObject.transform.parent.GetComponent<UIPanel>());
 
         RefreshButton();
     }

@@ -94,8 +94,7 @@ public class UpgradeCreatureButton : UpgradeButton
             // 체력
             if (def.AttributeMap["maxLife"] != null)
             {
-                string value = def.GetAttributeValue("maxLife");
-                healthText.Text =  value;
+                healthText.Text =  def.GetAttributeValue("maxLife");
             }
             else
             {

@@ -13,8 +13,7 @@ public class UpgradeItem : UITabController {
 	// Use this for initialization
 	public void Start () {
 		UIPanel uiPanel = NGUITools.FindInParents<UIPanel>(gameObject);
-		UserProfileManager upM = Manager.UserProfileManager;
-		UserProfile userProfile = upM.GetSelectedProfile();
+		UserProfile userProfile = Manager.UserProfileManager.GetSelectedProfile();
 		Definition def;
 		upgradeButtonList = new List<UpgradeButton>();
 		GameObject o;
