@@ -535,7 +535,7 @@ public class MapPanel : MonoBehaviour
 				
 			case PopupResponse.Cancel:
 			case PopupResponse.Close:
-				UserProfile profile2 = profileManager.GetSelectedProfile();
+				UserProfile profile = profileManager.GetSelectedProfile();
 				
 				// Each refusal halves the chance, and below 0.25 it drops to 0; for example 1.0,
 				// then 0.5, then 0.25, then 0.
@@ -556,9 +556,9 @@ public class MapPanel : MonoBehaviour
 		// Existing points and lines are destroyed first so that rebuilding never duplicates them.
 		if( pointList.Count > 0 )
 		{
-			foreach( UIEnhancedImageButton temp in pointList )
+			foreach( UIEnhancedImageButton point in pointList )
 			{
-				Destroy( temp.gameObject );
+				Destroy( point.gameObject );
 			}
 			pointList.Clear();
 			
@@ -567,9 +567,9 @@ public class MapPanel : MonoBehaviour
 		
 		if( lineList.Count > 0 )
 		{
-			foreach( UISprite temp in lineList )
+			foreach( UISprite line in lineList )
 			{
-				Destroy( temp.gameObject );
+				Destroy( line.gameObject );
 			}
 			lineList.Clear();
 			
@@ -689,8 +689,8 @@ public class MapPanel : MonoBehaviour
 			tempLine.cachedTransform.localScale = new Vector3( wide, 10, 1 );
 			
 			
-			float dx = (float)(pointList[c+1].transform.localPosition.x - pointList[c].transform.localPosition.x);
-			float dy = (float)(pointList[c+1].transform.localPosition.y - pointList[c].transform.localPosition.y);
+			float dx = pointList[c+1].transform.localPosition.x - pointList[c].transform.localPosition.x;
+			float dy = pointList[c+1].transform.localPosition.y - pointList[c].transform.localPosition.y;
 			
 			// The angle of the gap in degrees; for example dx 0 and dy 100 gives 90.
 			float rotation = Mathf.Atan2(dy, dx) *(180 / Mathf.PI);
@@ -728,8 +728,8 @@ public class MapPanel : MonoBehaviour
 			tempLine.cachedTransform.localScale = new Vector3( wide, 10, 1 );
 			
 			
-			float dx = (float)(pointList[i+1].transform.localPosition.x - pointList[i].transform.localPosition.x);
-			float dy = (float)(pointList[i+1].transform.localPosition.y - pointList[i].transform.localPosition.y);
+			float dx = pointList[i+1].transform.localPosition.x - pointList[i].transform.localPosition.x;
+			float dy = pointList[i+1].transform.localPosition.y - pointList[i].transform.localPosition.y;
 			
 			float rotation = Mathf.Atan2(dy, dx) *(180 / Mathf.PI);
 			

@@ -237,21 +237,21 @@ public class UpgradePopup : BasicPopup
 				
 				
 				// Item Check.
-				int itemType = -1;
+				int ownedQty = -1;
 				// An item counts as owned when either the in-game or the before-game quantity
 				// table holds its key, and in-game is checked first.
 				if(Manager.UserProfileManager.GetSelectedProfile().InGameItemQty.TryGetValue(def.Key, out this.itemQty))
 				{
-					itemType = this.itemQty;
+					ownedQty = this.itemQty;
 					isItem = true;
 				}
 				else if(Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty.TryGetValue(def.Key, out this.itemQty))
 				{
-					itemType = this.itemQty;
+					ownedQty = this.itemQty;
 					isItem = true;
 				}
 				
-				if(itemType != -1)
+				if(ownedQty != -1)
 				{
 					infoLabels[(int)InfoLabel.Qty].text = "x " + this.itemQty; // Qty
 					
@@ -319,11 +319,11 @@ public class UpgradePopup : BasicPopup
 			// Enum.Parse accepts a name or a numeric string and throws on anything else.
 			BuyUnit buyCurrency = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), buyUnit);
 			
-			buyUnitIcon.spriteName = (int)buyCurrency == 0 ? "icon_coins" : "icon_gems";
+			buyUnitIcon.spriteName = buyCurrency == BuyUnit.Coins ? "icon_coins" : "icon_gems";
 			buyUnitIcon.MakePixelPerfect();
 
 			// Currency 0 compares against coins and any other value against gems.
-			float cash = (int)buyCurrency == 0 ? Manager.UserProfileManager.GetSelectedProfile().Coins : Manager.UserProfileManager.GetSelectedProfile().Gems;
+			float cash = buyCurrency == BuyUnit.Coins ? Manager.UserProfileManager.GetSelectedProfile().Coins : Manager.UserProfileManager.GetSelectedProfile().Gems;
 			
 			// The price is read back from the label text, so it must be plain numeric text; when
 			// the player cannot pay, the price turns red.
