@@ -81,23 +81,23 @@ public class FriendList : MonoBehaviour {
 								else{
 								playerPic = friendPic.ContainsKey((string)pair.Value.CustomProperties["ClientPlayerID"])?friendPic[(string)pair.Value.CustomProperties["ClientPlayerID"]]:string.Empty;
 								}
-								FriendListItem tmpItem;
+								FriendListItem friendItem;
 								if (playerList.ContainsKey(pair.Key+item.Key))
 								{
-									tmpItem = playerList[pair.Key+item.Key];
-									tmpItem.SetupItem(lobby, pair.Value, (string)item.Value, playerPic);
-									tmpItem.gameObject.SetActiveRecursively(true);
+									friendItem = playerList[pair.Key+item.Key];
+									friendItem.SetupItem(lobby, pair.Value, (string)item.Value, playerPic);
+									friendItem.gameObject.SetActiveRecursively(true);
 								}
 								else
 								{
 							       		var itemObject = (GameObject)Instantiate(friendListItemObject);
-									tmpItem = itemObject.GetComponent<FriendListItem>();
-									tmpItem.SetupItem(lobby, pair.Value, (string)item.Value, playerPic);
-									tmpItem.transform.parent = transform;
-									tmpItem.transform.localScale = Vector3.one;
+									friendItem = itemObject.GetComponent<FriendListItem>();
+									friendItem.SetupItem(lobby, pair.Value, (string)item.Value, playerPic);
+									friendItem.transform.parent = transform;
+									friendItem.transform.localScale = Vector3.one;
 								}
 							
-								newPlayerList.Add(pair.Key+(String)item.Key, tmpItem);
+								newPlayerList.Add(pair.Key+(String)item.Key, friendItem);
 							}
 						}
 				}
@@ -209,9 +209,9 @@ public class FriendList : MonoBehaviour {
 
 	private void ParseArray(int level, ArrayList list)
 	{
-		foreach (Hashtable obj in list)
+		foreach (Hashtable friend in list)
 		{
-			ParseHash(level, obj);
+			ParseHash(level, friend);
 		
 		}
 	}
