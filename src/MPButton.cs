@@ -207,18 +207,18 @@ public class MPButton : MonoBehaviour
         if(!Manager.ResponseManager.CheckCustomResponseCode(CustomResponse.UpgradeMP, evData))
             return;
 
-        if(!evData.Contains(1) || !evData.Contains(2))
+        if(!evData.Contains((int)ParamKeyUpgradeMP.UpgradeSuccess) || !evData.Contains((int)ParamKeyUpgradeMP.MPData))
         {
             Debug.Log("Require ParamKeyDataSync not found");
             return;
         }
 
-        bool isHostUpgrade = (bool)evData[1];
+        bool isHostUpgrade = (bool)evData[(int)ParamKeyUpgradeMP.UpgradeSuccess];
 
         // Only a host upgrade is mirrored here; a false flag leaves the MP state unchanged.
         if(isHostUpgrade)
         {
-            MPData data = (MPData)evData[2];
+            MPData data = (MPData)evData[(int)ParamKeyUpgradeMP.MPData];
             mpGenerator.SyncMPInfo(data);
 
             mpGenerator.PlayUpLevelEffect(UnitOwner.Player);
