@@ -98,11 +98,11 @@ public class SummoningBullet : Ammo
 	{
 		BoxCollider bodyCollider = unit.BodyCollider;
 		Transform spriteRoot = unit.transform.parent ;
-		Vector2 temp = bodyCollider.transform.localPosition;
+		Vector2 colliderPosition = bodyCollider.transform.localPosition;
 		Vector3 bodyColliderPosition = bodyCollider.center;
 		Vector2 bodyColliderSize = bodyCollider.size;
 		// Half the collider height is subtracted to reach the feet rather than the centre.
-		bodyColliderPosition = new Vector2(temp.x + bodyColliderPosition.x, temp.y + bodyColliderPosition.y - bodyColliderSize.y / 2f);
+		bodyColliderPosition = new Vector2(colliderPosition.x + bodyColliderPosition.x, colliderPosition.y + bodyColliderPosition.y - bodyColliderSize.y / 2f);
 		bodyColliderPosition = spriteRoot.TransformPoint((Vector3)bodyColliderPosition);
 		// Z is one unit in front of the unit but never above 1.
 		Vector3 position = new Vector3(bodyColliderPosition.x, bodyColliderPosition.y, Mathf.Min(unit.UnitTransform.position.z - 1, 1));

@@ -164,9 +164,9 @@ public class Wave : Ammo
                     Vector2 position = new Vector2(UnityEngine.Random.Range(-effectRange.x, effectRange.x), UnityEngine.Random.Range(-effectRange.y, effectRange.y));
 
                     Transform spriteRoot = unit.transform.parent;
-                    Vector2 temp = bodyCollider.transform.localPosition;
+                    Vector2 colliderPosition = bodyCollider.transform.localPosition;
                     Vector2 offset = bodyCollider.center;
-                    offset = new Vector2(temp.x + offset.x, temp.y + offset.y);
+                    offset = new Vector2(colliderPosition.x + offset.x, colliderPosition.y + offset.y);
                     offset = spriteRoot.TransformPoint(offset);
                     Vector3 initializePosition = new Vector3(offset.x + position.x, offset.y + position.y, -8f);
                     Instantiate(hitEffect, initializePosition, Quaternion.identity);
