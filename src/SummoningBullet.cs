@@ -54,9 +54,9 @@ public class SummoningBullet : Ammo
         int hpLimit = int.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[1]]);
         
 		string[] pool = unitPool.Split(',');
-		string summonUnitDef = pool[UnityEngine.Random.Range(0, pool.Length)];
+		string summonUnitKey = pool[UnityEngine.Random.Range(0, pool.Length)];
 		
-        Definition definition = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(summonUnitDef);
+        Definition definition = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(summonUnitKey);
         // Walks the levels from highest to lowest and spawns the first level whose max HP is under
         // the limit, falling back to the lowest level.
         for (int index = 0; index < definition.LevelArray.Count; index++)
