@@ -103,7 +103,7 @@ public class SummoningBullet : Ammo
 		Vector2 bodyColliderSize = bodyCollider.size;
 		// Half the collider height is subtracted to reach the feet rather than the centre.
 		bodyColliderPosition = new Vector2(colliderPosition.x + bodyColliderPosition.x, colliderPosition.y + bodyColliderPosition.y - bodyColliderSize.y / 2f);
-		bodyColliderPosition = spriteRoot.TransformPoint((Vector3)bodyColliderPosition);
+		bodyColliderPosition = spriteRoot.TransformPoint(bodyColliderPosition);
 		// Z is one unit in front of the unit but never above 1.
 		Vector3 position = new Vector3(bodyColliderPosition.x, bodyColliderPosition.y, Mathf.Min(unit.UnitTransform.position.z - 1, 1));
 		Instantiate(summonEffect, position, Quaternion.identity);
