@@ -28,8 +28,7 @@ public class Gems : Item {
 	{
 		// Parsed on each pickup and raised by the level's bonus rate; a non-integer attribute
 		// throws before any coin is counted.
-		int value = int.Parse(itemDef.GetAttributeValue("affectedValue"));
-		affectedValue = value * bonusRate; 
+		affectedValue = int.Parse(itemDef.GetAttributeValue("affectedValue")) * bonusRate; 
 		itemMgr.CollectedCoin += (int)affectedValue;
 		
 		AddToUserProfile((int)affectedValue);
