@@ -54,9 +54,9 @@ public class SummoningBullet : Ammo
         int hpLimit = int.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[1]]);
         
 		string[] pool = unitPool.Split(',');
-		string summonUnitDef = pool[UnityEngine.Random.Range(0, pool.Length)];
+		string summonUnitKey = pool[UnityEngine.Random.Range(0, pool.Length)];
 		
-        Definition definition = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(summonUnitDef);
+        Definition definition = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(summonUnitKey);
         // Walks the levels from highest to lowest and spawns the first level whose max HP is under
         // the limit, falling back to the lowest level.
         for (int index = 0; index < definition.LevelArray.Count; index++)
@@ -98,12 +98,12 @@ public class SummoningBullet : Ammo
 	{
 		BoxCollider bodyCollider = unit.BodyCollider;
 		Transform spriteRoot = unit.transform.parent ;
-		Vector2 temp = bodyCollider.transform.localPosition;
+		Vector2 colliderPosition = bodyCollider.transform.localPosition;
 		Vector3 bodyColliderPosition = bodyCollider.center;
 		Vector2 bodyColliderSize = bodyCollider.size;
 		// Half the collider height is subtracted to reach the feet rather than the centre.
-		bodyColliderPosition = new Vector2(temp.x + bodyColliderPosition.x, temp.y + bodyColliderPosition.y - bodyColliderSize.y / 2f);
-		bodyColliderPosition = spriteRoot.TransformPoint((Vector3)bodyColliderPosition);
+		bodyColliderPosition = new Vector2(colliderPosition.x + bodyColliderPosition.x, colliderPosition.y + bodyColliderPosition.y - bodyColliderSize.y / 2f);
+		bodyColliderPosition = spriteRoot.TransformPoint(bodyColliderPosition);
 		// Z is one unit in front of the unit but never above 1.
 		Vector3 position = new Vector3(bodyColliderPosition.x, bodyColliderPosition.y, Mathf.Min(unit.UnitTransform.position.z - 1, 1));
 		Instantiate(summonEffect, position, Quaternion.identity);
