@@ -316,12 +316,12 @@ public class UserProfileManager : MonoBehaviour
 		{
 			if( !EncryptedPlayerPrefs.HasKey(KEY_PVP_POINT) )
 			{
-				pvpPoint	= 90;
+				pvpPoint	= PVP_POINT_MAX;
 				EncryptedPlayerPrefs.SetInt(KEY_PVP_POINT, PVP_POINT_MAX);
 			}
 			
 			pvpPoint	= EncryptedPlayerPrefs.GetInt(KEY_PVP_POINT);
-			pvpPoint 	= Math.Min(90, pvpPoint);
+			pvpPoint 	= Math.Min(PVP_POINT_MAX, pvpPoint);
 			pvpPoint 	= Math.Max(0, pvpPoint);
 			
 			return pvpPoint;
