@@ -148,8 +148,7 @@ public class UserProfileManager : MonoBehaviour
 	{
 		get 
 		{
-			int day = (DateTime.Today - FirstVisitTime).Days + 1;
-			return day;
+			return (DateTime.Today - FirstVisitTime).Days + 1;
 		}
 		
 	}
