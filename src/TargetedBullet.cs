@@ -17,7 +17,7 @@ public class TargetedBullet : TargetedAmmo
 		RefreshFlyingDirection();
 		
 		// Rotates the bullet to face the target; the constant converts radians to degrees.
-		ammoTransform.eulerAngles = new Vector3(ammoTransform.eulerAngles.x, ammoTransform.eulerAngles.y, 57.29578f * Mathf.Atan2(targetPosition.y - ammoTransform.position.y, targetPosition.x - ammoTransform.position.x));
+		ammoTransform.eulerAngles = new Vector3(ammoTransform.eulerAngles.x, ammoTransform.eulerAngles.y, Mathf.Rad2Deg * Mathf.Atan2(targetPosition.y - ammoTransform.position.y, targetPosition.x - ammoTransform.position.x));
 		
 		// Moves at constant speed, so flight time grows with distance; Explode runs on arrival.
 		iTween.MoveTo(gameObject, iTween.Hash(
