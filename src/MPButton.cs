@@ -199,7 +199,7 @@ public class MPButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Keys 1 and 2 carry the host-upgrade flag and the MPData; both must be present before
+    /// Keys 1 and 2 carry the upgrade's success and the MPData; both must be present before
     /// anything is cast.
     /// </summary>
     public void HandleResponseUpgradeMP(byte eventCode, Hashtable evData)
@@ -213,10 +213,10 @@ public class MPButton : MonoBehaviour
             return;
         }
 
-        bool isHostUpgrade = (bool)evData[(int)ParamKeyUpgradeMP.UpgradeSuccess];
+        bool upgradeSuccess = (bool)evData[(int)ParamKeyUpgradeMP.UpgradeSuccess];
 
-        // Only a host upgrade is mirrored here; a false flag leaves the MP state unchanged.
-        if(isHostUpgrade)
+        // Only a successful upgrade is mirrored here; a failed one leaves the MP state unchanged.
+        if(upgradeSuccess)
         {
             MPData data = (MPData)evData[(int)ParamKeyUpgradeMP.MPData];
             mpGenerator.SyncMPInfo(data);
