@@ -416,7 +416,7 @@ public class MapPanel : MonoBehaviour
 		
 		if(lastTouchLevel != -1)
 		{
-			GUI.Label(new Rect((float)(Screen.width / 2 - 150), 10, 150, 40), "Confirm to level " + lastTouchLevel + "?\ntap again to confirm" );
+			GUI.Label(new Rect(Screen.width / 2 - 150, 10, 150, 40), "Confirm to level " + lastTouchLevel + "?\ntap again to confirm" );
 		}
 		
 		totalLevel = Manager.LevelConfig.DefParser.GetTotalChildren();
